@@ -4,7 +4,6 @@ using System.Data;
 using BusinessDTO_ELROLIA;
 using DatabaseOperation.DBContracts;
 using Utility_ELROLIA;
-using SS.Security;
 
 namespace DatabaseOperation_ELROLIA.Contract { public class PmsScopeMaterRepository
     {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using BusinessDTO_ELROLIA;
 using DatabaseOperation.DBContracts;
-using SS.Security;
 using Utility_ELROLIA;
 
 namespace DatabaseOperation_ELROLIA.Contract { public class PmsSiteMasterRepository

@@ -1,0 +1,7 @@
+namespace BusinessDTO_ELROLIA
+{
+    public class AuditTrailScreeningDTO
+    {
+        public string vSubjectID { get; set; }
+    }
+}

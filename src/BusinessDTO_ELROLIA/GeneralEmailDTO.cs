@@ -1,0 +1,7 @@
+namespace BusinessDTO_ELROLIA
+{
+    public class GeneralEmailDTO
+    {
+        public string vUserTypeCode { get; set; }
+    }
+}

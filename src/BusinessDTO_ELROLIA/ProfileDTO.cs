@@ -1,0 +1,6 @@
+namespace BusinessDTO_ELROLIA
+{
+    public class ProfileDTO
+    {
+    }
+}

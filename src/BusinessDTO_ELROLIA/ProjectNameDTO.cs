@@ -1,0 +1,7 @@
+namespace BusinessDTO_ELROLIA
+{
+    public class ProjectNameDTO
+    {
+        public string vWorkSpaceID { get; set; }
+    }
+}

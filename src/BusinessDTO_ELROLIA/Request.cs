@@ -1,0 +1,7 @@
+namespace BusinessDTO_ELROLIA
+{
+    public class Request
+    {
+        public string Data { get; set; }
+    }
+}
