@@ -1,0 +1,14 @@
+-- STAND-IN for the production SQL Server database (see run.sh): the tables that several groups
+-- of jobs share, each with its key; each group's file adds the columns that its jobs read and
+-- write (ALTER TABLE ... ADD COLUMN IF NOT EXISTS), and its own tables, views and procedures.
+
+CREATE FUNCTION GETDATE() RETURNS DATETIME RETURN NOW();
+
+CREATE TABLE USERMST (iUserId INT AUTO_INCREMENT PRIMARY KEY);
+CREATE TABLE LocationMst (nLocationNo INT AUTO_INCREMENT PRIMARY KEY);
+CREATE TABLE WorkSpaceMst (vWorkSpaceId VARCHAR(50) PRIMARY KEY);
+CREATE TABLE StudyProductMst (nProductNo INT AUTO_INCREMENT PRIMARY KEY);
+CREATE TABLE StudyProductBatchMst (nStudyProductBatchNo INT AUTO_INCREMENT PRIMARY KEY);
+CREATE TABLE StudyProductTransactionHdr (nTransactionNo INT AUTO_INCREMENT PRIMARY KEY);
+CREATE TABLE StudyProductTransactionDtl (nTransactionDtlNo INT AUTO_INCREMENT PRIMARY KEY);
+CREATE TABLE StudyProductBatchStockMst (nBatchStockNo INT AUTO_INCREMENT PRIMARY KEY);
