@@ -24,7 +24,7 @@ started=""
 if ! client -e "SELECT 1" >/dev/null 2>&1; then
     rm -rf "$datadir"
     mkdir -p "$datadir"
-    mariadb-install-db --user=root --datadir="$datadir" --auth-root-authentication-method=socket >/dev/null
+    mariadb-install-db --user=root --datadir="$datadir" --auth-root-authentication-method=socket >/dev/null 2>&1
     mariadbd --user=root --datadir="$datadir" --socket="$sock" --pid-file="$datadir/mysqld.pid" \
         --port="$port" --bind-address=127.0.0.1 --skip-name-resolve --sql-mode=MSSQL \
         --log-error="$datadir/error.log" 2>/dev/null &
