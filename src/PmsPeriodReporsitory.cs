@@ -56,9 +56,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 objht.Add(Utility_ELROLIA.clsParameters.cReplicaFlag, ObjPmsPeriod.cReplicaFlag);
                 objht.Add(Utility_ELROLIA.clsParameters.nModifyBy, ObjPmsPeriod.nModifyBy);
                 objht.Add(Utility_ELROLIA.clsParameters.DataopMode, 1);
-                // The objList passed here is the empty list, not objht, so the values added above
-                // are not sent.
-                objds = objSqlHelper.ExecuteSP_DataSet(Utility_ELROLIA.clsprocedurename.InsertUpdatePmsPeriodProc, objList);
+                objds = objSqlHelper.ExecuteProcudereWithParams(Utility_ELROLIA.clsprocedurename.InsertUpdatePmsPeriodProc, objht);
             }
             catch (Exception)
             {
