@@ -461,12 +461,11 @@ namespace DatabaseOperation_ELROLIA.Contract
             string transferIndi = "0";
             try
             {
+                objSqlHelper.Open_Connection();
+                objSqlHelper.Begin_Transaction();
 
                 for (int i = 0; i < _objDTOStudyProductLabel.Count; i++)
                 {
-                    objSqlHelper.Open_Connection();
-                    objSqlHelper.Begin_Transaction();
-
                     ht = new Hashtable();
                     ht.Add(clsParameters.vWorkSpaceId, (string.IsNullOrEmpty(_objDTOStudyProductLabel[i].vWorkSpaceID) ? "" : _objDTOStudyProductLabel[i].vWorkSpaceID));
                     ht.Add(clsParameters.vDocTypeCode, (string.IsNullOrEmpty("ZMIA") ? "" : "ZMIA"));
