@@ -301,7 +301,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 hshInput.Add(clsParameters.dGRNDate, (DateTime.Now.ToString("dd-MMM-yyyy HH:mm")));
                 hshInput.Add(clsParameters.vGRNNO, (string.IsNullOrEmpty(ObjStudyProduct.vGRNNO) ? "" : ObjStudyProduct.vGRNNO));
                 hshInput.Add(clsParameters.iNonSalableClStockQty, Convert.ToInt32(string.IsNullOrEmpty(ObjStudyProduct.iNonSalableClStockQty) ? "0" : ObjStudyProduct.iNonSalableClStockQty));
-                hshInput.Add(clsParameters.cBatchHold, (string.IsNullOrEmpty(ObjStudyProduct.cBatchLotType) ? "" : ObjStudyProduct.cBatchLotType));
+                hshInput.Add(clsParameters.cBatchHold, (string.IsNullOrEmpty(ObjStudyProduct.cBatchHold) ? "" : ObjStudyProduct.cBatchHold));
                 hshInput.Add(clsParameters.cLocationIndicator, (string.IsNullOrEmpty(ObjStudyProduct.cLocationIndicator) ? "" : ObjStudyProduct.cLocationIndicator));
                 hshInput.Add(clsParameters.nStorageLocationNo, Convert.ToInt32(string.IsNullOrEmpty(ObjStudyProduct.nStorageLocationNo) ? "0" : ObjStudyProduct.nStorageLocationNo));
                 hshInput.Add(clsParameters.nLocationNo, Convert.ToInt32(string.IsNullOrEmpty(ObjStudyProduct.nLocationNo) ? "0" : ObjStudyProduct.nLocationNo));
