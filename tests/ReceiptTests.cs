@@ -24,7 +24,7 @@ namespace Backend.Tests
         public static (string, string) ProductAndBatch(string ws)
         {
             string product = Scalar("INSERT INTO StudyProductMst (vWorkSpaceId, vProductName, cStatusIndi) VALUES ('" + ws + "', 'Tablet " + ws + "', 'N'); SELECT LAST_INSERT_ID();");
-            string batch = Scalar("INSERT INTO StudyProductBatchMst (vWorkSpaceId, nProductNo, vBatchLotNo, dExpiryDate, cStatusIndi) VALUES ('" + ws + "', " + product + ", 'LOT-" + ws + "', '2027-06-30', 'N'); SELECT LAST_INSERT_ID();");
+            string batch = Scalar("INSERT INTO StudyProductBatchMst (vWorkSpaceId, nProductNo, vBatchLotNo, dExpDate, cStatusIndi) VALUES ('" + ws + "', " + product + ", 'LOT-" + ws + "', '2027-06-30', 'N'); SELECT LAST_INSERT_ID();");
             return (product, batch);
         }
 
@@ -157,7 +157,7 @@ namespace Backend.Tests
             Assert.Contains(repo.GetTransportModeRepo().Rows.Cast<DataRow>(), r => (string)r["vTransporterName"] == "T-" + ws);
             Assert.Contains(repo.GetStorageNameRepo().Rows.Cast<DataRow>(), r => r["nStorageTypeId"].ToString() == quarantine);
             DataTable expiry = repo.GetExpiryDateRepository(new ProductBatchExpiryDate { vWorkSpaceId = ws, nProductNo = product, nStudyProductBatchNo = batch });
-            Assert.Equal(new DateTime(2027, 6, 30), expiry.Rows.Cast<DataRow>().Single()["dExpiryDate"]);
+            Assert.Equal(new DateTime(2027, 6, 30), expiry.Rows.Cast<DataRow>().Single()["dExpDate"]);
         }
 
         [Fact]

@@ -137,14 +137,14 @@ ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
 ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
 ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS nProductNo INT;
 ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vBatchLotNo VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dExpiryDate DATETIME;
+ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dExpDate DATETIME;
 ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS cSaveContinueFlag VARCHAR(200);
 ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
 
 -- Read by PmsProductReceiptRepository.GetBatchLotNoRepo (whose T-SQL CONVERT MariaDB rejects).
 CREATE OR REPLACE VIEW View_StudyProductBatchMst AS
     SELECT b.nStudyProductBatchNo, b.vWorkSpaceId, b.nProductNo, p.vProductName, b.vBatchLotNo,
-        b.dExpiryDate AS dExpDate, b.cSaveContinueFlag, b.cStatusIndi
+        b.dExpDate, b.cSaveContinueFlag, b.cStatusIndi
     FROM StudyProductBatchMst b LEFT JOIN StudyProductMst p ON p.nProductNo = b.nProductNo;
 
 -- Other groups' tables read by the lookups here (storage types and areas, transporters: the
@@ -605,7 +605,7 @@ CREATE OR REPLACE PROCEDURE Proc_CheckAvailableStock(
     IN nStorageLocationNo VARCHAR(50))
 BEGIN
     SELECT s.vWorkSpaceId, s.nProductNo, MAX(p.vProductName) AS vProductName, s.nStudyProductBatchNo,
-        MAX(b.vBatchLotNo) AS vBatchLotNo, MAX(b.dExpiryDate) AS dExpiryDate,
+        MAX(b.vBatchLotNo) AS vBatchLotNo, MAX(b.dExpDate) AS dExpDate,
         IFNULL(CAST(nStorageLocationNo AS INT), 0) AS nStorageLocationNo,
         SUM(s.iSalableClStockQty) AS iAvailableQty
     FROM StudyProductBatchStockMst s
