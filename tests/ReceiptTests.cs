@@ -33,11 +33,12 @@ namespace Backend.Tests
             return Scalar("INSERT INTO StorageTypeMst (vStorageType, vLocationCode, cStatusIndi) VALUES ('" + name + "', '" + locationCode + "', 'N'); SELECT LAST_INSERT_ID();");
         }
 
-        // InsertDataPmsStudyProductHeader can't reach the database (clsParameters.vRemark1 is also
-        // "vRemark", so its Hashtable.Add throws): the header procedure is called directly.
         public static string Header(string ws, string docType)
         {
-            return Scalar("CALL Insert_StudyProductTransactionHdr('" + ws + "', '" + docType + "', 'hdr', '7', '', 1, 'S', 'P', '0')");
+            return new PmsProductReceiptRepository().InsertDataPmsStudyProductHeader(new PmsStudyProductReceiptDTO
+            {
+                vWorkSpaceId = ws, vDocTypeCode = docType, vRemark = "hdr", iModifyBy = "7"
+            });
         }
 
         public static PmsStudyProductReceiptDTO Line(string ws, string txn, string product, string batch, string docType, string qty, string location)

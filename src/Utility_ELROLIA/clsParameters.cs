@@ -317,7 +317,7 @@ namespace Utility_ELROLIA
         public const string vRefModule = "vRefModule";
         public const string vRefNo = "vRefNo";
         public const string vRemark = "vRemark";
-        public const string vRemark1 = "vRemark";
+        public const string vRemark1 = "vRemark1";
         public const string vRemarks = "vRemarks";
         public const string vRemarksForQA = "vRemarksForQA";
         public const string vRouteAdmin = "vRouteAdmin";

@@ -266,7 +266,7 @@ END //
 CREATE OR REPLACE PROCEDURE Insert_StudyProductTransactionDtl(
     IN nTransactionNo INT, IN nSrNo INT, IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50),
     IN nStudyProductBatchNo VARCHAR(50), IN iReceivedQty INT, IN cBatchLotType VARCHAR(200), IN iNoOfBoxes INT,
-    IN iNoOfQtyBox INT, IN nReasonNo INT, IN vRemark VARCHAR(200), IN vStorageArea VARCHAR(200),
+    IN iNoOfQtyBox INT, IN nReasonNo INT, IN vRemark1 VARCHAR(200), IN vStorageArea VARCHAR(200),
     IN iSubjectNo INT, IN iDayNo INT, IN iDoseNo INT, IN iPeriodNo INT, IN vBarcode VARCHAR(200),
     IN cProductFlag VARCHAR(200), IN vPathName VARCHAR(200), IN vRefModule VARCHAR(200),
     IN dDispenseDate VARCHAR(50), IN vDocTypeCode VARCHAR(200), IN dGRNDate VARCHAR(50), IN vGRNNO VARCHAR(200),
@@ -283,7 +283,7 @@ BEGIN
         dModifyOn, cStatusIndi)
     VALUES (nTransactionNo, nSrNo, vWorkSpaceId, CAST(nProductNo AS INT), CAST(nStudyProductBatchNo AS INT),
         iReceivedQty, iReceivedQty, iReceivedQty, iNonSalableClStockQty, cBatchLotType, iNoOfBoxes,
-        iNoOfQtyBox, nReasonNo, vRemark, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode,
+        iNoOfQtyBox, nReasonNo, vRemark1, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode,
         cProductFlag, vPathName, vRefModule, STR_TO_DATE(dDispenseDate, '%d-%b-%Y %H:%i'), vDocTypeCode,
         STR_TO_DATE(dGRNDate, '%d-%b-%Y %H:%i'), vGRNNO, cBatchHold, cLocationIndicator, nStorageLocationNo, 0,
         nLocationNo, cAddSub, iModifyBy, NOW(), cStatusIndi);
@@ -301,7 +301,7 @@ END //
 CREATE OR REPLACE PROCEDURE Insert_StockDataDetailsbatchStock(
     IN nTransactionNo INT, IN nSrNo INT, IN iReceivedQty INT, IN iRetentionQty INT, IN iVerificationQty INT,
     IN iNonSalableClStockQty INT, IN iNoOfBoxes INT, IN iNoOfQtyBox INT, IN dExpiryDate DATETIME,
-    IN nReasonNo INT, IN vRemark VARCHAR(200), IN vStorageArea VARCHAR(200), IN iSubjectNo INT, IN iDayNo INT,
+    IN nReasonNo INT, IN vRemark1 VARCHAR(200), IN vStorageArea VARCHAR(200), IN iSubjectNo INT, IN iDayNo INT,
     IN iDoseNo INT, IN iPeriodNo INT, IN vBarcode VARCHAR(200), IN cProductFlag VARCHAR(200),
     IN vPathName VARCHAR(200), IN vWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200), IN vGRNNO VARCHAR(200),
     IN dGRNDate VARCHAR(50), IN nProductNo INT, IN nStudyProductBatchNo INT, IN iStockQty INT,
@@ -340,7 +340,7 @@ BEGIN
             vDeclarationOfConfirmation, vEmailAddress, vShipmentDate, cKitReceivedStatus)
         VALUES (IF(DataopMode = 2, nSPTransactionDtlNo, NULL), nTransactionNo, nSrNo, iReceivedQty,
             iRetentionQty, iVerificationQty, iNonSalableClStockQty, iNoOfBoxes, iNoOfQtyBox, dExpiryDate,
-            nReasonNo, vRemark, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode, cProductFlag,
+            nReasonNo, vRemark1, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode, cProductFlag,
             vPathName, vWorkSpaceId, vDocTypeCode, vGRNNO, STR_TO_DATE(dGRNDate, '%d-%b-%Y %H:%i'), nProductNo,
             nStudyProductBatchNo, iStockQty, nStorageLocationNo, iSalableClStockQty, cBatchHold,
             cLocationIndicator, nLocationNo, iModifyBy, NOW(), cStatusIndi, vRefModule, cConditionProducts,
@@ -360,7 +360,7 @@ END //
 CREATE OR REPLACE PROCEDURE Insert_ProductStockDataForKit(
     IN nTransactionNo INT, IN nSrNo INT, IN iReceivedQty INT, IN iRetentionQty INT, IN iVerificationQty INT,
     IN iNonSalableClStockQty INT, IN iNoOfBoxes INT, IN iNoOfQtyBox INT, IN dExpiryDate DATETIME,
-    IN nReasonNo INT, IN vRemark VARCHAR(200), IN vStorageArea VARCHAR(200), IN iSubjectNo INT, IN iDayNo INT,
+    IN nReasonNo INT, IN vRemark1 VARCHAR(200), IN vStorageArea VARCHAR(200), IN iSubjectNo INT, IN iDayNo INT,
     IN iDoseNo INT, IN iPeriodNo INT, IN vBarcode VARCHAR(200), IN cProductFlag VARCHAR(200),
     IN vPathName VARCHAR(200), IN vWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200), IN vGRNNO VARCHAR(200),
     IN dGRNDate VARCHAR(50), IN nProductNo INT, IN nStudyProductBatchNo INT, IN iStockQty INT,
@@ -379,7 +379,7 @@ CREATE OR REPLACE PROCEDURE Insert_ProductStockDataForKit(
     IN cKitReceivedStatus VARCHAR(200))
 BEGIN
     CALL Insert_StockDataDetailsbatchStock(nTransactionNo, nSrNo, iReceivedQty, iRetentionQty,
-        iVerificationQty, iNonSalableClStockQty, iNoOfBoxes, iNoOfQtyBox, dExpiryDate, nReasonNo, vRemark,
+        iVerificationQty, iNonSalableClStockQty, iNoOfBoxes, iNoOfQtyBox, dExpiryDate, nReasonNo, vRemark1,
         vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode, cProductFlag, vPathName, vWorkSpaceId,
         vDocTypeCode, vGRNNO, dGRNDate, nProductNo, nStudyProductBatchNo, iStockQty, nStorageLocationNo,
         iSalableClStockQty, cBatchHold, cLocationIndicator, nLocationNo, iModifyBy, dModifyOn, cStatusIndi,
