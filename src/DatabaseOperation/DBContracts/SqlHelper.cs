@@ -209,17 +209,12 @@ namespace DatabaseOperation.DBContracts
                     command.CommandType = commandType;
                     command.Transaction = objTransaction;
                     addParameters(command);
+                    // The adapter reads every result set, each into its own table, and sets no
+                    // primary key, so rows of a join that repeat a key column all stay.
+                    DbDataAdapter adapter = Factory.CreateDataAdapter();
+                    adapter.SelectCommand = command;
                     DataSet ds = new DataSet();
-                    using (DbDataReader reader = command.ExecuteReader())
-                    {
-                        // Load moves the reader on to the next result set, and closes it after the last.
-                        while (!reader.IsClosed)
-                        {
-                            DataTable table = new DataTable();
-                            table.Load(reader);
-                            ds.Tables.Add(table);
-                        }
-                    }
+                    adapter.Fill(ds);
                     return ds;
                 }
             }
