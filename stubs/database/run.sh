@@ -6,6 +6,7 @@
 # the given command with the settings (clsvariables) in its environment.
 #   usage: stubs/database/run.sh COMMAND [ARGS...]
 set -euo pipefail
+export PATH="$PATH:/usr/sbin:/sbin"
 here="$(cd "$(dirname "$0")" && pwd)"
 port="${DB_PORT:-3307}"
 datadir="${DB_DATADIR:-/tmp/backend-mariadb-$port}"
