@@ -12,11 +12,6 @@ namespace Backend.Tests
     {
         private readonly PmsProductDispenseRepository repo = new PmsProductDispenseRepository();
 
-        private static string NewId(string prefix)
-        {
-            return prefix + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         // A product of type 1 in the workspace, and one batch of it for each lot; returns the
         // product number and the batch numbers.
         private static (string product, string[] batches) AddProduct(string ws, params string[] lots)
@@ -35,7 +30,7 @@ namespace Backend.Tests
         [Fact]
         public void Periods_and_activities_of_a_study_are_listed()
         {
-            string ws = NewId("WS");
+            string ws = Db.NewId("WS-");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, iNoOfPeriods) VALUES ('" + ws + "', 2), ('" + ws + "B', NULL)");
             Db.Query("INSERT INTO WorkSpaceNodeDetail (vWorkSpaceId, iNodeId, iPeriod, vNodeDisplayName, iDayNo, iDoseNo) VALUES "
                 + "('" + ws + "', 1, 1, 'Dose P1 D1', 1, 1), ('" + ws + "', 2, 1, 'Dose P1 D2', 2, 1), ('" + ws + "', 3, 2, 'Dose P2 D1', 1, 1)");
@@ -61,7 +56,7 @@ namespace Backend.Tests
         [Fact]
         public void Blinded_study_authorization_is_read_by_user_type()
         {
-            string ws = NewId("WS");
+            string ws = Db.NewId("WS-");
             Db.Query("INSERT INTO DispenseAuthorizationForBlindedStudy VALUES ('" + ws + "', 'PH', 'Y'), ('" + ws + "', 'CRA', 'N')");
 
             DataTable auth = repo.DispenseAuthorizationforBlindedStudy(new DispenseAuthorizationforBlindedStudy { vWorkSpaceID = ws, vUserTypeCode = "PH" });
@@ -73,7 +68,7 @@ namespace Backend.Tests
         [Fact]
         public void Product_of_the_parent_workspace_is_dispensed_approved_and_seen_in_the_detail()
         {
-            string parent = NewId("PW"), site = NewId("SW");
+            string parent = Db.NewId("PW-"), site = Db.NewId("SW-");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, ParentWorkspaceId) VALUES ('" + parent + "', ''), ('" + site + "', '" + parent + "')");
             var (product, batches) = AddProduct(parent, "LOT1", "LOT2");
             Db.Query("INSERT INTO StudyProductBatchStockMst (nStudyProductBatchNo, vWorkSpaceId, cLocationIndicator, iSalableClStockQty) VALUES "
@@ -89,13 +84,13 @@ namespace Backend.Tests
             Assert.Equal(new object[] { "LOT2", 5 }, new[] { one.Rows[0]["vBatchLotNo"], one.Rows[0]["iSalableClStockQty"] });
             Assert.Equal("LOT2", repo.GetInfoFromOuterBarcode(query).Rows[0]["vBatchLotNo"]);
 
-            string barcode = NewId("BC");
+            string barcode = Db.NewId("BC-");
             var dose = new PmsProductDispenseDTO { vWorkSpaceId = site, iPeriod = "1", iDayNo = "1", iDoseNo = "2", nProductTypeID = "1", nProductNo = product, nBatchNo = batches[1], vBarcode = barcode };
             Assert.Equal(barcode, repo.PmsProductDuringDispense(dose).Rows[0]["vBarcode"]);
 
             var approval = new ProductReceiptSelectioNData { barcode = barcode, vQARemarks = "Checked", cIsQAReview = "Y", vDocTypeCode = "DSP", DataopMode = "1", iUserId = "7" };
             Assert.Equal("success", repo.Insert_ProductDispenseQAApprove(approval));
-            approval.barcode = NewId("NONE");
+            approval.barcode = Db.NewId("NONE-");
             Assert.Equal("error", repo.Insert_ProductDispenseQAApprove(approval));
 
             DataTable detail = repo.GetDispenseDetail(site, 1, 1, 2);
@@ -112,7 +107,7 @@ namespace Backend.Tests
         [Fact]
         public void Combinational_entries_are_saved_read_back_and_audited()
         {
-            string ws = NewId("WS");
+            string ws = Db.NewId("WS-");
             var (product, batches) = AddProduct(ws, "LOT1");
             var kit = new Func<string, string, combinational>((kitNo, qty) => new combinational
             { vWorkSpaceId = ws, nProductTypeId = "1", nProductNo = product, nBatchNo = batches[0], nKitNo = kitNo, iCombinationalQty = qty, iUserId = "4" });

@@ -17,11 +17,6 @@ namespace Backend.Tests
     /// </summary>
     internal static class KitsSetup
     {
-        public static string NewWorkSpace()
-        {
-            return "WS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         public static string NewProduct(string ws, string name)
         {
             return Db.Query("INSERT INTO StudyProductMst (vWorkSpaceId, nProductTypeID, vProductName) VALUES ('"
@@ -54,11 +49,6 @@ namespace Backend.Tests
         {
             return new PmsRecordSaveRepository().Save_StudyProductKitCreationDtl(kits.ToList());
         }
-
-        public static List<string> Column(DataTable table, string column)
-        {
-            return table.Rows.Cast<DataRow>().Select(r => r[column].ToString()).ToList();
-        }
     }
 
     public class KitsTests
@@ -69,11 +59,11 @@ namespace Backend.Tests
         [Fact]
         public void KitTypesMappingAndMinimumInventoryAreStoredAndRead()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string kitType = KitsSetup.NewKitType(ws, "Kit A", "A");
             KitsSetup.NewKitType(ws, "Kit B", "B");
             DataTable treatmentB = fetch.Proc_GetKitTypeWithouMapping(new KiTypeDTO { vWorkSpaceId = ws, vTreatmentType = "B" }).Tables[0];
-            Assert.Equal(new[] { "Kit B" }, KitsSetup.Column(treatmentB, "vKitTypeDesc"));
+            Assert.Equal(new[] { "Kit B" }, Db.Column(treatmentB, "vKitTypeDesc"));
 
             save.Save_StudyProductKitTypeMapping(new List<DTOKitTypeMapping> { new DTOKitTypeMapping {
                 vWorkSpaceID = ws, vApplicableVisit = "V1", vActivityName = "Visit 1", iModifyBy = "1", DATAOPMODE = "1" } });
@@ -88,18 +78,18 @@ namespace Backend.Tests
             Assert.Equal("N", minimum["cStatusIndi"]);
 
             KitsSetup.NewProduct(ws, "Tab A");
-            Assert.Equal(new[] { "7" }, KitsSetup.Column(fetch.Proc_GetProductTypeforKitCreationOther(ws), "nProductTypeID"));
+            Assert.Equal(new[] { "7" }, Db.Column(fetch.Proc_GetProductTypeforKitCreationOther(ws), "nProductTypeID"));
         }
 
         [Fact]
         public void KitTypeIsEditedDeletedAndABadNumberReturnsNull()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string kitType = KitsSetup.NewKitType(ws, "Kit A", "A");
             KiTypeDTO kit = new KiTypeDTO { nKitTypeNo = kitType, vWorkSpaceId = ws, iDoseQty = "4", vKitTypeDesc = "Kit A2", DATAOPMODE = "2" };
             save.Save_KitType(new List<KiTypeDTO> { kit });
             DataTable kitTypes = fetch.Proc_GetKitTypeWithouMapping(new KiTypeDTO { vWorkSpaceId = ws }).Tables[0];
-            Assert.Equal(new[] { "Kit A2" }, KitsSetup.Column(kitTypes, "vKitTypeDesc"));
+            Assert.Equal(new[] { "Kit A2" }, Db.Column(kitTypes, "vKitTypeDesc"));
             Assert.Equal("0", kitTypes.Rows[0]["vTreatmentType"]);
 
             kit.DATAOPMODE = "3";
@@ -113,7 +103,7 @@ namespace Backend.Tests
         [Fact]
         public void KitsCreatedForTwoProductsInOneCallAreInStockAndAvailable()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string kitType = KitsSetup.NewKitType(ws, "Kit A", "A");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), p2 = KitsSetup.NewProduct(ws, "Tab B");
             string b1 = KitsSetup.NewBatch(ws, p1, "LOT-A"), b2 = KitsSetup.NewBatch(ws, p2, "LOT-B");
@@ -122,10 +112,10 @@ namespace Backend.Tests
 
             Assert.True(Convert.ToInt32(transactionNo) > 0);
             DataTable stock = fetch.Proc_GetKitCreationHOandSiteWiseStock(new GeneralDTO { vWorkSpaceId = ws }).Tables["StockAtHO"];
-            Assert.Equal(new[] { p1, p2 }, KitsSetup.Column(stock, "nProductNo"));
+            Assert.Equal(new[] { p1, p2 }, Db.Column(stock, "nProductNo"));
             DataTable available = fetch.Proc_GetAvailableKitNo(new AvailableKitDTO { vWorkSpaceID = ws, vDocTypeCode = "ZMIA", nKitTypeNo = kitType });
-            Assert.Equal(new[] { "K1", "K2" }, KitsSetup.Column(available, "vKitNo"));
-            Assert.Equal(new[] { "K1", "K2" }, KitsSetup.Column(fetch.GetKitTypeNumber(ws), "vKitNo").OrderBy(k => k));
+            Assert.Equal(new[] { "K1", "K2" }, Db.Column(available, "vKitNo"));
+            Assert.Equal(new[] { "K1", "K2" }, Db.Column(fetch.GetKitTypeNumber(ws), "vKitNo").OrderBy(k => k));
 
             Db.Query("INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, cTransferIndi, nProductNo, nStudyProductBatchNo, iSalableClStockQty) VALUES ('"
                 + ws + "', 'P', " + p1 + ", " + b1 + ", 11)");
@@ -138,7 +128,7 @@ namespace Backend.Tests
         [Fact]
         public void ExtraKitsJoinTheirTransactionAndAFailingLineRollsBackTheCall()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
             string transactionNo = KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "K1", p1, b1));
 
@@ -147,7 +137,7 @@ namespace Backend.Tests
             extra.nTransactionNo = transactionNo;
             Assert.Equal("0", KitsSetup.CreateKits(extra));
             Assert.Equal(new[] { transactionNo, transactionNo },
-                KitsSetup.Column(Db.Query("SELECT nTransactionNo FROM StudyProductKitCreationDtl WHERE vWorkSpaceId = '" + ws + "'"), "nTransactionNo"));
+                Db.Column(Db.Query("SELECT nTransactionNo FROM StudyProductKitCreationDtl WHERE vWorkSpaceId = '" + ws + "'"), "nTransactionNo"));
 
             StudyProductKitCreationDTO bad = KitsSetup.Kit(ws, "x", "K4", p1, b1);
             Assert.ThrowsAny<Exception>(() => KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "K3", p1, b1), bad));
@@ -158,18 +148,18 @@ namespace Backend.Tests
         [Fact]
         public void AllocatedKitIsNotAvailableAndDispensedKitLeavesStock()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
             KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "K1", p1, b1), KitsSetup.Kit(ws, "1", "K2", p1, b1));
 
             save.Save_InsertKitAllocation(new StudyProductKitCreationDTO { vWorkSpaceID = ws, vSubjectID = "S1", nProductNo = p1, vKitNo = "K1", vVisit = "V1", iModifyBy = "1" });
-            Assert.Equal(new[] { "K2" }, KitsSetup.Column(fetch.Proc_GetAvailableKitNo(new AvailableKitDTO { vWorkSpaceID = ws }), "vKitNo"));
+            Assert.Equal(new[] { "K2" }, Db.Column(fetch.Proc_GetAvailableKitNo(new AvailableKitDTO { vWorkSpaceID = ws }), "vKitNo"));
 
             StudyProductKitCreationDTO dispensed = new StudyProductKitCreationDTO {
                 vWorkSpaceID = ws, vKitNo = "K2", vSubjectID = "S2", vRandomizationNo = "R2", vVisit = "V1", iModifyBy = "1" };
             save.Save_StudyProductKitDispensingDtl(new List<StudyProductKitCreationDTO> { dispensed });
             Assert.Empty(fetch.Proc_GetAvailableKitNo(new AvailableKitDTO { vWorkSpaceID = ws }).Rows);
-            Assert.Equal(new[] { "K1" }, KitsSetup.Column(fetch.GetKitTypeNumber(ws), "vKitNo"));
+            Assert.Equal(new[] { "K1" }, Db.Column(fetch.GetKitTypeNumber(ws), "vKitNo"));
             DataRow row = new PmsGeneralRepository().DispensedKitNoVisitWise(dispensed).Rows.Cast<DataRow>().Single();
             Assert.Equal("K", row["cDispenseType"]);
             Assert.Equal("N", row["cUnblind"]);
@@ -179,15 +169,15 @@ namespace Backend.Tests
         [Fact]
         public void ActivatedKitIsNoLongerInactiveAndIsAudited()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
             KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "K1", p1, b1), KitsSetup.Kit(ws, "1", "K2", p1, b1));
             PmsKitActivationRepository activation = new PmsKitActivationRepository();
-            Assert.Equal(new[] { "K1", "K2" }, KitsSetup.Column(activation.GetInActiveKitDtl(Convert.ToInt32(p1), ws), "vKitNo"));
+            Assert.Equal(new[] { "K1", "K2" }, Db.Column(activation.GetInActiveKitDtl(Convert.ToInt32(p1), ws), "vKitNo"));
 
             activation.Update_KitActivation(new PmsKitActivationDTO { vWorkSpaceID = ws, nProductNo = p1, vKitNo = "K1", iModifyBy = "1", dExpiryDate = "2027-12-31" });
 
-            Assert.Equal(new[] { "K2" }, KitsSetup.Column(activation.GetInActiveKitDtl(Convert.ToInt32(p1), ws), "vKitNo"));
+            Assert.Equal(new[] { "K2" }, Db.Column(activation.GetInActiveKitDtl(Convert.ToInt32(p1), ws), "vKitNo"));
             string yesterday = DateTime.Now.AddDays(-1).ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture);
             string tomorrow = DateTime.Now.AddDays(1).ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture);
             DataRow audit = activation.KitActivation_Audit(new PmsKitActivationDTO { vWorkSpaceID = ws, dStartDate = yesterday, dEndDate = tomorrow }).Rows.Cast<DataRow>().Single();

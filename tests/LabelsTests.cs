@@ -37,17 +37,17 @@ namespace Backend.Tests
         [Fact]
         public void TwoLabelsSavedInOneCallAreReadBack()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
 
             string transactionNo = SaveLabels(Label(ws, p1, b1, "L1", "10"), Label(ws, p1, b1, "L2", "5"));
 
             Assert.True(Convert.ToInt32(transactionNo) > 0);
             Assert.Equal(15, LabelStock(ws));
-            Assert.Equal(new[] { "L1", "L2" }, KitsSetup.Column(Available(ws), "vStudyProductLabelNo"));
+            Assert.Equal(new[] { "L1", "L2" }, Db.Column(Available(ws), "vStudyProductLabelNo"));
             DataTable stored = Db.Query("SELECT cAddSub, cStatusIndi FROM StudyProductLabelCreationDtl WHERE vWorkSpaceId = '" + ws + "'");
-            Assert.Equal(new[] { "A", "A" }, KitsSetup.Column(stored, "cAddSub"));
-            Assert.Equal(new[] { "N", "N" }, KitsSetup.Column(stored, "cStatusIndi"));
+            Assert.Equal(new[] { "A", "A" }, Db.Column(stored, "cAddSub"));
+            Assert.Equal(new[] { "N", "N" }, Db.Column(stored, "cStatusIndi"));
 
             Db.Query("INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, cTransferIndi, nProductNo, nStudyProductBatchNo, iSalableClStockQty) VALUES ('"
                 + ws + "', 'P', " + p1 + ", " + b1 + ", 40)");
@@ -58,7 +58,7 @@ namespace Backend.Tests
         [Fact]
         public void LabelsTakenOffLeaveTheStockAndAFailingLabelRollsBackTheCall()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
             SaveLabels(Label(ws, p1, b1, "L1", "10"), Label(ws, p1, b1, "L2", "5"));
 
@@ -66,7 +66,7 @@ namespace Backend.Tests
             off.cAddSub = "S";
             SaveLabels(off);
             Assert.Equal(5, LabelStock(ws));
-            Assert.Equal(new[] { "L2" }, KitsSetup.Column(Available(ws), "vStudyProductLabelNo"));
+            Assert.Equal(new[] { "L2" }, Db.Column(Available(ws), "vStudyProductLabelNo"));
 
             DTOStudyProductLabel bad = Label(ws, p1, b1, "L4", "1");
             bad.iTotalQty = "x";
@@ -78,7 +78,7 @@ namespace Backend.Tests
         [Fact]
         public void LabelPrintAndLabelStockFollowTheKitsDispensedToARandomizationNumber()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
             string p2 = KitsSetup.NewProduct(ws, "Tab B"), b2 = KitsSetup.NewBatch(ws, p2, "LOT-B");
             KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "K1", p1, b1), KitsSetup.Kit(ws, "1", "K2", p2, b2));
@@ -97,7 +97,7 @@ namespace Backend.Tests
         [Fact]
         public void OuterLabelIsReadForAStoredBatch()
         {
-            string ws = KitsSetup.NewWorkSpace();
+            string ws = Db.NewId("WS-");
             string p1 = KitsSetup.NewProduct(ws, "Tab A"), b1 = KitsSetup.NewBatch(ws, p1, "LOT-A");
             ImpOuterLabelRepository outer = new ImpOuterLabelRepository();
 

@@ -31,7 +31,7 @@ namespace Backend.Tests
         [Fact]
         public void Checklist_in_two_sections_is_read_back_split_and_its_QA_review_is_audited()
         {
-            string ws = "WS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string ws = Db.NewId("WS-");
             Assert.Equal("success", repo.InsertPmsLineClearance(Checklist(ws, "1", "Area clean|Y|", "No previous labels|Y|none left")));
             Assert.Equal("success", repo.InsertPmsLineClearance(Checklist(ws, "3", "Balance calibrated|N|due")));
 
@@ -62,7 +62,7 @@ namespace Backend.Tests
         [Fact]
         public void Saves_that_write_no_row_answer_error()
         {
-            string ws = "WS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string ws = Db.NewId("WS-");
             Assert.Equal("error", repo.InsertPmsLineClearance(Checklist(ws, "2")));
             Assert.Equal("success", repo.InsertPmsLineClearance(Checklist(ws, "2", "Room temperature|Y|")));
             // QA review of a check point that was never saved, or of another section.

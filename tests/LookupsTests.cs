@@ -9,33 +9,28 @@ namespace Backend.Tests
 {
     public class LookupsTests
     {
-        static string[] Col(DataTable dt, string column)
-        {
-            return dt.AsEnumerable().Select(r => r[column].ToString()).ToArray();
-        }
-
         [Fact]
         public void StudiesAndSites_AreFoundByTheirCodes()
         {
-            string study = ProductsTests.NewWs(), site = ProductsTests.NewWs(), code = "ST" + study;
+            string study = Db.NewId("WS-"), site = Db.NewId("WS-"), code = "ST" + study;
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo, ParentWorkspaceId, cStatusIndi) VALUES ('" + study + "', '" + code + "', '', 'N'), ('"
                 + site + "', '" + code + "-01', '" + study + "', 'N')");
             Db.Query("INSERT INTO workspaceprotocoldetail (vWorkSpaceId, vProjectNo) VALUES ('" + study + "', '" + code + "')");
             PmsProductBatchRepository batches = new PmsProductBatchRepository();
 
             Assert.Contains(new PmsStudyPrdctRepository().GetProjectNo(), p => p.vWorkSpaceId == study && p.vProjectNo == code);
-            Assert.Equal(new[] { code, code + "-01" }, Col(batches.GetProjectNoRepo(null, code, null), "vStudyCode").OrderBy(c => c));
-            Assert.Equal(new[] { study }, Col(batches.GetProjectNoRepo_New(null, code, null), "vWorkSpaceId"));
+            Assert.Equal(new[] { code, code + "-01" }, Db.Column(batches.GetProjectNoRepo(null, code, null), "vStudyCode").OrderBy(c => c));
+            Assert.Equal(new[] { study }, Db.Column(batches.GetProjectNoRepo_New(null, code, null), "vWorkSpaceId"));
             Assert.Equal(2, new PmsGeneralRepository().ProjectNumberRepository(new ProjectNameDTO { vWorkSpaceID = code }).Rows.Count);
-            Assert.Equal(new[] { code, code + "-01" }, Col(batches.GetProtocolAndSite(code), "vSiteNo"));
+            Assert.Equal(new[] { code, code + "-01" }, Db.Column(batches.GetProtocolAndSite(code), "vSiteNo"));
             Assert.Equal(2, batches.GetProtocolAndSiteByView(code).Rows.Count);
-            Assert.Equal(new[] { study }, Col(new PmsGeneralRepository().GetSiteParentIdRepoMaster(new ProjectDetailDTO { vWorkSpaceId = site }), "ParentWorkspaceId"));
+            Assert.Equal(new[] { study }, Db.Column(new PmsGeneralRepository().GetSiteParentIdRepoMaster(new ProjectDetailDTO { vWorkSpaceId = site }), "ParentWorkspaceId"));
         }
 
         [Fact]
         public void MasterLookups_LeaveOutDeletedAndOtherLocationRows()
         {
-            string u = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string u = Db.NewId("");
             Db.Query("INSERT INTO ReasonMst (vReasonDesc, vOperationCode, vLocationCode, cStatusIndi) VALUES ('r1" + u + "', 'OP" + u + "', 'L1', 'N'), ('r2" + u + "', 'OP" + u + "', 'L2', 'N'), ('r3" + u + "', 'OP" + u + "', 'L1', 'D')");
             Db.Query("INSERT INTO StorageAreaMst (vStorageAreaName, nStorageTypeId, vLocationCode, cStatusIndi) VALUES ('a1" + u + "', 7, 'L" + u + "', 'N'), ('a2" + u + "', 8, 'L" + u + "', 'N')");
             Db.Query("INSERT INTO Online_TransporterMst (vTransporterName, cStatusIndi) VALUES ('t1" + u + "', 'N'), ('t2" + u + "', 'D')");
@@ -44,18 +39,18 @@ namespace Backend.Tests
             Db.Query("INSERT INTO USERMST (vFirstName, vLastName, vUserTypeCode, cStatusIndi) VALUES ('Ann', 'PM" + u + "', 'QA', 'N')");
             PmsGeneralRepository repo = new PmsGeneralRepository();
 
-            Assert.Equal(new[] { "r1" + u }, Col(repo.ReasonDescMaster(new PmsReasonMstDTO { vOperationCode = "OP" + u, vLocationCode = "L1" }), "vReasonDesc"));
-            Assert.Equal(new[] { "a2" + u }, Col(repo.GetStorageAreaDataMaster(new PmsStorageAreaDTO { nStorageTypeId = "8", vLocationCode = "L" + u }), "vStorageAreaName"));
-            Assert.Equal(new[] { "t1" + u }, Col(repo.GetTransportModeRepo(), "vTransporterName").Where(n => n.EndsWith(u)));
-            Assert.Equal(new[] { "f1" + u }, Col(repo.GetProductFormRepository(), "vFormulationName").Where(n => n.EndsWith(u)));
-            Assert.Equal(new[] { "s1" + u }, Col(new PmsStudyPrdctRepository().GetSponsorNameRepository(), "vSponserName").Where(n => n.EndsWith(u)));
-            Assert.Contains("Ann PM" + u + " (QA)", Col(new PmsRecordFetchRepository().View_ProjectManager(), "ProjectManagerWithProfile"));
+            Assert.Equal(new[] { "r1" + u }, Db.Column(repo.ReasonDescMaster(new PmsReasonMstDTO { vOperationCode = "OP" + u, vLocationCode = "L1" }), "vReasonDesc"));
+            Assert.Equal(new[] { "a2" + u }, Db.Column(repo.GetStorageAreaDataMaster(new PmsStorageAreaDTO { nStorageTypeId = "8", vLocationCode = "L" + u }), "vStorageAreaName"));
+            Assert.Equal(new[] { "t1" + u }, Db.Column(repo.GetTransportModeRepo(), "vTransporterName").Where(n => n.EndsWith(u)));
+            Assert.Equal(new[] { "f1" + u }, Db.Column(repo.GetProductFormRepository(), "vFormulationName").Where(n => n.EndsWith(u)));
+            Assert.Equal(new[] { "s1" + u }, Db.Column(new PmsStudyPrdctRepository().GetSponsorNameRepository(), "vSponserName").Where(n => n.EndsWith(u)));
+            Assert.Contains("Ann PM" + u + " (QA)", Db.Column(new PmsRecordFetchRepository().View_ProjectManager(), "ProjectManagerWithProfile"));
         }
 
         [Fact]
         public void ProductLookups_SelectByWorkspaceTypeListAndStock()
         {
-            string ws = ProductsTests.NewWs();
+            string ws = Db.NewId("WS-");
             string a = ProductsTests.AddProduct(ws, "1", "A"), b = ProductsTests.AddProduct(ws, "1", "B");
             ProductsTests.AddProduct(ws, "2", "C");
             PmsProductBatchRepository batches = new PmsProductBatchRepository();
@@ -66,16 +61,16 @@ namespace Backend.Tests
             Db.Query("INSERT INTO StudyProductTransactionHdr (vWorkSpaceId, cTransferIndi) VALUES ('" + ws + "', 'P'), ('" + ws + "', 'K')");
             PmsGeneralRepository repo = new PmsGeneralRepository();
 
-            Assert.Equal(new[] { "A", "B", "C" }, Col(repo.ProductNameRepository(new ProductBatchDTO { vWorkSpaceID = ws }), "vProductName"));
-            Assert.Equal(new[] { "C" }, Col(repo.ProductNameRepository(new ProductBatchDTO { vWorkSpaceID = ws, nProductTypeID = "2" }), "vProductName"));
-            Assert.Equal(new[] { "A" }, Col(repo.ProductNameRepository(new ProductBatchDTO { vWorkSpaceID = ws, cTransferIndi = "K" }), "vProductName"));
-            Assert.Equal(new[] { "LB" }, Col(repo.GetBatchLotNoRepo(ws, b), "vBatchLotNo"));
-            Assert.Equal(new[] { "LA", "LB" }, Col(repo.GetBatchLotNoRepo(ws, a + "," + b), "vBatchLotNo"));
-            Assert.Equal(new[] { "1", "2" }, Col(repo.GetProductTypeRepo(ws), "nProductTypeID"));
-            Assert.Equal(new[] { "1" }, Col(repo.GetProductTypeRepo_New(ws), "nProductTypeID")); // types with a batch
+            Assert.Equal(new[] { "A", "B", "C" }, Db.Column(repo.ProductNameRepository(new ProductBatchDTO { vWorkSpaceID = ws }), "vProductName"));
+            Assert.Equal(new[] { "C" }, Db.Column(repo.ProductNameRepository(new ProductBatchDTO { vWorkSpaceID = ws, nProductTypeID = "2" }), "vProductName"));
+            Assert.Equal(new[] { "A" }, Db.Column(repo.ProductNameRepository(new ProductBatchDTO { vWorkSpaceID = ws, cTransferIndi = "K" }), "vProductName"));
+            Assert.Equal(new[] { "LB" }, Db.Column(repo.GetBatchLotNoRepo(ws, b), "vBatchLotNo"));
+            Assert.Equal(new[] { "LA", "LB" }, Db.Column(repo.GetBatchLotNoRepo(ws, a + "," + b), "vBatchLotNo"));
+            Assert.Equal(new[] { "1", "2" }, Db.Column(repo.GetProductTypeRepo(ws), "nProductTypeID"));
+            Assert.Equal(new[] { "1" }, Db.Column(repo.GetProductTypeRepo_New(ws), "nProductTypeID")); // types with a batch
             PmsStudyPrdctRepository products = new PmsStudyPrdctRepository();
             Assert.Single(products.ProductTransferDetailRepository(new ProductTransferDetail { vWorkSpaceId = ws, charIndi = "K" }).Rows);
-            Assert.Equal(new[] { "C" }, Col(products.StudyProductDataForTransferRepository(new ProductTransferDetail { vWorkSpaceId = ws, nProductTypeID = "2" }), "vProductName"));
+            Assert.Equal(new[] { "C" }, Db.Column(products.StudyProductDataForTransferRepository(new ProductTransferDetail { vWorkSpaceId = ws, nProductTypeID = "2" }), "vProductName"));
             Assert.Equal(2, batches.StudyProductBatchDataForTransferRepository(new ProductTransferDetail { vWorkSpaceId = ws, nProductTypeID = "1" }).Rows.Count);
             Assert.Empty(batches.StudyProductBatchDataForTransferRepository(new ProductTransferDetail { vWorkSpaceId = ws, nProductTypeID = "2" }).Rows);
             Assert.Equal(3, batches.GetProductNameProductbatchRepo(ws).Rows.Count);
@@ -91,7 +86,7 @@ namespace Backend.Tests
         [Fact]
         public void AuditTrails_ListTheStoredChangesWithTheirMasterNames()
         {
-            string ws = ProductsTests.NewWs(), u = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string ws = Db.NewId("WS-"), u = Db.NewId("");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo) VALUES ('" + ws + "', 'P" + u + "')");
             string id = ProductsTests.AddProduct(ws, "1", "A");
             PmsStudyProductDTO edit = ProductsTests.Product(ws, "1", "A2");
@@ -100,7 +95,7 @@ namespace Backend.Tests
             PmsGeneralRepository repo = new PmsGeneralRepository();
 
             DataTable dt = repo.GetAuditTrail(new AuditTrailDTO { vTableName = "StudyProductMstAudit", vIdName = "nProductNo", vIdValue = id, vFieldName = "vWorkSpaceId", vMasterTableName = "WorkSpaceMst", vMasterFieldName = "vProjectNo" });
-            Assert.Equal(new[] { "A", "A2" }, Col(dt, "vProductName"));
+            Assert.Equal(new[] { "A", "A2" }, Db.Column(dt, "vProductName"));
             Assert.Equal("P" + u, dt.Rows[1]["vProjectNo"]);
 
             Db.Query("INSERT INTO LocationMst (vLocationCode, vLocationName) VALUES ('X" + u + "', 'Xtown'), ('Y" + u + "', 'Ytown')");
@@ -114,7 +109,7 @@ namespace Backend.Tests
         [Fact]
         public void GenericTableCalls_UpdateColumnsThenReadThemBack()
         {
-            string ws = ProductsTests.NewWs();
+            string ws = Db.NewId("WS-");
             string id = ProductsTests.AddProduct(ws, "1", "Before");
             ExecuteDataTable call = new ExecuteDataTable
             {

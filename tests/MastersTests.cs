@@ -9,15 +9,10 @@ namespace Backend.Tests
 {
     public class MastersTests
     {
-        internal static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         [Fact]
         public void ClientAndSponsorSavesStoreTheRowsAndABlankStatusAsN()
         {
-            string code = Unique("CL-");
+            string code = Db.NewId("CL-");
             Assert.Equal("Client details saved successfully.", new PmsClientMasterRepository().InsertDataClientMaster(
                 new PmsClientMasterDTO { vClientCode = code, vClientName = "Acme", iModifyBy = "1", DATAOPMODE = "1" }));
             new PmsClientMasterRepository().InsertDataClientMaster(
@@ -35,7 +30,7 @@ namespace Backend.Tests
         [Fact]
         public void SitesSavedUnderAStudyAreCountedForTheNextSite()
         {
-            string code = Unique("ST-");
+            string code = Db.NewId("ST-");
             Assert.Equal("Study details saved successfully.", new PmsStudyMasterRepository().save_StudyMaster(
                 new PmsStudyMasterDTO { vStudyCode = code, vStudyName = "Trial", iModifyBy = "1", DATAOPMODE = "1" }));
             int studyNo = Convert.ToInt32(Db.Query("SELECT nStudyNo FROM StudyMst WHERE vStudyCode = '" + code + "'").Rows[0][0]);
@@ -51,7 +46,7 @@ namespace Backend.Tests
         [Fact]
         public void ProductTypeUnitAndStatusOfStockAreSavedEditedListedAndAudited()
         {
-            string loc = Unique("LC-");
+            string loc = Db.NewId("LC-");
             PmsProductTypeRepository types = new PmsProductTypeRepository();
             Assert.Equal("Data Saved Successfully !!", types.InsertEditProductTypeMasterRepo(
                 new ProductTypeDTO { vProductType = "Tablet", vLocationCode = loc, iModifyBy = "1", cStatusIndi = "N", DATAOPMODE = "1" }));
@@ -80,7 +75,7 @@ namespace Backend.Tests
         [Fact]
         public void ReasonIsSavedAndDeletedWithItsAuditTrail()
         {
-            string loc = Unique("LC-"), op = Unique("OP-");
+            string loc = Db.NewId("LC-"), op = Db.NewId("OP-");
             Db.Query("INSERT INTO OperationMst (vOperationCode, vOperationName) VALUES ('" + op + "', 'Receipt')");
             PmsReasonMstRepository reasons = new PmsReasonMstRepository();
             Assert.Contains(reasons.GetOperationList().AsEnumerable(), r => r["vOperationCode"].ToString() == op);
@@ -101,7 +96,7 @@ namespace Backend.Tests
         [Fact]
         public void PeriodSavedComesBackFromTheList()
         {
-            string name = Unique("FY-");
+            string name = Db.NewId("FY-");
             new PmsPeriodReporsitory().InsertDataPmsPeriod(new PmsPeriodDTO
             {
                 vPmsPeriodName = name, dPeriodStartDate = "01-Jan-2026", dPeriodEndDate = "31-Dec-2026",
@@ -116,7 +111,7 @@ namespace Backend.Tests
         [Fact]
         public void UploadedDocumentIsListedForItsWorkspaceUntilDeleted()
         {
-            string ws = Unique("WS-");
+            string ws = Db.NewId("WS-");
             PmsDocumentRepository documents = new PmsDocumentRepository();
             Assert.Equal("Data Saved Successfully", documents.FileUploadRepo(new GeneralDTO
                 { vWorkSpaceId = ws, vOperationCode = "OP", vRefNo = "R1", vDescription = "Protocol", vFilePath = "files/protocol.pdf", iModifyBy = "1", cStatusIndi = "N", DATAOPMODE = "1" }));

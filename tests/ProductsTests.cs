@@ -9,11 +9,6 @@ namespace Backend.Tests
 {
     public class ProductsTests
     {
-        internal static string NewWs()
-        {
-            return "WS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         internal static PmsStudyProductDTO Product(string ws, string type, string name)
         {
             return new PmsStudyProductDTO
@@ -43,7 +38,7 @@ namespace Backend.Tests
         [Fact]
         public void StudyProduct_SavedEditedAndReadBackByListIdAndAuditTrail()
         {
-            string ws = NewWs();
+            string ws = Db.NewId("WS-");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo, nStudyNo) VALUES ('" + ws + "', '" + ws + "', 42)");
             PmsStudyPrdctRepository repo = new PmsStudyPrdctRepository();
             string id = AddProduct(ws, "1", "Paracetamol");
@@ -70,7 +65,7 @@ namespace Backend.Tests
         [Fact]
         public void ProductBatch_SavedEditedAndAudited_AndTheProductCheckTurnsToError()
         {
-            string ws = NewWs();
+            string ws = Db.NewId("WS-");
             string productNo = AddProduct(ws, "1", "Capsule C");
             PmsStudyPrdctRepository products = new PmsStudyPrdctRepository();
             PmsProductBatchRepository repo = new PmsProductBatchRepository();

@@ -24,7 +24,7 @@ namespace Backend.Tests
         [Fact]
         public void TwoReceiptsOfABatchGiveTheSummedQuantityOfEachBranch()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             PmsStudyProductReceiptDTO first = Receipt.Line(ws, Receipt.Header(ws, "ZRCP"), product, batch, "ZRCP", "4", "5");
             first.iNonSalableClStockQty = "1";
@@ -56,7 +56,7 @@ namespace Backend.Tests
         [Fact]
         public void CommaListsChooseTheBatchesAndTheTransferCountsOnlyProductStock()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (p1, b1) = Receipt.ProductAndBatch(ws);
             var (p2, b2) = Receipt.ProductAndBatch(ws);
             var (p3, b3) = Receipt.ProductAndBatch(ws);
@@ -81,7 +81,7 @@ namespace Backend.Tests
         [Fact]
         public void StockSentToAWorkspaceIsFoundByItsDocumentAndProductType()
         {
-            string ws = Receipt.NewId("WS-"), to = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-"), to = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             Db.Query("UPDATE StudyProductMst SET nProductTypeID = 3 WHERE nProductNo = " + product);
             string txn = Receipt.Header(ws, "ZSTN");

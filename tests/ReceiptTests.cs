@@ -11,11 +11,6 @@ namespace Backend.Tests
     /// <summary>Set-up shared by the receipt and transfer tests.</summary>
     internal static class Receipt
     {
-        public static string NewId(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         public static string Scalar(string sql)
         {
             return Convert.ToString(Db.Query(sql).Rows[0][0]);
@@ -59,7 +54,7 @@ namespace Backend.Tests
         [Fact]
         public void ReceiptLineIsFoundByItsListsSelectionAndAudit()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string txn = Receipt.Header(ws, "ZRCP");
 
@@ -82,7 +77,7 @@ namespace Backend.Tests
         [Fact]
         public void ReviewsAnswerSuccessForAStoredLineAndErrorWhenRefused()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string txn = Receipt.Header(ws, "ZRCP");
             string dtl = repo.InsertDataPmsStudyProductDetails(Receipt.Line(ws, txn, product, batch, "ZRCP", "4", "5"));
@@ -104,7 +99,7 @@ namespace Backend.Tests
         [Fact]
         public void TransactionLineStoresTheHoldFlagAsGiven()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string txn = Receipt.Header(ws, "ZQM");
             PmsStudyProductReceiptDTO dto = Receipt.Line(ws, txn, product, batch, "ZQM", "3", "5");
@@ -121,7 +116,7 @@ namespace Backend.Tests
         [Fact]
         public void KitReceiptTakesTheKitProcedureAndGetsItsKitAfterGRN()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string txn = Receipt.Header(ws, "ZRCP");
             PmsStudyProductReceiptDTO dto = Receipt.Line(ws, txn, product, batch, "ZRCP", "2", "5");
@@ -138,7 +133,7 @@ namespace Backend.Tests
         [Fact]
         public void DocumentIsStoredThenMarkedDeleted()
         {
-            string doc = Receipt.NewId("DOC-");
+            string doc = Db.NewId("DOC-");
             repo.InsertProductReciptDocuments(new List<DTOUploadFileData> { new DTOUploadFileData { vDocId = doc, vDocName = "coa.pdf", cSaveContinueFlag = "S", DataOpMode = "1" } });
             Assert.Equal("N", Receipt.Scalar("SELECT cStatusIndi FROM ProductReceiptDocuments WHERE vDocId = '" + doc + "'"));
 
@@ -149,7 +144,7 @@ namespace Backend.Tests
         [Fact]
         public void LookupsReturnTheStoredRowsTheirFiltersSelect()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string quarantine = Receipt.StorageType("Quarantine", ws);
             Db.Query("INSERT INTO Online_TransporterMst (vTransporterName, cStatusIndi) VALUES ('T-" + ws + "', 'N')");
@@ -164,7 +159,7 @@ namespace Backend.Tests
         [Fact]
         public void WorkflowRightsOfADocTypeAndUserType()
         {
-            string doc = Receipt.NewId("D");
+            string doc = Db.NewId("D");
             Db.Query("INSERT INTO WorkflowWiseRights (vDocTypeCode, vUserTypeCode, iStageCode, vStageName, cStatusIndi) VALUES ('" + doc + "', 'QA', '2', 'QA review', 'N')");
 
             DataTable rights = repo.GetPmsProductReceiptWorkflowRights(new PmsStudyProductReceiptDTO { vDocTypeCode = doc, vUserTypeCode = "QA" });

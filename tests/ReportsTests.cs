@@ -25,7 +25,7 @@ namespace Backend.Tests
         // A receipt of 3 saved ten days ago and one of 4 saved now, each keeping 1 retention sample.
         private (string, string, string, string, string) OldAndNewReceipt(string docType)
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string old = Receipt.Header(ws, docType), now = Receipt.Header(ws, docType);
             foreach (var (txn, qty) in new[] { (old, "3"), (now, "4") })
@@ -67,7 +67,7 @@ namespace Backend.Tests
         [Fact]
         public void MovementAndTransactionReportsListTheLinesSavedInsideTheRange()
         {
-            string doc = Receipt.NewId("D");
+            string doc = Db.NewId("D");
             Db.Query("INSERT INTO DocTypeMst (vDocTypeCode, vDocTypeName, cStatusIndi) VALUES ('" + doc + "', 'Receipt " + doc + "', 'N'), ('" + doc + "X', 'Gone', 'D')");
             var (ws, _, _, old, now) = OldAndNewReceipt(doc);
 
@@ -85,7 +85,7 @@ namespace Backend.Tests
         [Fact]
         public void StockAndAccountabilityReportsFollowTheStockMoves()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             receipts.InsertDataPmsStudyProductDetails(Receipt.Line(ws, Receipt.Header(ws, "ZRCP"), product, batch, "ZRCP", "10", "5"));
             PmsStudyProductReceiptDTO move = Receipt.Line(ws, Receipt.Header(ws, "ZIST"), product, batch, "ZIST", "3", "5");
@@ -109,7 +109,7 @@ namespace Backend.Tests
         [Fact]
         public void WeeklyPendingKitsAreTheOpenVisitsWithoutADispensedKit()
         {
-            string ws = Receipt.NewId("WS-"), subject = "S-" + ws;
+            string ws = Db.NewId("WS-"), subject = "S-" + ws;
             new PmsRecordSaveRepository().Save_SubjectMaster(new PMSRandomizationDTO { vWorkSpaceId = ws, vSubjectID = subject, vSiteNo = "IN-1", iModifyBy = "5", cStatusIndi = "N", DATAMODE = "1" });
             new PmsRecordFetchRepository().Proc_GetNextVisitName(new PMSRandomizationDTO { vWorkSpaceId = ws, vSubjectID = subject, vRandomizationNo = "R01", cIsAllowNextVisit = "Y" });
 
@@ -125,7 +125,7 @@ namespace Backend.Tests
         [Fact]
         public void StorageAreasAreThoseOfTheFirstQuarantineOrPrimeType()
         {
-            string loc = Receipt.NewId("LC-");
+            string loc = Db.NewId("LC-");
             new PmsStorageTypeRepository().InsertStorageTypeRepo(new PmsStorageTypeDTO { vLocationCode = loc, vStorageType = "Prime", iModifyBy = "1", cStatusIndi = "N", DATAOPMODE = "1" });
             string type = new PmsStorageTypeRepository().GetStroageTypeRepo(loc).Rows[0]["nStorageTypeID"].ToString();
             new PmsStorageAreaRepository().InsertEditStorageAreaRepo(new PmsStorageAreaDTO { nStorageLocationNo = "1", nStorageTypeId = type, vStorageAreaName = "Shelf", vLocationCode = loc, DATAOPMODE = "1" });

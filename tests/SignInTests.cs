@@ -9,11 +9,6 @@ namespace Backend.Tests
 {
     public class SignInTests
     {
-        internal static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         /// <summary>Saves a user through the user master; gives back its iUserId.</summary>
         internal static string SaveUser(string login, string typeCode, string password, string location = null)
         {
@@ -28,7 +23,7 @@ namespace Backend.Tests
         [Fact]
         public void LoginAuthentication_ComparesTheEncryptedPassword_AndLooksUpTheIdWithout()
         {
-            string login = Unique("u-");
+            string login = Db.NewId("u-");
             string id = SaveUser(login, "0002", "Secret#1");
             PmsLoginMstRepository repo = new PmsLoginMstRepository();
             foreach (Func<LoginDetails, DataTable> signIn in new Func<LoginDetails, DataTable>[] { repo.LoginAuthentication, repo.LoginAuthentication_2MFA })
@@ -45,7 +40,7 @@ namespace Backend.Tests
         [Fact]
         public void GetProfileAndGetUser_ReadTheSavedProfiles()
         {
-            string login = Unique("p-"), a = Unique("T"), b = Unique("T");
+            string login = Db.NewId("p-"), a = Db.NewId("T"), b = Db.NewId("T");
             Db.Query("INSERT INTO UserTypeMst VALUES ('" + a + "', 'Zeta'), ('" + b + "', 'Alpha')");
             string idA = SaveUser(login, a, "x"), idB = SaveUser(login, b, "x");
             PmsLoginMstRepository repo = new PmsLoginMstRepository();
@@ -60,7 +55,7 @@ namespace Backend.Tests
         public void LoginFailures_AreCountedAndRead()
         {
             PmsLoginMstRepository repo = new PmsLoginMstRepository();
-            LoginDetails details = new LoginDetails { vUserName = Unique("f-"), vUserTypeCode = "0001", vIPAddress = "host-a" };
+            LoginDetails details = new LoginDetails { vUserName = Db.NewId("f-"), vUserTypeCode = "0001", vIPAddress = "host-a" };
             Assert.Empty(repo.ValidateBlockedData(details).Rows);
             repo.AssingLoginFailureDetails(details);
             details.vIPAddress = null;
@@ -73,7 +68,7 @@ namespace Backend.Tests
         [Fact]
         public void SaveUserLoginDetails_StoresLoginThenLogout()
         {
-            string id = SaveUser(Unique("l-"), "0001", "x");
+            string id = SaveUser(Db.NewId("l-"), "0001", "x");
             PmsLoginMstRepository repo = new PmsLoginMstRepository();
             repo.save_UserLoginDetails(new LoginDetails { iUserId = id, vIPAddress = "host-b", vUserAgent = "agent", DataopMode = "1" });
             DataRow logout = repo.save_UserLoginDetails(new LoginDetails { iUserId = id, vGUID = "0", DataopMode = "2" }).Rows[0];
@@ -85,7 +80,7 @@ namespace Backend.Tests
         [Fact]
         public void GetUserLocation_ListsLocationsByName()
         {
-            string code = Unique("L");
+            string code = Db.NewId("L");
             Db.Query("INSERT INTO LocationMst (vLocationCode, vLocationName, cLocationType, cStatusIndi) VALUES ('" + code + "1', 'Zz " + code + "', 'L', 'N'), ('" + code + "2', 'Aa " + code + "', 'L', 'N')");
             var mine = new PmsLoginMstRepository().GetUserLocation("").Rows.Cast<DataRow>().Where(r => r["vLocationName"].ToString().EndsWith(code));
             Assert.Equal(new[] { code + "2", code + "1" }, mine.Select(r => r["vLocationCode"].ToString()));
@@ -94,14 +89,14 @@ namespace Backend.Tests
         [Fact]
         public void OneTimeCodeAndSmsSettings_AreReadForTheUser()
         {
-            string login = Unique("o-"), location = Unique("S");
+            string login = Db.NewId("o-"), location = Db.NewId("S");
             string id = SaveUser(login, "0001", "x", location);
             PmsLoginMstRepository repo = new PmsLoginMstRepository();
             repo.Insert_Otp(id, "123456");
             DataRow otp = repo.GetUserOTPInfo(login).Rows[0];
             Assert.Equal("123456", otp["OTP"]);
             Assert.Equal(10, Math.Round(((DateTime)otp["dEndTime"] - (DateTime)otp["dStartTime"]).TotalMinutes));
-            Assert.Throws<IndexOutOfRangeException>(() => repo.GetUserOTPInfo(Unique("none-")));
+            Assert.Throws<IndexOutOfRangeException>(() => repo.GetUserOTPInfo(Db.NewId("none-")));
 
             Db.Query("INSERT INTO SmsInfoMst (vSMSLocationCode, vSMSApiUrl, cStatusIndi) VALUES ('" + location + "', 'sms/" + location + "', 'N')");
             Assert.Equal("sms/" + location, repo.GetSmsDetails(login, "0001").Rows[0]["vSMSApiUrl"]);
@@ -110,7 +105,7 @@ namespace Backend.Tests
         [Fact]
         public void ChangePassword_ReplacesTheStoredPassword()
         {
-            string login = Unique("c-");
+            string login = Db.NewId("c-");
             string id = SaveUser(login, "0001", "Old#1");
             PmsRecordFetchRepository fetch = new PmsRecordFetchRepository();
             Assert.True(fetch.CheckOldPassword(id, "0001", "Old#1"));

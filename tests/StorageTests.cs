@@ -21,7 +21,7 @@ namespace Backend.Tests
         [Fact]
         public void StorageTypesAndAreasAreSavedEditedListedAndAudited()
         {
-            string loc = MastersTests.Unique("LC-"), name = MastersTests.Unique("Store-");
+            string loc = Db.NewId("LC-"), name = Db.NewId("Store-");
             PmsStorageTypeRepository types = new PmsStorageTypeRepository();
             types.InsertStorageTypeRepo(new PmsStorageTypeDTO { vLocationCode = loc, vStorageType = "Quarantine", iModifyBy = "1", cStatusIndi = "N", DATAOPMODE = "1" });
             string typeId = types.GetStroageTypeRepo(loc).Rows[0]["nStorageTypeID"].ToString();
@@ -53,7 +53,7 @@ namespace Backend.Tests
         [Fact]
         public void StorageLocationIsInsertedEditedAndInactivated()
         {
-            string loc = MastersTests.Unique("LC-"), name = MastersTests.Unique("Store-");
+            string loc = Db.NewId("LC-"), name = Db.NewId("Store-");
             string no = NewStorageLocation(loc, name);
             PmsStorageLCNRepository repo = new PmsStorageLCNRepository();
             Assert.Equal("Storage Location updated Successfully.", repo.InsertDataPmsStorageLocation(new PmsStorageLocationDTO
@@ -70,10 +70,10 @@ namespace Backend.Tests
         [Fact]
         public void UserRightsGivenAndEditedShowInBothRightsLists()
         {
-            string user = MastersTests.Unique("user-");
+            string user = Db.NewId("user-");
             Db.Query("INSERT INTO USERMST (vUserName) VALUES ('" + user + "')");
             int userNo = Convert.ToInt32(Db.Query("SELECT iUserId FROM USERMST WHERE vUserName = '" + user + "'").Rows[0][0]);
-            string locationNo = NewStorageLocation(MastersTests.Unique("LC-"), MastersTests.Unique("Store-"));
+            string locationNo = NewStorageLocation(Db.NewId("LC-"), Db.NewId("Store-"));
             PmsStorageLCNRepository repo = new PmsStorageLCNRepository();
 
             // A blank withdrawn date is stored as 1900-01-01, no withdrawal.
@@ -93,7 +93,7 @@ namespace Backend.Tests
         [Fact]
         public void LocationMasterListsOnlyActiveLocationsOfTypeL()
         {
-            string code = MastersTests.Unique("LC-");
+            string code = Db.NewId("LC-");
             Db.Query("INSERT INTO LocationMst (vLocationCode, cLocationType, cStatusIndi) VALUES ('" + code + "', 'L', 'N'), ('" + code + "', 'L', 'D'), ('" + code + "', 'S', 'N')");
             DataRow location = Assert.Single(new PmsStorageLCNRepository().GetAllStorageLocationMst().AsEnumerable(), r => r["vLocationCode"].ToString() == code);
             Assert.Equal("N", location["cStatusIndi"]);
@@ -102,7 +102,7 @@ namespace Backend.Tests
         [Fact]
         public void TransporterIsAddedEditedAndCancelledWithItsAuditTrail()
         {
-            string loc = MastersTests.Unique("LC-");
+            string loc = Db.NewId("LC-");
             PmsTransporterRepository repo = new PmsTransporterRepository();
             Assert.Equal("Transporter saved Successfully", repo.InsertDataPmsTransporter(new PmsTransporterDTO
                 { vTransporterName = "Fast Freight", vTransportType = "Road", iModifyBy = "1", vLocationCode = loc }));

@@ -16,12 +16,7 @@ namespace Backend.Tests
     {
         private readonly PmsRecordSaveRepository save = new PmsRecordSaveRepository();
         private readonly PmsRecordFetchRepository fetch = new PmsRecordFetchRepository();
-        private readonly string ws = "WS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        private static string[] Column(DataTable t, string name)
-        {
-            return t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[name])).ToArray();
-        }
+        private readonly string ws = Db.NewId("WS-");
 
         [Fact]
         public void DesignSavedEditedAndReadBackWithItsProjectType()
@@ -38,7 +33,7 @@ namespace Backend.Tests
             save.Save_StudyProductDesign(new List<StudyProductDesignDTO> { design });
 
             DataTable rows = fetch.Proc_GetStudyProductDesignMst(design);
-            Assert.Equal(new[] { no }, Column(rows, "nStudyProductDesignMstNo"));
+            Assert.Equal(new[] { no }, Db.Column(rows, "nStudyProductDesignMstNo"));
             Assert.Equal("edited", rows.Rows[0]["vRemarks"]);
             Assert.Equal(0, rows.Rows[0]["iExpiryDays"]);
 
@@ -60,9 +55,9 @@ namespace Backend.Tests
             save.Save_TreatmentTypeMapping(new List<TreatmentTypeMappingDTO> { mapping });
 
             DataTable audit = fetch.Proc_GetTreatmentTypeMappingAuditTrail(mapping).Tables[0];
-            Assert.Equal(new[] { "1", "2" }, Column(audit, "DataopMode"));
-            Assert.Equal(new[] { "2", "3" }, Column(audit, "iQty"));
-            Assert.Equal(new[] { mapping.nTreatmentTypeNo, mapping.nTreatmentTypeNo }, Column(audit, "nTreatmentTypeNo"));
+            Assert.Equal(new[] { "1", "2" }, Db.Column(audit, "DataopMode"));
+            Assert.Equal(new[] { "2", "3" }, Db.Column(audit, "iQty"));
+            Assert.Equal(new[] { mapping.nTreatmentTypeNo, mapping.nTreatmentTypeNo }, Db.Column(audit, "nTreatmentTypeNo"));
         }
 
         [Fact]
@@ -74,7 +69,7 @@ namespace Backend.Tests
                 vDescription = master, vUserTypeCodeReadOnly = "0024,0031", vUserTypeCodeEmail = "0024", cActiveFlag = "Y"
             });
             DataTable rows = fetch.GetStudyProductViewUserTypeCode(master);
-            Assert.Equal(new[] { "0024,0031" }, Column(rows, "vUserTypeCodeReadOnly"));
+            Assert.Equal(new[] { "0024,0031" }, Db.Column(rows, "vUserTypeCodeReadOnly"));
         }
 
         [Fact]
@@ -85,20 +80,20 @@ namespace Backend.Tests
             string child = ws + "-C";
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vPIName, cParentChildIndi) VALUES ('" + ws + "', '" + users + "', 'P'), ('" + child + "', '0', 'C')");
 
-            Assert.Contains(ws, Column(fetch.AllParentProject(new GeneralDTO { cParentChildIndi = "P" }).Tables[0], "vWorkSpaceId"));
-            Assert.DoesNotContain(child, Column(fetch.AllParentProject(new GeneralDTO { cParentChildIndi = "P" }).Tables[0], "vWorkSpaceId"));
-            Assert.Contains(child, Column(fetch.AllParentProject(new GeneralDTO()).Tables[0], "vWorkSpaceId"));
+            Assert.Contains(ws, Db.Column(fetch.AllParentProject(new GeneralDTO { cParentChildIndi = "P" }).Tables[0], "vWorkSpaceId"));
+            Assert.DoesNotContain(child, Db.Column(fetch.AllParentProject(new GeneralDTO { cParentChildIndi = "P" }).Tables[0], "vWorkSpaceId"));
+            Assert.Contains(child, Db.Column(fetch.AllParentProject(new GeneralDTO()).Tables[0], "vWorkSpaceId"));
 
             Assert.Equal(1, fetch.PrincipalInvestigatorWorkSpaceMst(new GeneralDTO { vWorkSpaceId = ws }).Rows.Count);
             Assert.Equal(0, fetch.PrincipalInvestigatorWorkSpaceMst(new GeneralDTO { vWorkSpaceId = child }).Rows.Count);
-            string[] investigators = Column(fetch.PrincipalInvestigator(), "iUserId");
+            string[] investigators = Db.Column(fetch.PrincipalInvestigator(), "iUserId");
             Assert.Contains(users, investigators);
             Assert.DoesNotContain(deleted, investigators);
 
             string study = Convert.ToString(Db.Query("INSERT INTO StudyMst (nParentStudyNo) VALUES (0); SELECT LAST_INSERT_ID()").Rows[0][0]);
             string site = Convert.ToString(Db.Query("INSERT INTO StudyMst (nParentStudyNo) VALUES (" + study + "); SELECT LAST_INSERT_ID()").Rows[0][0]);
             DataSet parent = save.Proc_GetParentStudy(new PmsStudyMasterDTO { nStudyNo = site });
-            Assert.Equal(new[] { study }, Column(parent.Tables[0], "nStudyNo"));
+            Assert.Equal(new[] { study }, Db.Column(parent.Tables[0], "nStudyNo"));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Backend.Tests
     {
         private readonly PmsRecordSaveRepository save = new PmsRecordSaveRepository();
         private readonly PmsRecordFetchRepository fetch = new PmsRecordFetchRepository();
-        private readonly string ws = "WS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string ws = Db.NewId("WS-");
 
         private static DataSet RandomizationTable(string ws, params string[] formulationTypes)
         {
@@ -34,11 +34,6 @@ namespace Backend.Tests
             return ds;
         }
 
-        private static string[] Column(DataTable t, string name)
-        {
-            return t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[name])).ToArray();
-        }
-
         [Fact]
         public void RandomizationRowsSavedThenMappedToAProductType()
         {
@@ -50,8 +45,8 @@ namespace Backend.Tests
             });
 
             DataTable rows = fetch.RandomizationDetailData(new GeneralDTO { vWorkSpaceId = ws });
-            Assert.Equal(new[] { "T", "R" }, Column(rows, "vFormulationType"));
-            Assert.Equal(new[] { "7", "0" }, Column(rows, "nProductTypeID"));
+            Assert.Equal(new[] { "T", "R" }, Db.Column(rows, "vFormulationType"));
+            Assert.Equal(new[] { "7", "0" }, Db.Column(rows, "nProductTypeID"));
         }
 
         [Fact]
@@ -92,9 +87,9 @@ namespace Backend.Tests
             {
                 vWorkSpaceID = ws, iPeriod = "1", vRandomizationFromCode = "R01", vRandomizationToCode = "R02", iDose = "1", cDoseFlag = "Y"
             };
-            Assert.Equal(new[] { "B1", "B2", "B4" }, Column(fetch.Proc_GetGenrateIPLabelMatrix(matrix).Tables[0], "vDosingBarCode"));
+            Assert.Equal(new[] { "B1", "B2", "B4" }, Db.Column(fetch.Proc_GetGenrateIPLabelMatrix(matrix).Tables[0], "vDosingBarCode"));
             matrix.cDoseFlag = "N";
-            Assert.Equal(new[] { "B1", "B2", "B3", "B4" }, Column(fetch.Proc_GetGenrateIPLabelMatrix(matrix).Tables[0], "vDosingBarCode"));
+            Assert.Equal(new[] { "B1", "B2", "B3", "B4" }, Db.Column(fetch.Proc_GetGenrateIPLabelMatrix(matrix).Tables[0], "vDosingBarCode"));
 
             DataTable count = fetch.Proc_GetDoubleBlindedCOUNT(new IMPDispensePlanDTO { vWorkSpaceID = ws, vRandomizationCode = "R01" });
             Assert.Equal("2", Convert.ToString(count.Rows[0][0]));
@@ -119,24 +114,24 @@ namespace Backend.Tests
             enrol.DATAMODE = "2";
             save.Save_SubjectMaster(enrol);
             DataTable history = fetch.GetScreeningAuditTrail(new AuditTrailScreeningDTO { vSubjectID = subject });
-            Assert.Equal(new[] { "AR", "AKR" }, Column(history, "vInitials"));
+            Assert.Equal(new[] { "AR", "AKR" }, Db.Column(history, "vInitials"));
 
             PMSRandomizationDTO visit = new PMSRandomizationDTO { vWorkSpaceId = ws, vSubjectID = subject, vRandomizationNo = "R01", cIsAllowNextVisit = "Y" };
             Assert.Equal("Visit 1", fetch.Proc_GetNextVisitName(visit).Rows[0]["vVisit"]);
             visit.cIsAllowNextVisit = "N";
             Assert.Equal("Visit 2", fetch.Proc_GetNextVisitName(visit).Rows[0]["vVisit"]);
-            Assert.Equal(new[] { "Visit 1" }, Column(fetch.Proc_GetPreviousVisitData(visit), "vVisit"));
+            Assert.Equal(new[] { "Visit 1" }, Db.Column(fetch.Proc_GetPreviousVisitData(visit), "vVisit"));
 
             PMSRandomizationDTO cancel = new PMSRandomizationDTO { vWorkSpaceId = ws, vSubjectID = subject, vVisit = "Visit 1", vRemark = "missed", iModifyBy = "5" };
             string requestNo = fetch.Proc_CancelPatientVisit(cancel);
             Assert.NotEqual("", requestNo);
-            Assert.Equal(new[] { "C" }, Column(fetch.Proc_GetPreviousVisitData(visit), "cStatusIndi"));
+            Assert.Equal(new[] { "C" }, Db.Column(fetch.Proc_GetPreviousVisitData(visit), "cStatusIndi"));
             Assert.Equal("Visit 1", fetch.Proc_GetNextVisitName(visit).Rows[0]["vVisit"]);
 
             PMSRandomizationDTO audit = new PMSRandomizationDTO { vWorkSpaceId = ws, vSubjectID = subject, vVisit = "Visit 1" };
-            Assert.Equal(new[] { "1", "3" }, Column(fetch.Proc_AuditTrailOfSubject(audit), "DataopMode"));
+            Assert.Equal(new[] { "1", "3" }, Db.Column(fetch.Proc_AuditTrailOfSubject(audit), "DataopMode"));
             audit.DATAMODE = "3";
-            Assert.Equal(new[] { requestNo }, Column(fetch.Proc_AuditTrailOfSubject(audit), "nRequestNo"));
+            Assert.Equal(new[] { requestNo }, Db.Column(fetch.Proc_AuditTrailOfSubject(audit), "nRequestNo"));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Backend.Tests
         [Fact]
         public void StockReceivedEditedMovedAndCancelledIsSeenByCheckAvailableStock()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string quarantine = Receipt.StorageType("Quarantine", ws);
             string prime = Receipt.StorageType("Prime", ws);
@@ -56,8 +56,8 @@ namespace Backend.Tests
         [Fact]
         public void DispatchIsReadBackForItsDestination()
         {
-            string ws = Receipt.NewId("WS-");
-            string to = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
+            string to = Db.NewId("WS-");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId) VALUES ('" + ws + "'), ('" + to + "')");
             Db.Query("INSERT IGNORE INTO DocTypeMst (vDocTypeCode, vDocTypeName, cStatusIndi) VALUES ('ZSTN', 'Stock transfer note', 'N')");
             var (product, batch) = Receipt.ProductAndBatch(ws);
@@ -78,7 +78,7 @@ namespace Backend.Tests
         [Fact]
         public void QualityCheckWaitsForQAThenListsTheMovement()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             string quarantine = Receipt.StorageType("Quarantine", ws);
             string prime = Receipt.StorageType("Prime", ws);
@@ -108,7 +108,7 @@ namespace Backend.Tests
         [Fact]
         public void UnusedIMPEntryIsReadBackWithItsDefaults()
         {
-            string ws = Receipt.NewId("WS-");
+            string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             var unused = new PmsUnUsedIMPRepository();
 

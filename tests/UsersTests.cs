@@ -14,7 +14,7 @@ namespace Backend.Tests
         [Fact]
         public void InsertUserMasterData_DefaultsBlankFields_EditsAndDeletes()
         {
-            string login = Unique("m-");
+            string login = Db.NewId("m-");
             PmsUserMasterRepository users = new PmsUserMasterRepository();
             DataRow saved = users.InsertUserMasterData(new PmsUserMaster { vLoginName = login, vLoginPass = "P#1", DATAOPMODE = "1" }).Rows[0];
             Assert.Equal(new object[] { "0001", "0001", "N", 1, "A" },
@@ -34,7 +34,7 @@ namespace Backend.Tests
         [Fact]
         public void PmsUserMaster_ListsTheStudyProducts()
         {
-            string ws = Unique("WS-");
+            string ws = Db.NewId("WS-");
             Db.Query("INSERT INTO StudyProductMst (vWorkSpaceId) VALUES ('" + ws + "')");
             Assert.Contains(new PmsUserMasterRepository().PmsUserMaster().Rows.Cast<DataRow>(), r => r["vWorkSpaceId"].ToString() == ws);
         }
@@ -42,7 +42,7 @@ namespace Backend.Tests
         [Fact]
         public void UserActivity_IsSavedAndReported()
         {
-            string id = SaveUser(Unique("a-"), "0001", "x"), study = Unique("S");
+            string id = SaveUser(Db.NewId("a-"), "0001", "x"), study = Db.NewId("S");
             PmsSiteMasterRepository site = new PmsSiteMasterRepository();
             PmsGet_UserActivity query = new PmsGet_UserActivity { iUserId = id, vStudyCode = study };
             Assert.Equal("", site.Get_UserActivity(query));
@@ -60,7 +60,7 @@ namespace Backend.Tests
         [Fact]
         public void OperationsAndRoleMatrix_MakeTheProfileMenu()
         {
-            string code = Unique("O"), type = Unique("R");
+            string code = Db.NewId("O"), type = Db.NewId("R");
             PmsOperationMasterRepository operations = new PmsOperationMasterRepository();
             Assert.Equal("Operation details saved successfully.", operations.save_OperationMaster(new PmsOperationMasterDTO { vOperationCode = code, vOperationName = "Receipt", iSeqNo = "2", cStatusIndi = "N", DATAOPMODE = "1" }));
             new PmsRoleOperationMatrixRepository().save_RoleOperationMatrix(new PmsRoleOperationMatrixDTO { vUserTypeCode = type, vOperationCode = code });
@@ -75,13 +75,13 @@ namespace Backend.Tests
         [Fact]
         public void Scopes_GiveTheUsersProjects()
         {
-            string ws = Unique("WS-"), project = Unique("PRJ-");
+            string ws = Db.NewId("WS-"), project = Db.NewId("PRJ-");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo) VALUES ('" + ws + "', '" + project + "')");
             PmsScopeMaterRepository scopes = new PmsScopeMaterRepository();
             string scopeNo = scopes.Insert_UpdateScopeMaster(new PmsScopeMasterDTO { vScopeValues = ws, vScopeValuesText = project, DATAOPMODE = "1" });
             Assert.Equal("1", scopes.GetScopeWiseProject().Rows.Cast<DataRow>().Single(r => r["nScopeNo"].ToString() == scopeNo)["vScopeName"]);
 
-            string user = new PmsUserMasterRepository().InsertUserMasterData(new PmsUserMaster { vLoginName = Unique("s-"), nScopeNo = scopeNo, DATAOPMODE = "1" }).Rows[0]["iUserId"].ToString();
+            string user = new PmsUserMasterRepository().InsertUserMasterData(new PmsUserMaster { vLoginName = Db.NewId("s-"), nScopeNo = scopeNo, DATAOPMODE = "1" }).Rows[0]["iUserId"].ToString();
             PmsGeneralRepository general = new PmsGeneralRepository();
             Assert.Equal(ws, general.GetScopeWiseProject(user, project.Substring(4)).Rows[0]["vWorkSpaceId"]);
             Assert.Equal(ws, general.GetScopeWiseProjectForStudy(user, "").Rows[0]["vWorkSpaceId"]);
@@ -94,8 +94,8 @@ namespace Backend.Tests
         [Fact]
         public void EmailSetup_GivesTheAddressesOfATransaction()
         {
-            string ws = Unique("WS-"), type = Unique("E"), loginA = Unique("e-");
-            string a = SaveUser(loginA, type, "x"), b = SaveUser(Unique("e-"), type, "x");
+            string ws = Db.NewId("WS-"), type = Db.NewId("E"), loginA = Db.NewId("e-");
+            string a = SaveUser(loginA, type, "x"), b = SaveUser(Db.NewId("e-"), type, "x");
             PmsGeneralReportRepository report = new PmsGeneralReportRepository();
             Assert.Equal(2, report.GetUserNameProfileWise(new GeneralEmailDTO { vUserTypeCode = type }).Rows.Count);
 
@@ -110,7 +110,7 @@ namespace Backend.Tests
         [Fact]
         public void SetProject_IsStoredAndUpdated_AndTheLocationTimeRead()
         {
-            string id = SaveUser(Unique("w-"), "0001", "x"), ws = Unique("WS-");
+            string id = SaveUser(Db.NewId("w-"), "0001", "x"), ws = Db.NewId("WS-");
             PmsGeneralRepository general = new PmsGeneralRepository();
             string no = general.Insert_SetProjectMst(new SetProjectDTO { vWorkSpaceId = ws, vProjectNo = "P-1", iUserId = id, DATAOPMODE = "1" }).Rows[0]["nSetProjectNo"].ToString();
             general.Insert_SetProjectMst(new SetProjectDTO { nSetProjectNo = no, vWorkSpaceId = ws, vProjectNo = "P-2", iUserId = id, DATAOPMODE = "2" });

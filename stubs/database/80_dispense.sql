@@ -223,16 +223,12 @@ BEGIN
       AND p.nProductTypeID = nProductTypeID AND b.nStudyProductBatchNo = nBatchNo;
 END //
 
--- PmsGetInfoForCombinational: the product batch that a combinational entry is made for.
+-- PmsGetInfoForCombinational: the product batch that a combinational entry is made for, as the
+-- outer label read gives it.
 CREATE OR REPLACE PROCEDURE Proc_GetInfoForCombinational(IN vWorkSpaceId VARCHAR(50),
     IN nProductNo VARCHAR(50), IN nProductTypeID VARCHAR(50), IN nBatchNo VARCHAR(50))
 BEGIN
-    SELECT p.vWorkSpaceId, p.nProductTypeID, p.nProductNo, p.vProductName,
-           b.nStudyProductBatchNo AS nBatchNo, b.vBatchLotNo, b.dExpDate
-    FROM StudyProductMst p
-    JOIN StudyProductBatchMst b ON b.nProductNo = p.nProductNo
-    WHERE p.vWorkSpaceId = vWorkSpaceId AND p.nProductNo = nProductNo
-      AND p.nProductTypeID = nProductTypeID AND b.nStudyProductBatchNo = nBatchNo;
+    CALL Proc_GetInfoFromOuterLabel(vWorkSpaceId, nProductNo, nProductTypeID, nBatchNo);
 END //
 
 -- InsertCombinationalInfo: stores a kit's combinational quantity (insert), or changes the one
