@@ -4,18 +4,6 @@
 -- reasons, periods and documents. Each save keeps a copy of the changed row in an audit table
 -- that the audit-trail reads list.
 
--- Shared tables: the columns these jobs read.
-ALTER TABLE LocationMst ADD COLUMN IF NOT EXISTS vLocationCode VARCHAR(200);
-ALTER TABLE LocationMst ADD COLUMN IF NOT EXISTS cLocationType VARCHAR(200);
-ALTER TABLE LocationMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
-ALTER TABLE USERMST ADD COLUMN IF NOT EXISTS vUserName VARCHAR(200);
-
--- Operations belong to the operation master's jobs; the reasons read their codes.
-CREATE TABLE IF NOT EXISTS OperationMst (vOperationCode VARCHAR(50) PRIMARY KEY);
-ALTER TABLE OperationMst ADD COLUMN IF NOT EXISTS vOperationCode VARCHAR(50);
-ALTER TABLE OperationMst ADD COLUMN IF NOT EXISTS vOperationName VARCHAR(200);
-ALTER TABLE OperationMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
-
 CREATE OR REPLACE VIEW View_GetOperationCode AS
 SELECT o.vOperationCode, o.vOperationName FROM OperationMst o WHERE IFNULL(o.cStatusIndi, '') <> 'D';
 

@@ -15,14 +15,12 @@
 --                               cStatusIndi is not 'D'.
 
 -- Shared tables (00_shared.sql): the columns these jobs write and read.
-ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS vDocTypeCode VARCHAR(200);
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS vRemark VARCHAR(200);
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS iModifyBy INT;
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS dModifyOn DATETIME;
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS cSaveContinueFlag VARCHAR(200);
-ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS cTransferIndi VARCHAR(200);
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS nProductTypeID INT;
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS dTransactionDate DATETIME;
 
@@ -107,16 +105,11 @@ ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cStatusIndi VARC
 
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nTransactionNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nTransactionDtlNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vDocTypeCode VARCHAR(200);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cTransferIndi VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cAddSub VARCHAR(200);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nProductNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStudyProductBatchNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStorageLocationNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vStorageArea VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iStockQty INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iSalableClStockQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iNonSalableClStockQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iRetentionQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iVerificationQty INT;
@@ -130,38 +123,11 @@ ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iModifyBy INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS dModifyOn DATETIME;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
 
--- Products and batches (the products group's tables): the columns read here.
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductName VARCHAR(200);
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS nProductTypeID INT;
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS nProductNo INT;
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vBatchLotNo VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dExpDate DATETIME;
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS cSaveContinueFlag VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
-
 -- Read by PmsProductReceiptRepository.GetBatchLotNoRepo (whose T-SQL CONVERT MariaDB rejects).
 CREATE OR REPLACE VIEW View_StudyProductBatchMst AS
     SELECT b.nStudyProductBatchNo, b.vWorkSpaceId, b.nProductNo, p.vProductName, b.vBatchLotNo,
         b.dExpDate, b.cSaveContinueFlag, b.cStatusIndi
     FROM StudyProductBatchMst b LEFT JOIN StudyProductMst p ON p.nProductNo = b.nProductNo;
-
--- Other groups' tables read by the lookups here (storage types and areas, transporters: the
--- masters group; protocol details: the products group).
-CREATE TABLE IF NOT EXISTS StorageTypeMst (nStorageTypeId INT AUTO_INCREMENT PRIMARY KEY);
-ALTER TABLE StorageTypeMst ADD COLUMN IF NOT EXISTS vStorageType VARCHAR(200);
-ALTER TABLE StorageTypeMst ADD COLUMN IF NOT EXISTS vLocationCode VARCHAR(200);
-ALTER TABLE StorageTypeMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(10);
-CREATE TABLE IF NOT EXISTS StorageAreaMst (nStorageAreaNo INT AUTO_INCREMENT PRIMARY KEY);
-ALTER TABLE StorageAreaMst ADD COLUMN IF NOT EXISTS nStorageLocationNo INT;
-ALTER TABLE StorageAreaMst ADD COLUMN IF NOT EXISTS vStorageAreaName VARCHAR(200);
-ALTER TABLE StorageAreaMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(10);
-CREATE TABLE IF NOT EXISTS Online_TransporterMst (nTransporterNo INT AUTO_INCREMENT PRIMARY KEY);
-ALTER TABLE Online_TransporterMst ADD COLUMN IF NOT EXISTS vTransporterName VARCHAR(200);
-ALTER TABLE Online_TransporterMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(10);
-CREATE TABLE IF NOT EXISTS workspaceprotocoldetail (vWorkSpaceId VARCHAR(50) PRIMARY KEY);
-ALTER TABLE workspaceprotocoldetail ADD COLUMN IF NOT EXISTS vProjectNo VARCHAR(200);
 
 -- Document types (dispatch, and the transaction report).
 CREATE TABLE IF NOT EXISTS DocTypeMst (vDocTypeCode VARCHAR(50) PRIMARY KEY);

@@ -8,10 +8,6 @@
 -- workspace. Date parameters arrive as text ('14-Dec-2026', '2026-12-14', with or without a
 -- time); a range compares days and is open at a blank end.
 
--- Read by the retention report: the day until which a batch's retention samples are kept (the
--- products group's batch save stores it).
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dRetentionDate VARCHAR(50);
-
 -- The day a date text names, NULL for a blank one.
 CREATE OR REPLACE FUNCTION Report_Day(v VARCHAR(50)) RETURNS DATE
 RETURN COALESCE(STR_TO_DATE(NULLIF(v, ''), '%d-%b-%Y'), DATE(NULLIF(v, '')));

@@ -6,12 +6,6 @@
 -- Shared and other groups' tables: the columns read here.
 ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS vPIName VARCHAR(200);
 ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS cParentChildIndi VARCHAR(200);
-ALTER TABLE USERMST ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
-ALTER TABLE USERMST ADD COLUMN IF NOT EXISTS vUserTypeCode VARCHAR(200);
-
--- The study and site master (Insert_StudyMst): a site row names its study in nParentStudyNo.
-CREATE TABLE IF NOT EXISTS StudyMst (nStudyNo INT AUTO_INCREMENT PRIMARY KEY);
-ALTER TABLE StudyMst ADD COLUMN IF NOT EXISTS nParentStudyNo INT;
 
 -- ---------------------------------------------------------------------------------------------
 -- Randomization: the treatments (formulation types) of a study's randomization schedule, each

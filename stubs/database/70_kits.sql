@@ -3,36 +3,8 @@
 -- kit activation with its audit, and the IMP outer label read.
 
 -- Shared tables: the columns these jobs read and write.
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS nProductTypeID INT;
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductName VARCHAR(200);
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductStrength VARCHAR(200);
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductForm VARCHAR(200);
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vStorageCondition VARCHAR(200);
-
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS nProductNo INT;
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vBatchLotNo VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dMfgDate DATETIME;
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dExpDate DATETIME;
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vLabelClaim VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vManufacturedBy VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vDescriptionOnPack VARCHAR(200);
-
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nTransactionNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vDocTypeCode VARCHAR(200);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cTransferIndi VARCHAR(200);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nProductNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStudyProductBatchNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vKitNo VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nKitTypeNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nKitCreationNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iStockQty INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iSalableClStockQty INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vStorageArea VARCHAR(200);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iModifyBy INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS dModifyOn DATETIME;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cStatusIndi VARCHAR(200);
 
 -- This group's tables.
 CREATE TABLE StudyProductKitTypeMst (

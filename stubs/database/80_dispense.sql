@@ -3,18 +3,8 @@
 -- with their audit) and line clearance (checklists by accordion section, with their audit).
 
 -- Shared tables: the columns that these jobs read.
-ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS ParentWorkspaceId VARCHAR(50);
 ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS iNoOfPeriods INT;
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS nProductTypeID INT;
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductName VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS nProductNo INT;
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS vBatchLotNo VARCHAR(200);
-ALTER TABLE StudyProductBatchMst ADD COLUMN IF NOT EXISTS dExpDate DATETIME;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStudyProductBatchNo INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vWorkSpaceId VARCHAR(50);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cLocationIndicator VARCHAR(200);
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iSalableClStockQty INT;
 
 -- The activities (nodes) of a study's periods, with the day and dose they dose on.
 CREATE TABLE WorkSpaceNodeDetail (
