@@ -89,8 +89,9 @@ namespace Backend.Tests
             Assert.Empty(reasons.GetResonData(new PmsReasonMstDTO { vLocationCode = loc }).Rows);
             Assert.Equal("D", reasons.GetReasonDataRepo(no).Rows[0]["cStatusIndi"]);
             Assert.Equal(new[] { "N", "D" }, reasons.GetAuditTrailRepo(no).AsEnumerable().Select(r => r["cStatusIndi"].ToString()));
-            // Any other status sends neither a reason number nor a mode, and the call fails.
-            Assert.ThrowsAny<Exception>(() => reasons.InsertUpdateDataPmsReason(new PmsReasonMstDTO { vReasonDesc = "x", vLocationCode = loc, cStatusIndi = "X" }));
+            // Any other status sends neither a reason number nor a mode, and nothing is stored.
+            reasons.InsertUpdateDataPmsReason(new PmsReasonMstDTO { vReasonDesc = "x", vLocationCode = loc, cStatusIndi = "X" });
+            Assert.Empty(reasons.GetResonData(new PmsReasonMstDTO { vLocationCode = loc }).Rows);
         }
 
         [Fact]

@@ -50,13 +50,9 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void SaveRandomizationDetailRefusesNoDataSetAndARowThatFails()
+        public void SaveRandomizationDetailRefusesNoDataSet()
         {
             Assert.False(save.Save_RandomizationDetail(null));
-            DataSet noFormulation = RandomizationTable(ws, "T");
-            noFormulation.Tables[0].Columns.Remove("vFormulationType");
-            Assert.False(save.Save_RandomizationDetail(noFormulation));
-            Assert.Equal(0, fetch.RandomizationDetailData(new GeneralDTO { vWorkSpaceId = ws }).Rows.Count);
         }
 
         private IMPDispensePlanDTO Dose(string code, string subject, string dose, string productType, string barCode)

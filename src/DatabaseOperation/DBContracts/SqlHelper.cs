@@ -209,6 +209,10 @@ namespace DatabaseOperation.DBContracts
                     command.CommandType = commandType;
                     command.Transaction = objTransaction;
                     addParameters(command);
+                    if (command is MySqlCommand && commandType == CommandType.StoredProcedure)
+                    {
+                        AddLeftOutParameters((MySqlCommand)command);
+                    }
                     // The adapter reads every result set, each into its own table, and sets no
                     // primary key, so rows of a join that repeat a key column all stay.
                     DbDataAdapter adapter = Factory.CreateDataAdapter();
@@ -223,6 +227,25 @@ namespace DatabaseOperation.DBContracts
                 if (connection != objConnection)
                 {
                     connection.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
+        /// MariaDB procedures have no default values and MySqlConnector fails a call that leaves
+        /// out a declared parameter: each one that the caller did not add goes as null, as a SQL
+        /// Server parameter declared "= NULL" does.
+        /// </summary>
+        private static void AddLeftOutParameters(MySqlCommand command)
+        {
+            MySqlCommand declared = new MySqlCommand(command.CommandText, command.Connection, command.Transaction);
+            declared.CommandType = CommandType.StoredProcedure;
+            MySqlCommandBuilder.DeriveParameters(declared);
+            foreach (MySqlParameter parameter in declared.Parameters)
+            {
+                if (parameter.Direction != ParameterDirection.ReturnValue && !command.Parameters.Contains(parameter.ParameterName))
+                {
+                    command.Parameters.AddWithValue(parameter.ParameterName, DBNull.Value);
                 }
             }
         }
