@@ -84,23 +84,26 @@ namespace Backend.Tests
             string ws = Db.NewId("WS-"), to = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
             Db.Query("UPDATE StudyProductMst SET nProductTypeID = 3 WHERE nProductNo = " + product);
-            string txn = Receipt.Header(ws, "ZSTN");
+            string txn = Receipt.Header(ws, "ZSTN", h => h.vDocumentNo = "DN-" + ws);
             PmsStudyProductReceiptDTO line = Receipt.Line(ws, txn, product, batch, "ZSTN", "5", "5");
             line.vToWorkSpaceId = to;
             line.cAddSub = "S";
             string dtl = receipts.InsertDataPmsStudyProductDetails(line);
 
             DataRow document = Assert.Single(general.GetRefDocumentNo(new ProjectDetailDTO { vWorkSpaceId = to, vDocTypeCode = "ZSTN" }).AsEnumerable());
-            Assert.Equal(txn, document["vDocumentNo"]);
+            Assert.Equal("DN-" + ws, document["vDocumentNo"]);
             Assert.Empty(general.GetRefDocumentNo(new ProjectDetailDTO { vWorkSpaceId = to, vDocTypeCode = "ZRE2" }).Rows);
-            DataRow sent = Assert.Single(general.GetDispatchDetails(new PmsStudyProductReceiptDTO { vToWorkSpaceId = to, vDocumentNo = txn }).AsEnumerable());
+            DataRow sent = Assert.Single(general.GetDispatchDetails(new PmsStudyProductReceiptDTO { vToWorkSpaceId = to, vDocumentNo = "DN-" + ws }).AsEnumerable());
             Assert.Equal(dtl, sent["nTransactionDtlNo"].ToString());
-            Assert.Empty(general.GetDispatchDetails(new PmsStudyProductReceiptDTO { vToWorkSpaceId = to, vDocumentNo = txn, cTransferIndi = "K" }).Rows);
+            Assert.Empty(general.GetDispatchDetails(new PmsStudyProductReceiptDTO { vToWorkSpaceId = to, vDocumentNo = "DN-" + ws, cTransferIndi = "K" }).Rows);
 
             DataRow transfer = Assert.Single(general.Proc_GetTransferQtyForReceipt(new PmsStudyProductReceiptDTO { vWorkSpaceId = to, nProductTypeID = "3" }).AsEnumerable());
             Assert.Equal(5, System.Convert.ToInt32(transfer["iTransferQty"]));
             // No rows: null.
             Assert.Null(general.Proc_GetTransferQtyForReceipt(new PmsStudyProductReceiptDTO { vWorkSpaceId = to, nProductTypeID = "4" }));
+            // Once the site has received it, the dispatch is no longer listed.
+            Receipt.Header(to, "ZRCP", h => h.nRefDocNo = txn);
+            Assert.Null(general.Proc_GetTransferQtyForReceipt(new PmsStudyProductReceiptDTO { vWorkSpaceId = to, nProductTypeID = "3" }));
         }
     }
 }

@@ -28,12 +28,11 @@ namespace Backend.Tests
             return Scalar("INSERT INTO StorageTypeMst (vStorageType, vLocationCode, cStatusIndi) VALUES ('" + name + "', '" + locationCode + "', 'N'); SELECT LAST_INSERT_ID();");
         }
 
-        public static string Header(string ws, string docType)
+        public static string Header(string ws, string docType, Action<PmsStudyProductReceiptDTO> set = null)
         {
-            return new PmsProductReceiptRepository().InsertDataPmsStudyProductHeader(new PmsStudyProductReceiptDTO
-            {
-                vWorkSpaceId = ws, vDocTypeCode = docType, vRemark = "hdr", iModifyBy = "7"
-            });
+            PmsStudyProductReceiptDTO header = new PmsStudyProductReceiptDTO { vWorkSpaceId = ws, vDocTypeCode = docType, vRemark = "hdr", iModifyBy = "7" };
+            set?.Invoke(header);
+            return new PmsProductReceiptRepository().InsertDataPmsStudyProductHeader(header);
         }
 
         public static PmsStudyProductReceiptDTO Line(string ws, string txn, string product, string batch, string docType, string qty, string location)
@@ -56,7 +55,7 @@ namespace Backend.Tests
         {
             string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
-            string txn = Receipt.Header(ws, "ZRCP");
+            string txn = Receipt.Header(ws, "ZRCP", h => { h.vDocumentNo = "GRN/7"; h.vReceivedFrom = "Depot"; h.dReceiptDate = "2026-03-05"; });
 
             string dtl = repo.InsertDataPmsStudyProductDetails(Receipt.Line(ws, txn, product, batch, "ZRCP", "12", "5"));
 
@@ -68,8 +67,8 @@ namespace Backend.Tests
             Assert.Equal("hdr", line["vHdrRemark"]);
             DataRow archive = repo.ProductArchiveDataRepository(new ProjectDetailDTO { vWorkSpaceId = ws, vDocTypeCode = "ZARC", iUserID = "7" }).Rows[0];
             Assert.Equal(12, Convert.ToInt32(archive["iSalableClStockQty"]));
-            DataTable audit = repo.GetProductReceiptAuditRepository(txn);
-            Assert.Equal(ws, audit.Rows.Cast<DataRow>().Single()["vWorkSpaceId"]);
+            DataRow audit = repo.GetProductReceiptAuditRepository(txn).Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { ws, "GRN/7", "Depot", new DateTime(2026, 3, 5) }, new[] { "vWorkSpaceId", "vDocumentNo", "vReceivedFrom", "dReceiptDate" }.Select(c => audit[c]));
             // A stage filter leaves out the lines of other stages.
             Assert.Empty(repo.ProductReceiptDataRepository(new ProjectDetailDTO { vWorkSpaceId = ws, vDocTypeCode = "ZRCP", iStageCode = "2" }).Rows);
         }
@@ -133,12 +132,13 @@ namespace Backend.Tests
         [Fact]
         public void DocumentIsStoredThenMarkedDeleted()
         {
-            string doc = Db.NewId("DOC-");
-            repo.InsertProductReciptDocuments(new List<DTOUploadFileData> { new DTOUploadFileData { vDocId = doc, vDocName = "coa.pdf", cSaveContinueFlag = "S", DataOpMode = "1" } });
-            Assert.Equal("N", Receipt.Scalar("SELECT cStatusIndi FROM ProductReceiptDocuments WHERE vDocId = '" + doc + "'"));
+            string doc = Db.NewId("DOC-"), dtl = new Random().Next(100000000, int.MaxValue).ToString();
+            repo.InsertProductReciptDocuments(new List<DTOUploadFileData> { new DTOUploadFileData { vDocId = doc, nTransactionDtlNo = int.Parse(dtl), vDocName = "coa.pdf", cSaveContinueFlag = "S", DataOpMode = "1" } });
+            Assert.Equal("coa.pdf", repo.PmsDocumentsRepository(new Request { Data = dtl }).Rows.Cast<DataRow>().Single()["vDocName"]);
 
-            repo.DeleteProductReciptDocuments(new DTOUploadFileData { vDocId = doc, DataOpMode = "3" });
-            Assert.Equal("D", Receipt.Scalar("SELECT cStatusIndi FROM ProductReceiptDocuments WHERE vDocId = '" + doc + "'"));
+            repo.DeleteProductReciptDocuments(new DTOUploadFileData { vDocId = doc, DataOpMode = "3", vRemark = "wrong file" });
+            Assert.Empty(repo.PmsDocumentsRepository(new Request { Data = dtl }).Rows);
+            Assert.Equal("wrong file", Receipt.Scalar("SELECT vRemark FROM ProductReceiptDocuments WHERE vDocId = '" + doc + "'"));
         }
 
         [Fact]

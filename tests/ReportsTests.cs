@@ -22,12 +22,12 @@ namespace Backend.Tests
             return t.AsEnumerable().Where(r => (string)r["vWorkSpaceId"] == ws).Select(r => r[name].ToString()).ToArray();
         }
 
-        // A receipt of 3 saved ten days ago and one of 4 saved now, each keeping 1 retention sample.
+        // A receipt of 3 received ten days ago and one of 4 received now, each keeping 1 retention sample.
         private (string, string, string, string, string) OldAndNewReceipt(string docType)
         {
             string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
-            string old = Receipt.Header(ws, docType), now = Receipt.Header(ws, docType);
+            string old = Receipt.Header(ws, docType, h => h.dReceiptDate = DateTime.Today.AddDays(-10).ToString("yyyy-MM-dd")), now = Receipt.Header(ws, docType);
             foreach (var (txn, qty) in new[] { (old, "3"), (now, "4") })
             {
                 PmsStudyProductReceiptDTO line = Receipt.Line(ws, txn, product, batch, docType, qty, "5");
@@ -35,7 +35,6 @@ namespace Backend.Tests
                 line.vStorageArea = "A1";
                 receipts.InsertDataPmsStudyProductDetails(line);
             }
-            Db.Query("UPDATE StudyProductTransactionHdr SET dTransactionDate = NOW() - INTERVAL 10 DAY WHERE nTransactionNo = " + old);
             return (ws, product, batch, old, now);
         }
 
@@ -100,6 +99,7 @@ namespace Backend.Tests
             Assert.Equal(new[] { "5:3", "6:3" }, stock.AsEnumerable().Select(r => r["nStorageLocationNo"] + ":" + r["iSalableClStockQty"]));
             DataTable sameStock = new PmsStockReportRepository().GetStockReportDetail(new PmsStockReportDTO { vWorkSpaceId = ws, nBatchNo = batch, dFromDate = From, dTodate = To });
             Assert.Equal(2, sameStock.Rows.Count);
+            Assert.Empty(new PmsStockReportRepository().GetStockReportDetail(new PmsStockReportDTO { vWorkSpaceId = ws, dTodate = From }).Rows);
             Assert.Empty(reports.GetStockReportDetail(new GeneralReportDTO { vWorkSpaceId = ws, nProductNo = product + "0" }).Rows);
 
             DataRow account = Assert.Single(reports.GetAccountabilityReportRepository(new GeneralReportDTO { vWorkSpaceId = ws }).AsEnumerable());

@@ -63,14 +63,15 @@ namespace Backend.Tests
             var (product, batch) = Receipt.ProductAndBatch(ws);
             var dispatch = new PmsProductDispatchRepository();
             Assert.Contains(dispatch.GetDocTypeRepository().Rows.Cast<DataRow>(), r => (string)r["vDocTypeCode"] == "ZSTN");
-            PmsStudyProductReceiptDTO line = Receipt.Line(ws, Receipt.Header(ws, "ZSTN"), product, batch, "ZSTN", "5", "1");
+            PmsStudyProductReceiptDTO line = Receipt.Line(ws, Receipt.Header(ws, "ZSTN", h => h.vSendTo = "Site A"), product, batch, "ZSTN", "5", "1");
             line.vToWorkSpaceId = to;
             line.cAddSub = "S";
             string dtl = receipts.InsertDataPmsStudyProductDetails(line);
 
-            DataRow listed = dispatch.GetProductDispatchData(new ProjectDispatchDTO { vWorkSpaceId = ws, vDocTypeCode = "ZSTN", vToWorkSpaceId = to, cTransferIndi = "" }).Rows.Cast<DataRow>().Single();
+            DataRow listed = dispatch.GetProductDispatchData(new ProjectDispatchDTO { vWorkSpaceId = ws, vDocTypeCode = "ZSTN", vToWorkSpaceId = to, cTransferIndi = "", vSendTo = "Site A" }).Rows.Cast<DataRow>().Single();
             Assert.Equal(dtl, listed["nTransactionDtlNo"].ToString());
             Assert.Empty(dispatch.GetProductDispatchData(new ProjectDispatchDTO { vWorkSpaceId = ws, vDocTypeCode = "ZSTN", vToWorkSpaceId = "WS-other" }).Rows);
+            Assert.Empty(dispatch.GetProductDispatchData(new ProjectDispatchDTO { vWorkSpaceId = ws, vDocTypeCode = "ZSTN", vSendTo = "Site B" }).Rows);
             DataTable destinations = dispatch.GetToProjectNoRepository(new ProjectDispatchDTO { vWorkSpaceId = ws, vToWorkSpaceId = to }).Tables[0];
             Assert.Equal(to, destinations.Rows.Cast<DataRow>().Single()["vWorkSpaceId"]);
         }

@@ -24,10 +24,33 @@ ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS cSaveContinueFla
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS nProductTypeID INT;
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS dTransactionDate DATETIME;
 
-CREATE TABLE StudyProductTransactionHdrAudit (nAuditNo INT AUTO_INCREMENT PRIMARY KEY, nTransactionNo INT,
-    vWorkSpaceId VARCHAR(50), vDocTypeCode VARCHAR(200), vRemark VARCHAR(200), cSaveContinueFlag VARCHAR(200),
-    cTransferIndi VARCHAR(200), nProductTypeID INT, iModifyBy INT, dModifyOn DATETIME, cStatusIndi VARCHAR(200),
-    DataopMode INT);
+-- What the receipt header save sends besides (free-text dates kept as given).
+ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS nStorageLocationNo INT,
+    ADD COLUMN IF NOT EXISTS vReceivedFrom VARCHAR(200), ADD COLUMN IF NOT EXISTS vShipmentNo VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS nRefDocNo INT, ADD COLUMN IF NOT EXISTS cTransactionType VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vSendReceivedName VARCHAR(200), ADD COLUMN IF NOT EXISTS dReceiptDate DATETIME,
+    ADD COLUMN IF NOT EXISTS vDiscrepanciesNoted VARCHAR(500), ADD COLUMN IF NOT EXISTS iPeriod INT,
+    ADD COLUMN IF NOT EXISTS vOtherTransportName VARCHAR(200), ADD COLUMN IF NOT EXISTS nTransporterNo INT,
+    ADD COLUMN IF NOT EXISTS vSendTo VARCHAR(200), ADD COLUMN IF NOT EXISTS vToWorkSpaceId VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS nCarton INT, ADD COLUMN IF NOT EXISTS vDocumentNo VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vLrNo VARCHAR(200), ADD COLUMN IF NOT EXISTS dLrDate VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS vDispatchDocNo VARCHAR(200), ADD COLUMN IF NOT EXISTS dDispatchDocDate VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS vConditionofPackRecd VARCHAR(500), ADD COLUMN IF NOT EXISTS vRemark1 VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vReceiptRefNo VARCHAR(200), ADD COLUMN IF NOT EXISTS nKitTypeNo INT,
+    ADD COLUMN IF NOT EXISTS cReceiptType VARCHAR(200), ADD COLUMN IF NOT EXISTS cImpProductType VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS ActualRecdDate VARCHAR(50), ADD COLUMN IF NOT EXISTS MinMax_Temp VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vTempRequirement VARCHAR(200), ADD COLUMN IF NOT EXISTS vPlanedDate DATETIME,
+    ADD COLUMN IF NOT EXISTS vSiteStaffMember VARCHAR(200), ADD COLUMN IF NOT EXISTS vContactPersonName VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vContactPersonNumber VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vDeclarationOfConfirmation VARCHAR(500), ADD COLUMN IF NOT EXISTS vEmailAddress VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vDataLoggerId VARCHAR(200), ADD COLUMN IF NOT EXISTS vDataloggerStartTime DATETIME,
+    ADD COLUMN IF NOT EXISTS vTemperaturestartData VARCHAR(200), ADD COLUMN IF NOT EXISTS vStorageCondition VARCHAR(200),
+    ADD COLUMN IF NOT EXISTS vSpecificinstruction VARCHAR(500), ADD COLUMN IF NOT EXISTS vStoredtemperature VARCHAR(200);
+
+-- Each save of a header, as it then stood, with its DataopMode.
+CREATE TABLE StudyProductTransactionHdrAudit AS
+    SELECT h.*, 0 AS DataopMode FROM StudyProductTransactionHdr h WHERE 1 = 0;
+ALTER TABLE StudyProductTransactionHdrAudit ADD COLUMN nAuditNo INT AUTO_INCREMENT PRIMARY KEY FIRST;
 
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS nTransactionNo INT;
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS nSrNo INT;
@@ -150,10 +173,14 @@ CREATE TABLE UnusedIMPDtl (nUnusedIMPNo INT AUTO_INCREMENT PRIMARY KEY, vWorkSpa
     cTransferIndi VARCHAR(200), vKitNo VARCHAR(200), vStudyProductLabelNo VARCHAR(200),
     iNoOfContainers VARCHAR(50), vUnit VARCHAR(200), iModifyBy INT, dModifyOn DATETIME, cStatusIndi VARCHAR(10));
 
--- The lines of the transactions with their header's date and remark and the product and batch
--- names: what the line lists below select from.
+-- The lines of the transactions with their header's date, remark, addressee and document number
+-- and the product and batch names: what the line lists below select from. A line's day
+-- (dReceiptDate) is its header's receipt date, or the save time when it has none; a header
+-- without a document number goes by its transaction number.
 CREATE OR REPLACE VIEW View_StudyProductTransactionLines AS
-    SELECT d.*, h.dTransactionDate, h.vRemark AS vHdrRemark, p.vProductName, b.vBatchLotNo
+    SELECT d.*, h.dTransactionDate, IFNULL(h.dReceiptDate, h.dTransactionDate) AS dReceiptDate,
+        h.vRemark AS vHdrRemark, h.vSendTo,
+        IFNULL(NULLIF(h.vDocumentNo, ''), CAST(h.nTransactionNo AS CHAR)) AS vDocumentNo, p.vProductName, b.vBatchLotNo
     FROM StudyProductTransactionDtl d
     LEFT JOIN StudyProductTransactionHdr h ON h.nTransactionNo = d.nTransactionNo
     LEFT JOIN StudyProductMst p ON p.nProductNo = d.nProductNo
@@ -162,26 +189,60 @@ CREATE OR REPLACE VIEW View_StudyProductTransactionLines AS
 DELIMITER //
 
 -- Called by PmsProductReceiptRepository.InsertDataPmsStudyProductHeader and by
--- PmsRecordSaveRepository.Save_StudyProductKitCreationDtl and Save_StudyProductLabelCreationDtl:
--- only the parameters that all three pass (the stand-in's client fails a call that leaves out a
--- declared one). None passes a key, so every call stores a new header; returns its nTransactionNo.
+-- PmsRecordSaveRepository.Save_StudyProductKitCreationDtl and Save_StudyProductLabelCreationDtl
+-- (which send only some of these): mode 1 stores a new header, mode 2 writes header nTransactionNo
+-- anew, mode 3 marks it 'D'; each save is kept in the audit. Returns the header's nTransactionNo.
 CREATE OR REPLACE PROCEDURE Insert_StudyProductTransactionHdr(
-    IN vWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200), IN vRemark VARCHAR(200),
-    IN iModifyBy VARCHAR(50), IN cStatusIndi VARCHAR(200), IN DataopMode INT,
-    IN cSaveContinueFlag VARCHAR(200), IN cTransferIndi VARCHAR(200), IN nProductTypeID VARCHAR(50))
+    IN vWorkSpaceId VARCHAR(50), IN nStorageLocationNo INT, IN vReceivedFrom VARCHAR(200),
+    IN vShipmentNo VARCHAR(200), IN nRefDocNo INT, IN cTransactionType VARCHAR(200),
+    IN vSendReceivedName VARCHAR(200), IN dReceiptDate VARCHAR(50), IN nTransactionNo INT,
+    IN dTransactionDate VARCHAR(50), IN vDiscrepanciesNoted VARCHAR(500), IN vDocTypeCode VARCHAR(200),
+    IN iPeriod INT, IN vRemark VARCHAR(200), IN iModifyBy VARCHAR(50), IN dModifyOn VARCHAR(50),
+    IN cStatusIndi VARCHAR(200), IN vOtherTransportName VARCHAR(200), IN nTransporterNo INT,
+    IN nProductTypeID VARCHAR(50), IN vSendTo VARCHAR(200), IN vToWorkSpaceId VARCHAR(50), IN nCarton INT,
+    IN vDocumentNo VARCHAR(200), IN vLrNo VARCHAR(200), IN dLrDate VARCHAR(50), IN vDispatchDocNo VARCHAR(200),
+    IN dDispatchDocDate VARCHAR(50), IN DataopMode INT, IN cSaveContinueFlag VARCHAR(200),
+    IN vConditionofPackRecd VARCHAR(500), IN vRemark1 VARCHAR(200), IN vReceiptRefNo VARCHAR(200),
+    IN cTransferIndi VARCHAR(200), IN nKitTypeNo INT, IN cReceiptType VARCHAR(200),
+    IN cImpProductType VARCHAR(200), IN ActualRecdDate VARCHAR(50), IN MinMax_Temp VARCHAR(200),
+    IN vTempRequirement VARCHAR(200), IN vPlanedDate DATETIME, IN vSiteStaffMember VARCHAR(200),
+    IN vContactPersonName VARCHAR(200), IN vContactPersonNumber VARCHAR(200),
+    IN vDeclarationOfConfirmation VARCHAR(500), IN vEmailAddress VARCHAR(200), IN vDataLoggerId VARCHAR(200),
+    IN vDataloggerStartTime DATETIME, IN vTemperaturestartData VARCHAR(200), IN vStorageCondition VARCHAR(200),
+    IN vSpecificinstruction VARCHAR(500), IN vStoredtemperature VARCHAR(200))
 BEGIN
-    DECLARE nNew INT;
-    INSERT INTO StudyProductTransactionHdr (vWorkSpaceId, vDocTypeCode, vRemark, iModifyBy, dModifyOn,
-        cStatusIndi, cSaveContinueFlag, cTransferIndi, nProductTypeID, dTransactionDate)
-    VALUES (vWorkSpaceId, vDocTypeCode, vRemark, CAST(iModifyBy AS INT), NOW(), IFNULL(cStatusIndi, ''),
-        cSaveContinueFlag, cTransferIndi, CAST(nProductTypeID AS INT), NOW());
-    SET nNew = LAST_INSERT_ID();
-    INSERT INTO StudyProductTransactionHdrAudit (nTransactionNo, vWorkSpaceId, vDocTypeCode, vRemark,
-        cSaveContinueFlag, cTransferIndi, nProductTypeID, iModifyBy, dModifyOn, cStatusIndi, DataopMode)
-    SELECT h.nTransactionNo, h.vWorkSpaceId, h.vDocTypeCode, h.vRemark, h.cSaveContinueFlag, h.cTransferIndi,
-        h.nProductTypeID, h.iModifyBy, h.dModifyOn, h.cStatusIndi, DataopMode
-    FROM StudyProductTransactionHdr h WHERE h.nTransactionNo = nNew;
-    SELECT nNew AS nTransactionNo;
+    DECLARE nNo INT DEFAULT IF(DataopMode = 1, NULL, NULLIF(nTransactionNo, 0));
+    IF DataopMode >= 3 THEN
+        UPDATE StudyProductTransactionHdr h SET h.cStatusIndi = 'D', h.iModifyBy = CAST(iModifyBy AS INT),
+            h.dModifyOn = NOW()
+        WHERE h.nTransactionNo = nNo;
+    ELSE
+        -- REPLACE: a new row (mode 1, key NULL), or row nTransactionNo written anew (mode 2).
+        REPLACE INTO StudyProductTransactionHdr (nTransactionNo, vWorkSpaceId, nStorageLocationNo, vReceivedFrom,
+            vShipmentNo, nRefDocNo, cTransactionType, vSendReceivedName, dReceiptDate, dTransactionDate,
+            vDiscrepanciesNoted, vDocTypeCode, iPeriod, vRemark, iModifyBy, dModifyOn, cStatusIndi,
+            vOtherTransportName, nTransporterNo, nProductTypeID, vSendTo, vToWorkSpaceId, nCarton, vDocumentNo,
+            vLrNo, dLrDate, vDispatchDocNo, dDispatchDocDate, cSaveContinueFlag, vConditionofPackRecd, vRemark1,
+            vReceiptRefNo, cTransferIndi, nKitTypeNo, cReceiptType, cImpProductType, ActualRecdDate,
+            MinMax_Temp, vTempRequirement, vPlanedDate, vSiteStaffMember, vContactPersonName,
+            vContactPersonNumber, vDeclarationOfConfirmation, vEmailAddress, vDataLoggerId,
+            vDataloggerStartTime, vTemperaturestartData, vStorageCondition, vSpecificinstruction,
+            vStoredtemperature)
+        VALUES (nNo, vWorkSpaceId, nStorageLocationNo, vReceivedFrom, vShipmentNo, nRefDocNo, cTransactionType,
+            vSendReceivedName, COALESCE(STR_TO_DATE(dReceiptDate, '%d-%b-%Y %H:%i'), CAST(dReceiptDate AS DATETIME)),
+            NOW(), vDiscrepanciesNoted, vDocTypeCode, iPeriod, vRemark, CAST(iModifyBy AS INT), NOW(),
+            IFNULL(cStatusIndi, ''), vOtherTransportName, nTransporterNo, CAST(nProductTypeID AS INT), vSendTo,
+            vToWorkSpaceId, nCarton, vDocumentNo, vLrNo, dLrDate, vDispatchDocNo, dDispatchDocDate,
+            cSaveContinueFlag, vConditionofPackRecd, vRemark1, vReceiptRefNo, cTransferIndi, nKitTypeNo,
+            cReceiptType, cImpProductType, ActualRecdDate, MinMax_Temp, vTempRequirement, vPlanedDate,
+            vSiteStaffMember, vContactPersonName, vContactPersonNumber, vDeclarationOfConfirmation, vEmailAddress,
+            vDataLoggerId, vDataloggerStartTime, vTemperaturestartData, vStorageCondition, vSpecificinstruction,
+            vStoredtemperature);
+        SET nNo = IFNULL(nNo, LAST_INSERT_ID());
+    END IF;
+    INSERT INTO StudyProductTransactionHdrAudit SELECT NULL, h.*, DataopMode
+    FROM StudyProductTransactionHdr h WHERE h.nTransactionNo = nNo;
+    SELECT nNo AS nTransactionNo;
 END //
 
 -- PmsProductReceiptRepository.GetProductReceiptAuditRepository: the stored changes of a header.
@@ -369,17 +430,20 @@ BEGIN
     SELECT 1;
 END //
 
--- InsertProductReciptDocuments (mode 1) and DeleteProductReciptDocuments (mode 3, by vDocId): only
--- the parameters both pass, so a stored document keeps its id and user, not its line or name.
+-- InsertProductReciptDocuments (mode 1: stores a document of a receipt line) and
+-- DeleteProductReciptDocuments (mode 3, by vDocId: marks it 'D' with the remark).
 CREATE OR REPLACE PROCEDURE Insert_ProductReceiptDocuments(
-    IN iModifyBy INT, IN vDocId VARCHAR(200), IN DataopMode INT)
+    IN vWorkSpaceId VARCHAR(50), IN vDocType VARCHAR(200), IN iModifyBy INT, IN vAttachment VARCHAR(500),
+    IN vDocName VARCHAR(200), IN vDocId VARCHAR(200), IN nDocNo INT, IN nTransactionDtlNo INT,
+    IN cSaveContinueFlag VARCHAR(10), IN vRemark VARCHAR(200), IN DataopMode INT)
 BEGIN
     IF DataopMode = 1 THEN
-        INSERT INTO ProductReceiptDocuments (vDocId, iModifyBy, dModifyOn, cStatusIndi)
-        VALUES (vDocId, iModifyBy, NOW(), 'N');
+        INSERT INTO ProductReceiptDocuments (vDocId, nTransactionDtlNo, vWorkSpaceId, vDocType, vDocName,
+            vAttachment, iModifyBy, dModifyOn, cStatusIndi)
+        VALUES (vDocId, nTransactionDtlNo, vWorkSpaceId, vDocType, vDocName, vAttachment, iModifyBy, NOW(), 'N');
     ELSE
         UPDATE ProductReceiptDocuments d SET d.cStatusIndi = IF(DataopMode >= 3, 'D', d.cStatusIndi),
-            d.iModifyBy = iModifyBy, d.dModifyOn = NOW()
+            d.vRemark = vRemark, d.iModifyBy = iModifyBy, d.dModifyOn = NOW()
         WHERE d.vDocId = vDocId;
     END IF;
     SELECT 1;
@@ -475,8 +539,7 @@ BEGIN
 END //
 
 -- PmsProductDispatchRepository.GetProductDispatchData: the dispatch lines of a workspace and
--- document type, to one workspace and of one transfer kind when given. (vSendTo reaches only the
--- header save, which can't store it here: it filters nothing.)
+-- document type, to one workspace, of one transfer kind and sent to one addressee when given.
 CREATE OR REPLACE PROCEDURE Proc_GetProductDispatchData(
     IN iUserId VARCHAR(50), IN vWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200),
     IN vToWorkSpaceId VARCHAR(50), IN cTransferIndi VARCHAR(200), IN vSendTo VARCHAR(200))
@@ -485,6 +548,7 @@ BEGIN
     WHERE l.vWorkSpaceId = vWorkSpaceId AND l.vDocTypeCode = vDocTypeCode AND IFNULL(l.cStatusIndi, '') <> 'D'
         AND (IFNULL(vToWorkSpaceId, '') = '' OR l.vToWorkSpaceId = vToWorkSpaceId)
         AND (IFNULL(cTransferIndi, '') = '' OR l.cTransferIndi = cTransferIndi)
+        AND (IFNULL(vSendTo, '') = '' OR l.vSendTo = vSendTo)
     ORDER BY l.nTransactionNo, l.nTransactionDtlNo;
 END //
 

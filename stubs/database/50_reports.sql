@@ -6,7 +6,8 @@
 -- A line brings stock in when it has no destination (nToStorageLocationNo) and cAddSub is not
 -- 'S'; it takes stock out when cAddSub is 'S'; a line with a destination moves stock inside the
 -- workspace. Date parameters arrive as text ('14-Dec-2026', '2026-12-14', with or without a
--- time); a range compares days and is open at a blank end.
+-- time); a range compares days and is open at a blank end. A line is dated by its header's
+-- receipt date (dReceiptDate of the lines view).
 
 -- The day a date text names, NULL for a blank one.
 CREATE OR REPLACE FUNCTION Report_Day(v VARCHAR(50)) RETURNS DATE
@@ -81,25 +82,27 @@ BEGIN
 END //
 
 -- Proc_GetTransferQtyForReceipt: the lines that other workspaces sent to this one, of products
--- of that type (of any, when 0 or blank), with the quantity sent.
+-- of that type (of any, when 0 or blank), with the quantity sent, until a receipt header of this
+-- workspace names their transaction as its reference document (nRefDocNo).
 CREATE OR REPLACE PROCEDURE Proc_GetTransferQtyForReceipt(IN vWorkSpaceId VARCHAR(50), IN nProductTypeID VARCHAR(50))
 BEGIN
     SELECT l.nTransactionNo, l.nTransactionDtlNo, l.vWorkSpaceId AS vFromWorkSpaceId, l.vDocTypeCode,
-        l.dTransactionDate, l.nProductNo, l.vProductName, p.nProductTypeID, l.nStudyProductBatchNo,
+        l.vDocumentNo, l.dTransactionDate, l.nProductNo, l.vProductName, p.nProductTypeID, l.nStudyProductBatchNo,
         l.vBatchLotNo, l.dExpiryDate, l.vUnit, l.iSalableClStockQty AS iTransferQty
     FROM View_StudyProductTransactionLines l
     LEFT JOIN StudyProductMst p ON p.nProductNo = l.nProductNo
     WHERE l.vToWorkSpaceId = vWorkSpaceId AND IFNULL(l.cStatusIndi, '') <> 'D'
       AND (IFNULL(nProductTypeID, '') IN ('', '0') OR p.nProductTypeID = CAST(nProductTypeID AS INT))
+      AND NOT EXISTS (SELECT 1 FROM StudyProductTransactionHdr r WHERE r.vWorkSpaceId = vWorkSpaceId
+                      AND r.nRefDocNo = l.nTransactionNo AND IFNULL(r.cStatusIndi, '') <> 'D')
     ORDER BY l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
 -- GetRefDocumentNo: the documents (transactions) of that type (of any, when blank) that sent
--- stock to the workspace; the stand-in keeps no document number, so vDocumentNo is the
--- transaction number.
+-- stock to the workspace, with their document numbers.
 CREATE OR REPLACE PROCEDURE Proc_GetRefDocumentNo(IN vToWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200))
 BEGIN
-    SELECT l.nTransactionNo, CAST(l.nTransactionNo AS CHAR) AS vDocumentNo, MAX(l.vWorkSpaceId) AS vWorkSpaceId,
+    SELECT l.nTransactionNo, MAX(l.vDocumentNo) AS vDocumentNo, MAX(l.vWorkSpaceId) AS vWorkSpaceId,
         MAX(l.vDocTypeCode) AS vDocTypeCode, MAX(l.dTransactionDate) AS dTransactionDate
     FROM View_StudyProductTransactionLines l
     WHERE l.vToWorkSpaceId = vToWorkSpaceId AND IFNULL(l.cStatusIndi, '') <> 'D'
@@ -108,20 +111,20 @@ BEGIN
     ORDER BY l.nTransactionNo;
 END //
 
--- GetDispatchDetails: the lines of document vDocumentNo (a transaction number) sent to the
--- workspace, of one transfer indicator when given.
+-- GetDispatchDetails: the lines of document vDocumentNo sent to the workspace, of one transfer
+-- indicator when given.
 CREATE OR REPLACE PROCEDURE Proc_GetDispatchDetails(
     IN vToWorkSpaceId VARCHAR(50), IN vDocumentNo VARCHAR(50), IN iUserId INT, IN cTransferIndi VARCHAR(200))
 BEGIN
     SELECT l.* FROM View_StudyProductTransactionLines l
-    WHERE l.vToWorkSpaceId = vToWorkSpaceId AND l.nTransactionNo = CAST(vDocumentNo AS INT)
+    WHERE l.vToWorkSpaceId = vToWorkSpaceId AND l.vDocumentNo = vDocumentNo
       AND IFNULL(l.cStatusIndi, '') <> 'D' AND (IFNULL(cTransferIndi, '') = '' OR l.cTransferIndi = cTransferIndi)
     ORDER BY l.nTransactionDtlNo;
 END //
 
 -- ---- Reports (PmsGeneralReportRepository, PmsStockReportRepository, PmsTransactionReportRepository) ----
 
--- GetStockReceiptReportDetail: the lines that brought stock into the workspace, saved on a day of
+-- GetStockReceiptReportDetail: the lines that brought stock into the workspace, dated on a day of
 -- the range, of one product and batch when given.
 CREATE OR REPLACE PROCEDURE Proc_GetStockReceiptReport_New(
     IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50), IN dFromDate VARCHAR(50), IN dToDate VARCHAR(50),
@@ -134,15 +137,17 @@ BEGIN
       AND IFNULL(l.cAddSub, '') <> 'S' AND IFNULL(l.nToStorageLocationNo, 0) = 0
       AND (IFNULL(nProductNo, '') IN ('', '0') OR l.nProductNo = CAST(nProductNo AS INT))
       AND (IFNULL(nBatchNo, '') IN ('', '0') OR l.nStudyProductBatchNo = CAST(nBatchNo AS INT))
-      AND (Report_Day(dFromDate) IS NULL OR DATE(l.dTransactionDate) >= Report_Day(dFromDate))
-      AND (Report_Day(dToDate) IS NULL OR DATE(l.dTransactionDate) <= Report_Day(dToDate))
-    ORDER BY l.dTransactionDate, l.nTransactionNo, l.nTransactionDtlNo;
+      AND (Report_Day(dFromDate) IS NULL OR DATE(l.dReceiptDate) >= Report_Day(dFromDate))
+      AND (Report_Day(dToDate) IS NULL OR DATE(l.dReceiptDate) <= Report_Day(dToDate))
+    ORDER BY l.dReceiptDate, l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
 -- Both GetStockReportDetail: the workspace's stock a row per product, batch and storage location
--- (of one product and batch when given). Only the parameters both callers pass: the dates that
--- PmsStockReportRepository adds are not declared.
-CREATE OR REPLACE PROCEDURE Proc_GetStockReport(IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50), IN nBatchNo VARCHAR(50))
+-- (of one product and batch when given), from the movements dated in the range (PmsStockReportRepository
+-- sends one; the other caller none): a movement is dated by its transaction's receipt date.
+CREATE OR REPLACE PROCEDURE Proc_GetStockReport(
+    IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50), IN nBatchNo VARCHAR(50), IN dFromDate VARCHAR(50),
+    IN dToDate VARCHAR(50))
 BEGIN
     SELECT s.nProductNo, MAX(p.vProductName) AS vProductName, s.nStudyProductBatchNo,
         MAX(b.vBatchLotNo) AS vBatchLotNo, MAX(b.dExpDate) AS dExpDate, s.nStorageLocationNo,
@@ -150,12 +155,15 @@ BEGIN
         SUM(s.iNonSalableClStockQty) AS iNonSalableClStockQty, SUM(s.iRetentionQty) AS iRetentionQty,
         SUM(s.iVerificationQty) AS iVerificationQty, SUM(s.iArchiveQty) AS iArchiveQty
     FROM StudyProductBatchStockMst s
+    LEFT JOIN StudyProductTransactionHdr h ON h.nTransactionNo = s.nTransactionNo
     LEFT JOIN StudyProductMst p ON p.nProductNo = s.nProductNo
     LEFT JOIN StudyProductBatchMst b ON b.nStudyProductBatchNo = s.nStudyProductBatchNo
     LEFT JOIN StorageTypeMst t ON t.nStorageTypeId = s.nStorageLocationNo
     WHERE s.vWorkSpaceId = vWorkSpaceId AND IFNULL(s.cStatusIndi, '') <> 'D'
       AND (IFNULL(nProductNo, '') IN ('', '0') OR s.nProductNo = CAST(nProductNo AS INT))
       AND (IFNULL(nBatchNo, '') IN ('', '0') OR s.nStudyProductBatchNo = CAST(nBatchNo AS INT))
+      AND (Report_Day(dFromDate) IS NULL OR DATE(COALESCE(h.dReceiptDate, h.dTransactionDate, s.dModifyOn)) >= Report_Day(dFromDate))
+      AND (Report_Day(dToDate) IS NULL OR DATE(COALESCE(h.dReceiptDate, h.dTransactionDate, s.dModifyOn)) <= Report_Day(dToDate))
     GROUP BY s.nProductNo, s.nStudyProductBatchNo, s.nStorageLocationNo
     ORDER BY s.nProductNo, s.nStudyProductBatchNo, s.nStorageLocationNo;
 END //
@@ -178,18 +186,18 @@ BEGIN
     ORDER BY a.nProductNo, a.nStudyProductBatchNo;
 END //
 
--- ProductReceiptReportRepository: the lines of every workspace saved on a day of the range, of
+-- ProductReceiptReportRepository: the lines of every workspace dated on a day of the range, of
 -- one transfer indicator when given.
 CREATE OR REPLACE PROCEDURE Proc_GetProductMovement(IN FromDate VARCHAR(50), IN ToDate VARCHAR(50), IN TranIndi VARCHAR(200))
 BEGIN
     SELECT l.* FROM View_StudyProductTransactionLines l
     WHERE IFNULL(l.cStatusIndi, '') <> 'D' AND (IFNULL(TranIndi, '') = '' OR l.cTransferIndi = TranIndi)
-      AND (Report_Day(FromDate) IS NULL OR DATE(l.dTransactionDate) >= Report_Day(FromDate))
-      AND (Report_Day(ToDate) IS NULL OR DATE(l.dTransactionDate) <= Report_Day(ToDate))
-    ORDER BY l.dTransactionDate, l.nTransactionNo, l.nTransactionDtlNo;
+      AND (Report_Day(FromDate) IS NULL OR DATE(l.dReceiptDate) >= Report_Day(FromDate))
+      AND (Report_Day(ToDate) IS NULL OR DATE(l.dReceiptDate) <= Report_Day(ToDate))
+    ORDER BY l.dReceiptDate, l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
--- RetentionReportRepository: the workspace's lines that keep retention samples, saved on a day of
+-- RetentionReportRepository: the workspace's lines that keep retention samples, dated on a day of
 -- the receipt range, of batches kept until a day of the retention range, in one storage area
 -- when given.
 CREATE OR REPLACE PROCEDURE Proc_GetProductRetentionDtl(
@@ -201,11 +209,11 @@ BEGIN
     LEFT JOIN StudyProductBatchMst b ON b.nStudyProductBatchNo = l.nStudyProductBatchNo
     WHERE l.vWorkSpaceId = vWorkSpaceId AND IFNULL(l.cStatusIndi, '') <> 'D' AND l.iRetentionQty > 0
       AND (IFNULL(nStorageArea, '') IN ('', '0') OR l.vStorageArea = nStorageArea)
-      AND (Report_Day(dReceiptFromDate) IS NULL OR DATE(l.dTransactionDate) >= Report_Day(dReceiptFromDate))
-      AND (Report_Day(dReceiptToDate) IS NULL OR DATE(l.dTransactionDate) <= Report_Day(dReceiptToDate))
+      AND (Report_Day(dReceiptFromDate) IS NULL OR DATE(l.dReceiptDate) >= Report_Day(dReceiptFromDate))
+      AND (Report_Day(dReceiptToDate) IS NULL OR DATE(l.dReceiptDate) <= Report_Day(dReceiptToDate))
       AND (Report_Day(dRetentionFromDate) IS NULL OR Report_Day(b.dRetentionDate) >= Report_Day(dRetentionFromDate))
       AND (Report_Day(dRetentionToDate) IS NULL OR Report_Day(b.dRetentionDate) <= Report_Day(dRetentionToDate))
-    ORDER BY l.dTransactionDate, l.nTransactionNo, l.nTransactionDtlNo;
+    ORDER BY l.dReceiptDate, l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
 -- Proc_WeeklyPendingVisitWiseKit: a row per visit: the workspace's visits opened in the last
@@ -224,7 +232,7 @@ BEGIN
     ORDER BY MIN(v.iVisitNo), v.vVisit;
 END //
 
--- ProductTransactionDataRepository: the lines of every workspace saved on a day of the range, with
+-- ProductTransactionDataRepository: the lines of every workspace dated on a day of the range, with
 -- the name of their document type.
 CREATE OR REPLACE PROCEDURE Proc_GetAccountabilityDateWise(IN dFromDate VARCHAR(50), IN dToDate VARCHAR(50))
 BEGIN
@@ -232,9 +240,9 @@ BEGIN
     FROM View_StudyProductTransactionLines l
     LEFT JOIN DocTypeMst t ON t.vDocTypeCode = l.vDocTypeCode
     WHERE IFNULL(l.cStatusIndi, '') <> 'D'
-      AND (Report_Day(dFromDate) IS NULL OR DATE(l.dTransactionDate) >= Report_Day(dFromDate))
-      AND (Report_Day(dToDate) IS NULL OR DATE(l.dTransactionDate) <= Report_Day(dToDate))
-    ORDER BY l.dTransactionDate, l.nTransactionNo, l.nTransactionDtlNo;
+      AND (Report_Day(dFromDate) IS NULL OR DATE(l.dReceiptDate) >= Report_Day(dFromDate))
+      AND (Report_Day(dToDate) IS NULL OR DATE(l.dReceiptDate) <= Report_Day(dToDate))
+    ORDER BY l.dReceiptDate, l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
 DELIMITER ;
