@@ -100,6 +100,8 @@ namespace Backend.Tests
             // Blank numbers go as 0; text that is not a whole number throws before the call.
             var print = new PmsProductDispenseDTO { vWorkSpaceId = site, iPeriod = "1", iDayNo = "1", iDoseNo = "2" };
             Assert.Equal(barcode, repo.GetDispenseDetailForBarcodePrint(print).Rows[0]["vBarcode"]);
+            print.nBatchNo = batches[0];
+            Assert.Empty(repo.GetDispenseDetailForBarcodePrint(print).Rows);
             print.iDoseNo = "2.0";
             Assert.Throws<FormatException>(() => repo.GetDispenseDetailForBarcodePrint(print));
         }

@@ -53,6 +53,7 @@ namespace Backend.Tests
             DataSet third = repo.GetLineClearanceData(read);
             Assert.Empty(third.Tables[0].Rows);
             Assert.Equal(new[] { "Balance calibrated:Y:Y" }, Rows(third.Tables[2]));
+            Assert.Equal("QA checked", third.Tables[2].Rows[0]["vRemarksForQA"]);
 
             read.nLineClearanceDtlNo = third.Tables[2].Rows[0]["nLineClearanceDtlNo"].ToString();
             DataTable audit = repo.LineClearanceAuditData(read);

@@ -32,13 +32,17 @@ namespace Backend.Tests
         {
             string code = Db.NewId("ST-");
             Assert.Equal("Study details saved successfully.", new PmsStudyMasterRepository().save_StudyMaster(
-                new PmsStudyMasterDTO { vStudyCode = code, vStudyName = "Trial", iModifyBy = "1", DATAOPMODE = "1" }));
+                new PmsStudyMasterDTO { vStudyCode = code, vStudyName = "Trial", vPhase = "II", iModifyBy = "1", DATAOPMODE = "1" }));
             int studyNo = Convert.ToInt32(Db.Query("SELECT nStudyNo FROM StudyMst WHERE vStudyCode = '" + code + "'").Rows[0][0]);
             PmsSiteMasterRepository sites = new PmsSiteMasterRepository();
             Assert.Equal(1, sites.GetSiteChildCount(studyNo));
 
             Assert.Equal("Site details saved successfully.", sites.save_SiteMaster(new PmsSiteMasterDTO
-                { vSiteNumber = code + "-01", vSiteName = "City Clinic", nParentStudyNo = studyNo.ToString(), iModifyBy = "1", DATAOPMODE = "1" }));
+                { vSiteNumber = code + "-01", vSiteName = "City Clinic", ContactPerson = "Dr Rao", nParentStudyNo = studyNo.ToString(), iModifyBy = "1", DATAOPMODE = "1" }));
+            DataRow site = Db.Query("SELECT * FROM View_SiteMst WHERE vSiteNumber = '" + code + "-01'").Rows[0];
+            Assert.Equal("Dr Rao", site["ContactPerson"]);
+            DataRow study = new PmsRecordSaveRepository().Proc_GetParentStudy(new PmsStudyMasterDTO { nStudyNo = site["nSiteNo"].ToString() }).Tables[0].Rows[0];
+            Assert.Equal("II", study["vPhase"]);
             sites.save_SiteMaster(new PmsSiteMasterDTO { vSiteNumber = code + "-02", nParentStudyNo = studyNo.ToString(), iModifyBy = "1", DATAOPMODE = "1" });
             Assert.Equal(3, sites.GetSiteChildCount(studyNo));
         }

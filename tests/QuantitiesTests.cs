@@ -49,8 +49,11 @@ namespace Backend.Tests
             returned.cUnUsedStatus = "R";
             Assert.Equal("2", general.GetQtyDetailRepocitory(returned));
             Assert.Equal("2", general.ArchiveQuantityRepository(Ask(ws, product, batch, "", "ZARC")));
-            DataRow row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZSTN")).AsEnumerable());
+            DataRow row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZRCP")).AsEnumerable());
             Assert.Equal(10, System.Convert.ToInt32(row["iSalableClStockQty"]));
+            // Only the stock of the document type asked for: none was dispatched.
+            row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZSTN")).AsEnumerable());
+            Assert.Equal(0, System.Convert.ToInt32(row["iSalableClStockQty"]));
         }
 
         [Fact]

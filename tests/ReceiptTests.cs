@@ -87,7 +87,11 @@ namespace Backend.Tests
             DataRow line = repo.StudyProductSelectionDataRepository(new ProductReceiptSelectioNData { nTransactionNo = txn, nTransactionDtlNo = dtl }).Rows[0];
             Assert.Equal("fine", line["vQARemarks"]);
             Assert.Equal("2", line["iStageCode"]);
+            qa.iStageCode = "4";
+            qa.iUserId = "9";
             Assert.Equal("success", new PmsProductReturnRepository().InsertPmsProductReturnDtlQA(qa));
+            line = repo.StudyProductSelectionDataRepository(new ProductReceiptSelectioNData { nTransactionNo = txn, nTransactionDtlNo = dtl }).Rows[0];
+            Assert.Equal(new[] { "4", "9" }, new[] { line["iStageCode"].ToString(), line["iQAReviewBy"].ToString() });
 
             // A line of another transaction, or none at all, is refused.
             var wrong = new ProductReceiptSelectioNData { nTransactionNo = txn + "0", nTransactionDtlNo = dtl, cIsQAReview = "R", DataopMode = "2" };
@@ -120,12 +124,14 @@ namespace Backend.Tests
             string txn = Receipt.Header(ws, "ZRCP");
             PmsStudyProductReceiptDTO dto = Receipt.Line(ws, txn, product, batch, "ZRCP", "2", "5");
             dto.cKitReceivedStatus = "D";
+            dto.cDamageKit = "Y";
 
             string dtl = repo.InsertDataPmsStudyProductDetails(dto);
             new PmsRecordSaveRepository().Insert_ProductKitDataAfterGRN(new PmsStudyProductReceiptDTO { vWorkSpaceId = ws, nTransactionNo = txn, vKitNo = "KIT-1" });
 
             DataRow line = repo.StudyProductSelectionDataRepository(new ProductReceiptSelectioNData { nTransactionNo = txn, nTransactionDtlNo = dtl }).Rows[0];
             Assert.Equal("D", line["cKitReceivedStatus"]);
+            Assert.Equal("Y", line["cDamageKit"]);
             Assert.Equal("KIT-1", line["vKitNo"]);
         }
 

@@ -14,8 +14,9 @@ namespace Backend.Tests
             PmsStorageLCNRepository repo = new PmsStorageLCNRepository();
             repo.InsertDataPmsStorageLocation(new PmsStorageLocationDTO
                 { LocationName = name, LocationType = "P", LocationMaxTemp = "8", ModifyBy = "1", vLocationCode = loc });
-            return repo.GetAllStorageLocation(new PmsStorageLocationDTO()).AsEnumerable()
-                .Single(r => r["vStorageLocationName"].ToString() == name)["nStorageLocationNo"].ToString();
+            // The list of its location code holds it alone.
+            return repo.GetAllStorageLocation(new PmsStorageLocationDTO { vLocationCode = loc }).AsEnumerable()
+                .Single()["nStorageLocationNo"].ToString();
         }
 
         [Fact]

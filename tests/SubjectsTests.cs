@@ -22,12 +22,14 @@ namespace Backend.Tests
         {
             DataTable t = new DataTable();
             t.Columns.Add("vWorkSpaceId");
+            t.Columns.Add("vRandomizationNo");
+            t.Columns.Add("vSubjectID");
             t.Columns.Add("vFormulationType");
             t.Columns.Add("nProductTypeID", typeof(int));
             t.Columns.Add("DataopMode", typeof(int));
             foreach (string f in formulationTypes)
             {
-                t.Rows.Add(ws, f, 0, 1);
+                t.Rows.Add(ws, "R-" + f, "S-" + f, f, 0, 1);
             }
             DataSet ds = new DataSet();
             ds.Tables.Add(t);
@@ -46,6 +48,7 @@ namespace Backend.Tests
 
             DataTable rows = fetch.RandomizationDetailData(new GeneralDTO { vWorkSpaceId = ws });
             Assert.Equal(new[] { "T", "R" }, Db.Column(rows, "vFormulationType"));
+            Assert.Equal(new[] { "R-T:S-T", "R-R:S-R" }, rows.AsEnumerable().Select(r => r["vRandomizationNo"] + ":" + r["vSubjectID"]));
             Assert.Equal(new[] { "7", "0" }, Db.Column(rows, "nProductTypeID"));
         }
 

@@ -55,39 +55,48 @@ END //
 DELIMITER ;
 
 -- 2. Studies and sites share one table, told apart by vStudySiteType; a site's nParentStudyNo is
--- its study. Only the parameters that both callers send are declared (see the report): the
--- study's vSubmission, vPhase, vOtherDetails and the site's contact fields are not stored.
+-- its study. A study has its submission, phase and other details, a site its contact.
 CREATE TABLE StudyMst (nStudyNo INT AUTO_INCREMENT PRIMARY KEY, vStudyCode VARCHAR(200),
     vStudyName VARCHAR(200), nClientNo INT, vSponserName VARCHAR(200), vStudySiteType VARCHAR(20),
     nParentStudyNo INT, vPIName VARCHAR(200), vSiteName VARCHAR(200), vSiteAddress VARCHAR(500),
+    vSubmission VARCHAR(200), vPhase VARCHAR(200), vOtherDetails VARCHAR(500), ContactPerson VARCHAR(200),
+    ContactNumber VARCHAR(200), EmailAddress VARCHAR(200),
     vRemark VARCHAR(200), iModifyBy INT, dModifyOn DATETIME, cStatusIndi VARCHAR(10));
 
 -- The sites, each under its study's number (nStudyNo), its own number as nSiteNo.
 CREATE OR REPLACE VIEW View_SiteMst AS
 SELECT s.nStudyNo AS nSiteNo, s.nParentStudyNo AS nStudyNo, p.vStudyCode, s.vStudyCode AS vSiteNumber,
-    s.vSponserName, s.nClientNo, s.vPIName, s.vSiteName, s.vSiteAddress, s.vRemark, s.iModifyBy,
+    s.vSponserName, s.nClientNo, s.vPIName, s.vSiteName, s.vSiteAddress, s.ContactPerson, s.ContactNumber,
+    s.EmailAddress, s.vRemark, s.iModifyBy,
     s.dModifyOn, s.cStatusIndi
 FROM StudyMst s LEFT JOIN StudyMst p ON p.nStudyNo = s.nParentStudyNo
 WHERE s.vStudySiteType = 'Site';
 
--- DataopMode 1 inserts, 2 updates the row nStudyNo, 3 makes it inactive ('D'), 4 active ('N').
+-- save_StudyMaster and save_SiteMaster (each sends its own details): DataopMode 1 inserts, 2
+-- updates the row nStudyNo, 3 makes it inactive ('D'), 4 active ('N').
 DELIMITER //
 CREATE OR REPLACE PROCEDURE Insert_StudyMst(IN nStudyNo VARCHAR(50), IN vStudyCode VARCHAR(200),
     IN vStudyName VARCHAR(200), IN nClientNo VARCHAR(50), IN iModifyBy VARCHAR(50), IN vRemark VARCHAR(200),
     IN cStatusIndi VARCHAR(10), IN vSponserName VARCHAR(200), IN DataopMode VARCHAR(10),
     IN vStudySiteType VARCHAR(20), IN nParentStudyNo VARCHAR(50), IN vPIName VARCHAR(200),
-    IN vSiteName VARCHAR(200), IN vSiteAddress VARCHAR(500))
+    IN vSiteName VARCHAR(200), IN vSiteAddress VARCHAR(500), IN vSubmission VARCHAR(200), IN vPhase VARCHAR(200),
+    IN vOtherDetails VARCHAR(500), IN ContactPerson VARCHAR(200), IN ContactNumber VARCHAR(200),
+    IN EmailAddress VARCHAR(200))
 BEGIN
     IF DataopMode = '1' THEN
         INSERT INTO StudyMst (vStudyCode, vStudyName, nClientNo, vSponserName, vStudySiteType, nParentStudyNo,
-            vPIName, vSiteName, vSiteAddress, vRemark, iModifyBy, dModifyOn, cStatusIndi)
+            vPIName, vSiteName, vSiteAddress, vSubmission, vPhase, vOtherDetails, ContactPerson, ContactNumber,
+            EmailAddress, vRemark, iModifyBy, dModifyOn, cStatusIndi)
         VALUES (vStudyCode, vStudyName, nClientNo, vSponserName, vStudySiteType, nParentStudyNo,
-            vPIName, vSiteName, vSiteAddress, vRemark, iModifyBy, NOW(), cStatusIndi);
+            vPIName, vSiteName, vSiteAddress, vSubmission, vPhase, vOtherDetails, ContactPerson, ContactNumber,
+            EmailAddress, vRemark, iModifyBy, NOW(), cStatusIndi);
         SELECT vStudySiteType || ' details saved successfully.' AS Column1;
     ELSEIF DataopMode = '2' THEN
         UPDATE StudyMst s SET s.vStudyCode = vStudyCode, s.vStudyName = vStudyName, s.nClientNo = nClientNo,
             s.vSponserName = vSponserName, s.nParentStudyNo = nParentStudyNo, s.vPIName = vPIName,
-            s.vSiteName = vSiteName, s.vSiteAddress = vSiteAddress, s.vRemark = vRemark,
+            s.vSiteName = vSiteName, s.vSiteAddress = vSiteAddress, s.vSubmission = vSubmission,
+            s.vPhase = vPhase, s.vOtherDetails = vOtherDetails, s.ContactPerson = ContactPerson,
+            s.ContactNumber = ContactNumber, s.EmailAddress = EmailAddress, s.vRemark = vRemark,
             s.iModifyBy = iModifyBy, s.dModifyOn = NOW(), s.cStatusIndi = cStatusIndi
         WHERE s.nStudyNo = nStudyNo;
         SELECT vStudySiteType || ' details updated successfully.' AS Column1;
@@ -358,11 +367,14 @@ BEGIN
 END //
 
 -- Called with iUserId alone (PmsStorageAreaRepository) and with vLocationCode and iModifyBy
--- (PmsStorageLCNRepository): no parameter is sent by both, so none is declared and all storage
--- locations that are not marked 'D' are listed.
-CREATE OR REPLACE PROCEDURE Proc_GetStorageLocationData()
+-- (PmsStorageLCNRepository): the storage locations not marked 'D', of that location code when one
+-- is given (the user is the asking one, and filters nothing).
+CREATE OR REPLACE PROCEDURE Proc_GetStorageLocationData(IN iUserId VARCHAR(50), IN vLocationCode VARCHAR(200),
+    IN iModifyBy VARCHAR(50))
 BEGIN
-    SELECT l.* FROM StorageLocationMST l WHERE IFNULL(l.cStatusIndi, '') <> 'D' ORDER BY l.nStorageLocationNo;
+    SELECT l.* FROM StorageLocationMST l
+    WHERE IFNULL(l.cStatusIndi, '') <> 'D' AND (IFNULL(vLocationCode, '') = '' OR l.vLocationCode = vLocationCode)
+    ORDER BY l.nStorageLocationNo;
 END //
 
 CREATE OR REPLACE PROCEDURE Proc_GetStorageLocationData_IDWise(IN iUserId VARCHAR(50), IN nStorageLocationNo VARCHAR(50))

@@ -98,6 +98,7 @@ ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cConditionProduc
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cSaveContinueFlag VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS vKitNo VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cKitReceivedStatus VARCHAR(200);
+ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cDamageKit VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS vStudyProductLabelNo VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cIsTempRecd VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cIsCOARecd VARCHAR(200);
@@ -119,6 +120,7 @@ ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS iStageCode VARCH
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cIsQAReview VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS vQARemarks VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS dQAReviewOn DATETIME;
+ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS iQAReviewBy INT;
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS cIsReviewed VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS vReviewRemarks VARCHAR(200);
 ALTER TABLE StudyProductTransactionDtl ADD COLUMN IF NOT EXISTS iReviewBy INT;
@@ -323,8 +325,7 @@ END //
 -- not given (Insert_ProductStockDataForKit below when it is 'D'): mode 1 stores a new line and its
 -- stock movement, mode 2 replaces line nSPTransactionDtlNo and its movement (its QA and review
 -- marks start again), mode 3 cancels it (the line and its stock rows marked 'D').
--- Returns the line's nTransactionDtlNo. cDamageKit is sent only with a kit number, so it is not
--- declared.
+-- Returns the line's nTransactionDtlNo.
 CREATE OR REPLACE PROCEDURE Insert_StockDataDetailsbatchStock(
     IN nTransactionNo INT, IN nSrNo INT, IN iReceivedQty INT, IN iRetentionQty INT, IN iVerificationQty INT,
     IN iNonSalableClStockQty INT, IN iNoOfBoxes INT, IN iNoOfQtyBox INT, IN dExpiryDate DATETIME,
@@ -344,7 +345,7 @@ CREATE OR REPLACE PROCEDURE Insert_StockDataDetailsbatchStock(
     IN vTempRequirement VARCHAR(200), IN vPlanedDate DATETIME, IN vSiteStaffMember VARCHAR(200),
     IN vContactPersonName VARCHAR(200), IN vContactPersonNumber VARCHAR(200),
     IN vDeclarationOfConfirmation VARCHAR(200), IN vEmailAddress VARCHAR(200), IN vShipmentDate DATETIME,
-    IN cKitReceivedStatus VARCHAR(200))
+    IN cKitReceivedStatus VARCHAR(200), IN cDamageKit VARCHAR(200))
 BEGIN
     DECLARE nDtl INT;
     IF DataopMode >= 3 THEN
@@ -364,7 +365,7 @@ BEGIN
             iNoOfContainers, cIsTempRecd, cIsCOARecd, cIsGMPRecd, dCOAdate, dGMPdate, vPurpose, nTempNumber,
             nTempDataLoggerCount, vUnit, nToStorageLocationNo, vStorageType, iStageCode, vTempRequirement,
             vPlanedDate, vSiteStaffMember, vContactPersonName, vContactPersonNumber,
-            vDeclarationOfConfirmation, vEmailAddress, vShipmentDate, cKitReceivedStatus)
+            vDeclarationOfConfirmation, vEmailAddress, vShipmentDate, cKitReceivedStatus, cDamageKit)
         VALUES (IF(DataopMode = 2, nSPTransactionDtlNo, NULL), nTransactionNo, nSrNo, iReceivedQty,
             iRetentionQty, iVerificationQty, iNonSalableClStockQty, iNoOfBoxes, iNoOfQtyBox, dExpiryDate,
             nReasonNo, vRemark1, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode, cProductFlag,
@@ -375,7 +376,8 @@ BEGIN
             vStudyProductLabelNo, iNoOfContainers, cIsTempRecd, cIsCOARecd, cIsGMPRecd, dCOAdate, dGMPdate,
             vPurpose, nTempNumber, nTempDataLoggerCount, vUnit, CAST(nToStorageLocationNo AS INT), vStorageType,
             iStageCode, vTempRequirement, vPlanedDate, vSiteStaffMember, vContactPersonName,
-            vContactPersonNumber, vDeclarationOfConfirmation, vEmailAddress, vShipmentDate, cKitReceivedStatus);
+            vContactPersonNumber, vDeclarationOfConfirmation, vEmailAddress, vShipmentDate, cKitReceivedStatus,
+            cDamageKit);
         SET nDtl = IF(DataopMode = 2, nSPTransactionDtlNo, LAST_INSERT_ID());
         CALL Save_LineStock(nDtl);
     END IF;
@@ -403,7 +405,7 @@ CREATE OR REPLACE PROCEDURE Insert_ProductStockDataForKit(
     IN vTempRequirement VARCHAR(200), IN vPlanedDate DATETIME, IN vSiteStaffMember VARCHAR(200),
     IN vContactPersonName VARCHAR(200), IN vContactPersonNumber VARCHAR(200),
     IN vDeclarationOfConfirmation VARCHAR(200), IN vEmailAddress VARCHAR(200), IN vShipmentDate DATETIME,
-    IN cKitReceivedStatus VARCHAR(200))
+    IN cKitReceivedStatus VARCHAR(200), IN cDamageKit VARCHAR(200))
 BEGIN
     CALL Insert_StockDataDetailsbatchStock(nTransactionNo, nSrNo, iReceivedQty, iRetentionQty,
         iVerificationQty, iNonSalableClStockQty, iNoOfBoxes, iNoOfQtyBox, dExpiryDate, nReasonNo, vRemark1,
@@ -415,7 +417,7 @@ BEGIN
         cIsCOARecd, cIsGMPRecd, dCOAdate, dGMPdate, vPurpose, nTempNumber, nTempDataLoggerCount, vUnit,
         nToStorageLocationNo, vStorageType, iStageCode, vTempRequirement, vPlanedDate, vSiteStaffMember,
         vContactPersonName, vContactPersonNumber, vDeclarationOfConfirmation, vEmailAddress, vShipmentDate,
-        cKitReceivedStatus);
+        cKitReceivedStatus, cDamageKit);
 END //
 
 -- PmsRecordSaveRepository.Insert_ProductKitDataAfterGRN: gives the kit number to the lines (and
@@ -496,16 +498,19 @@ BEGIN
 END //
 
 -- InsertPmsProductReceiptDtlQA, InsertPmsProductReceiptDtlReview, InsertPmsProductReceiptDtlQARejected
--- and PmsProductReturnRepository.InsertPmsProductReturnDtlQA (only the parameters all four pass):
--- stores the decision on the line; 1, or 0 when no such line of that transaction is stored.
+-- and PmsProductReturnRepository.InsertPmsProductReturnDtlQA: stores the decision and its user on
+-- the line, and moves it to stage iStageCode when one is given; 1, or 0 when no such line of that
+-- transaction is stored.
 CREATE OR REPLACE PROCEDURE Insert_ProductReturnStockDataQA(
     IN nTransactionNo VARCHAR(50), IN nTransactionDtlNo VARCHAR(50), IN vQARemarks VARCHAR(200),
-    IN cIsQAReview VARCHAR(200), IN vDocTypeCode VARCHAR(200), IN cTransferIndi VARCHAR(200), IN DataopMode VARCHAR(50))
+    IN cIsQAReview VARCHAR(200), IN vDocTypeCode VARCHAR(200), IN cTransferIndi VARCHAR(200), IN DataopMode VARCHAR(50),
+    IN iUserId VARCHAR(50), IN iStageCode VARCHAR(50))
 BEGIN
     IF EXISTS (SELECT 1 FROM StudyProductTransactionDtl d WHERE d.nTransactionDtlNo = nTransactionDtlNo
             AND d.nTransactionNo = nTransactionNo AND IFNULL(d.cStatusIndi, '') <> 'D') THEN
         UPDATE StudyProductTransactionDtl d SET d.cIsQAReview = cIsQAReview, d.vQARemarks = vQARemarks,
-            d.dQAReviewOn = NOW()
+            d.iQAReviewBy = CAST(iUserId AS INT), d.dQAReviewOn = NOW(),
+            d.iStageCode = IFNULL(NULLIF(iStageCode, ''), d.iStageCode)
         WHERE d.nTransactionDtlNo = nTransactionDtlNo;
         SELECT 1;
     ELSE

@@ -8,11 +8,13 @@ ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS vPIName VARCHAR(200);
 ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS cParentChildIndi VARCHAR(200);
 
 -- ---------------------------------------------------------------------------------------------
--- Randomization: the treatments (formulation types) of a study's randomization schedule, each
--- mapped later to the product type that carries it.
+-- Randomization: a study's randomization schedule, a row a randomization number and subject with
+-- its treatment (formulation type), each treatment mapped later to the product type that carries it.
 CREATE TABLE RandomizationDetail (
     nRandomizationDetailNo INT AUTO_INCREMENT PRIMARY KEY,
     vWorkSpaceId VARCHAR(50),
+    vRandomizationNo VARCHAR(200),
+    vSubjectID VARCHAR(200),
     vFormulationType VARCHAR(200),
     nProductTypeID INT,
     dModifyOn DATETIME
@@ -41,19 +43,20 @@ CREATE TABLE DosingDetail (
 );
 
 -- Called by PmsRecordSaveRepository.Save_RandomizationDetail through SqlHelper.SaveInDb, once per
--- row of the table it is given, and by Update_RandomizationDetailProductType. The parameters are
--- those that both callers pass, so the table of Save_RandomizationDetail holds the columns
--- vWorkSpaceId, vFormulationType, nProductTypeID (0 until mapped) and DataopMode (1): the ones
--- that RandomizationDetailData reads back. Any other column of that table is ignored here.
+-- row of the table it is given (columns vWorkSpaceId, vRandomizationNo, vSubjectID,
+-- vFormulationType, nProductTypeID: 0 until mapped, DataopMode: 1), and by
+-- Update_RandomizationDetailProductType. Any other column of that table is ignored here.
 --   DataopMode 1: stores the row.
 --   DataopMode 2: maps the workspace's rows of that formulation type to the product type.
 DELIMITER //
 CREATE OR REPLACE PROCEDURE Insert_RandomizationDetail(IN DataopMode INT, IN vWorkSpaceId VARCHAR(50),
-    IN nProductTypeID INT, IN vFormulationType VARCHAR(200))
+    IN vRandomizationNo VARCHAR(200), IN vSubjectID VARCHAR(200), IN nProductTypeID INT,
+    IN vFormulationType VARCHAR(200))
 BEGIN
     IF DataopMode = 1 THEN
-        INSERT INTO RandomizationDetail (vWorkSpaceId, vFormulationType, nProductTypeID, dModifyOn)
-        VALUES (vWorkSpaceId, vFormulationType, nProductTypeID, NOW());
+        INSERT INTO RandomizationDetail (vWorkSpaceId, vRandomizationNo, vSubjectID, vFormulationType,
+            nProductTypeID, dModifyOn)
+        VALUES (vWorkSpaceId, vRandomizationNo, vSubjectID, vFormulationType, nProductTypeID, NOW());
     ELSEIF DataopMode = 2 THEN
         UPDATE RandomizationDetail r SET r.nProductTypeID = nProductTypeID, r.dModifyOn = NOW()
         WHERE r.vWorkSpaceId = vWorkSpaceId AND r.vFormulationType = vFormulationType;

@@ -87,6 +87,7 @@ CREATE TABLE StudyProductLineClearanceDtl (
     cStatus VARCHAR(200),
     vRemarks VARCHAR(200),
     cIsQAReview VARCHAR(200),
+    vRemarksForQA VARCHAR(200),
     iModifyBy INT,
     dModifyOn DATETIME
 );
@@ -106,6 +107,7 @@ CREATE TABLE StudyProductLineClearanceDtlAudit (
     cStatus VARCHAR(200),
     vRemarks VARCHAR(200),
     cIsQAReview VARCHAR(200),
+    vRemarksForQA VARCHAR(200),
     iModifyBy INT,
     dModifyOn DATETIME,
     DataopMode INT
@@ -147,11 +149,12 @@ BEGIN
     ORDER BY n.iNodeId;
 END //
 
--- GetDispenseDetail and GetDispenseDetailForBarcodePrint: the barcodes dispensed for a dose.
--- Only the parameters that both callers pass are declared: the barcode print's product, batch,
--- type and user values are not taken.
+-- GetDispenseDetail and GetDispenseDetailForBarcodePrint: the barcodes dispensed for a dose, of
+-- the product type (by number or name), product and batch that the barcode print names (a blank
+-- or 0 one: any; iModifyBy is the asking user).
 CREATE OR REPLACE PROCEDURE Proc_GetProductDispenseDetail(IN vWorkSpaceId VARCHAR(50),
-    IN iPeriod VARCHAR(50), IN iDayNo VARCHAR(50), IN iDoseNo VARCHAR(50))
+    IN iPeriod VARCHAR(50), IN iDayNo VARCHAR(50), IN iDoseNo VARCHAR(50), IN iModifyBy VARCHAR(50),
+    IN vProductType VARCHAR(200), IN nProductTypeID VARCHAR(50), IN nProductNo VARCHAR(50), IN nBatchNo VARCHAR(50))
 BEGIN
     SELECT d.nDispenseNo, d.vWorkSpaceId, d.iPeriod, d.iDayNo, d.iDoseNo, d.nProductTypeID,
            d.nProductNo, p.vProductName, d.nBatchNo, b.vBatchLotNo, d.vBarcode, d.dDispenseOn,
@@ -159,8 +162,12 @@ BEGIN
     FROM StudyProductDispenseDtl d
     LEFT JOIN StudyProductMst p ON p.nProductNo = d.nProductNo
     LEFT JOIN StudyProductBatchMst b ON b.nStudyProductBatchNo = d.nBatchNo
+    LEFT JOIN ProductTypeMst t ON t.nProductTypeId = d.nProductTypeID
     WHERE d.vWorkSpaceId = vWorkSpaceId AND d.iPeriod = iPeriod AND d.iDayNo = iDayNo
-      AND d.iDoseNo = iDoseNo
+      AND d.iDoseNo = iDoseNo AND (IFNULL(vProductType, '') = '' OR t.vProductType = vProductType)
+      AND (IFNULL(nProductTypeID, '') IN ('', '0') OR d.nProductTypeID = nProductTypeID)
+      AND (IFNULL(nProductNo, '') IN ('', '0') OR d.nProductNo = nProductNo)
+      AND (IFNULL(nBatchNo, '') IN ('', '0') OR d.nBatchNo = nBatchNo)
     ORDER BY d.nDispenseNo;
 END //
 
@@ -277,15 +284,14 @@ END //
 
 -- InsertPmsLineClearance (mode 1: stores the checklist rows of one accordion section) and
 -- InsertPmsLineClearanceForQA (mode 2: the QA review, which updates the stored rows of the
--- section by check point and marks them reviewed). The rows come as the JSON text of the
--- Table parameter. Each stored or changed row goes to the audit table. 1 when rows were
--- written, 0 when none were. cIsQAReview and vRemarksForQA, which only the QA save passes, are
--- not declared (a declared one that a caller leaves out fails the call): mode 2 marks the rows
--- reviewed itself, and the QA remarks are not kept.
+-- section by check point with its decision cIsQAReview and remarks vRemarksForQA). The rows come
+-- as the JSON text of the Table parameter. Each stored or changed row goes to the audit table.
+-- 1 when rows were written, 0 when none were.
 CREATE OR REPLACE PROCEDURE Insert_StudyProductLineClearanceData(IN vWorkSpaceId VARCHAR(50),
     IN nProductTypeID VARCHAR(50), IN nBatchNo VARCHAR(50), IN nProductNo VARCHAR(50),
     IN iPeriod VARCHAR(50), IN iDoseNo VARCHAR(50), IN iDayNo VARCHAR(50), IN iModifyBy VARCHAR(50),
-    IN DataopMode VARCHAR(50), IN "Table" LONGTEXT, IN iTypeOfAccordian VARCHAR(50))
+    IN DataopMode VARCHAR(50), IN "Table" LONGTEXT, IN iTypeOfAccordian VARCHAR(50),
+    IN cIsQAReview VARCHAR(200), IN vRemarksForQA VARCHAR(200))
 BEGIN
     DECLARE nRows INT DEFAULT 0;
     IF DataopMode = '1' THEN
@@ -324,15 +330,16 @@ BEGIN
         SELECT COUNT(*) INTO nRows FROM LineClearanceQARows;
         UPDATE StudyProductLineClearanceDtl d
         JOIN LineClearanceQARows q ON q.nLineClearanceDtlNo = d.nLineClearanceDtlNo
-        SET d.cStatus = q.cStatus, d.vRemarks = q.vRemarks, d.cIsQAReview = 'Y',
-            d.iModifyBy = iModifyBy, d.dModifyOn = NOW();
+        SET d.cStatus = q.cStatus, d.vRemarks = q.vRemarks, d.cIsQAReview = cIsQAReview,
+            d.vRemarksForQA = vRemarksForQA, d.iModifyBy = iModifyBy, d.dModifyOn = NOW();
         INSERT INTO StudyProductLineClearanceDtlAudit (nLineClearanceDtlNo, vWorkSpaceId,
             nProductTypeID, nProductNo, nStudyProductBatchNo, iPeriod, iDayNo, iDoseNo,
-            iTypeOfAccordian, vCheckPoint, cStatus, vRemarks, cIsQAReview, iModifyBy, dModifyOn,
-            DataopMode)
+            iTypeOfAccordian, vCheckPoint, cStatus, vRemarks, cIsQAReview, vRemarksForQA, iModifyBy,
+            dModifyOn, DataopMode)
         SELECT d.nLineClearanceDtlNo, d.vWorkSpaceId, d.nProductTypeID, d.nProductNo,
                d.nStudyProductBatchNo, d.iPeriod, d.iDayNo, d.iDoseNo, d.iTypeOfAccordian,
-               d.vCheckPoint, d.cStatus, d.vRemarks, d.cIsQAReview, d.iModifyBy, d.dModifyOn, 2
+               d.vCheckPoint, d.cStatus, d.vRemarks, d.cIsQAReview, d.vRemarksForQA, d.iModifyBy,
+               d.dModifyOn, 2
         FROM StudyProductLineClearanceDtl d
         JOIN LineClearanceQARows q ON q.nLineClearanceDtlNo = d.nLineClearanceDtlNo;
         DROP TEMPORARY TABLE LineClearanceQARows;
@@ -349,7 +356,7 @@ CREATE OR REPLACE PROCEDURE Proc_LineClearanceData(IN vWorkSpaceId VARCHAR(50),
     IN iTypeOfAccordian VARCHAR(50))
 BEGIN
     SELECT d.nLineClearanceDtlNo, d.iTypeOfAccordian, d.vCheckPoint, d.cStatus, d.vRemarks,
-           d.cIsQAReview, d.iModifyBy, d.dModifyOn
+           d.cIsQAReview, d.vRemarksForQA, d.iModifyBy, d.dModifyOn
     FROM StudyProductLineClearanceDtl d
     WHERE d.vWorkSpaceId = IFNULL(vWorkSpaceId, '') AND d.nProductTypeID = IFNULL(nProductTypeID, 0)
       AND d.nProductNo = IFNULL(nProductNo, 0) AND d.nStudyProductBatchNo = IFNULL(nStudyProductBatchNo, 0)
