@@ -75,16 +75,16 @@ namespace Backend.Tests
         [Fact]
         public void Scopes_GiveTheUsersProjects()
         {
-            string ws = Db.NewId("WS-"), project = Db.NewId("PRJ-");
-            Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo) VALUES ('" + ws + "', '" + project + "')");
+            string ws = Db.NewId("WS-"), project = Db.NewId("PRJ-"), site = Db.NewId("WS-");
+            Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo, ParentWorkspaceId) VALUES ('" + ws + "', '" + project + "', NULL), ('" + site + "', '" + project + "-01', '" + ws + "')");
             PmsScopeMaterRepository scopes = new PmsScopeMaterRepository();
-            string scopeNo = scopes.Insert_UpdateScopeMaster(new PmsScopeMasterDTO { vScopeValues = ws, vScopeValuesText = project, DATAOPMODE = "1" });
+            string scopeNo = scopes.Insert_UpdateScopeMaster(new PmsScopeMasterDTO { vScopeValues = ws + "," + site, vScopeValuesText = project, DATAOPMODE = "1" });
             Assert.Equal("1", scopes.GetScopeWiseProject().Rows.Cast<DataRow>().Single(r => r["nScopeNo"].ToString() == scopeNo)["vScopeName"]);
 
             string user = new PmsUserMasterRepository().InsertUserMasterData(new PmsUserMaster { vLoginName = Db.NewId("s-"), nScopeNo = scopeNo, DATAOPMODE = "1" }).Rows[0]["iUserId"].ToString();
             PmsGeneralRepository general = new PmsGeneralRepository();
-            Assert.Equal(ws, general.GetScopeWiseProject(user, project.Substring(4)).Rows[0]["vWorkSpaceId"]);
-            Assert.Equal(ws, general.GetScopeWiseProjectForStudy(user, "").Rows[0]["vWorkSpaceId"]);
+            Assert.Equal(new[] { ws, site }, Db.Column(general.GetScopeWiseProject(user, project.Substring(4)), "vWorkSpaceId"));
+            Assert.Equal(new[] { ws }, Db.Column(general.GetScopeWiseProjectForStudy(user, ""), "vWorkSpaceId")); // studies only
             Assert.Empty(general.GetScopeWiseProject(user, "other").Rows);
 
             scopes.UpdateScopeWiseProject(new PmsScopeMasterDTO { nScopeNo = scopeNo, DATAOPMODE = "3" });

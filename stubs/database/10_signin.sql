@@ -328,8 +328,7 @@ BEGIN
 END //
 
 -- The projects (workspaces) listed in the user's scope (vScopeValues, workspace ids split by
--- commas) whose project number holds vStudyCode. Nothing in the C# tells the ForStudy variant
--- apart, so it gives the same rows.
+-- commas) whose project number holds vStudyCode.
 CREATE OR REPLACE PROCEDURE Proc_ScopeWiseProject(IN vStudyCode VARCHAR(200), IN iUserId VARCHAR(50))
 BEGIN
     SELECT w.vWorkSpaceId, w.vProjectNo, s.nScopeNo, s.vScopeName
@@ -339,9 +338,15 @@ BEGIN
     ORDER BY w.vProjectNo;
 END //
 
+-- The same, studies only (no parent workspace), as View_GetProjectNumber_ForStudy gives them.
 CREATE OR REPLACE PROCEDURE Proc_ScopeWiseProject_ForStudy(IN vStudyCode VARCHAR(200), IN iUserId VARCHAR(50))
 BEGIN
-    CALL Proc_ScopeWiseProject(vStudyCode, iUserId);
+    SELECT w.vWorkSpaceId, w.vProjectNo, s.nScopeNo, s.vScopeName
+    FROM USERMST u JOIN ScopeMst s ON s.nScopeNo = u.nScopeNo AND s.cStatusIndi <> 'D'
+        JOIN WorkSpaceMst w ON FIND_IN_SET(w.vWorkSpaceId, REPLACE(s.vScopeValues, ' ', '')) > 0
+    WHERE u.iUserId = iUserId AND w.vProjectNo LIKE CONCAT('%', IFNULL(vStudyCode, ''), '%')
+        AND IFNULL(w.ParentWorkspaceId, '') = ''
+    ORDER BY w.vProjectNo;
 END //
 DELIMITER ;
 
