@@ -55,6 +55,7 @@ namespace Backend.Tests
                 dFromDate = today.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture), dToDate = today.ToString("yyyy-MM-dd") });
             Assert.Equal("opened", rows.Rows[0]["vAuditRemark"]);
             Assert.Null(report.Get_UserActivity(new PmsGetUserActivity { iUserId = id, dToDate = today.AddDays(-1).ToString("yyyy-MM-dd") }));
+            Assert.Single(report.Get_UserActivity(new PmsGetUserActivity { iUserId = id, dToDate = "" }).Rows); // a blank date sets no limit
         }
 
         [Fact]

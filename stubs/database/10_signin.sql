@@ -224,12 +224,15 @@ BEGIN
 END //
 
 -- The report: activities filtered by each of user, study and date range that is given
--- (dates as '2026-12-14' or '14-Dec-2026', both bounds taken as whole days); Mode as above.
+-- (dates as '2026-12-14' or '14-Dec-2026', both bounds taken as whole days, a blank one setting
+-- no limit); Mode as above.
 CREATE OR REPLACE PROCEDURE Proc_Get_UserActivityLogReport(IN ActivityMode VARCHAR(50), IN UserId VARCHAR(50),
     IN UserStudyNo VARCHAR(200), IN ActivityFromDate VARCHAR(50), IN ActivityToDate VARCHAR(50))
 BEGIN
-    DECLARE dFrom DATE DEFAULT COALESCE(STR_TO_DATE(LEFT(ActivityFromDate, 11), '%d-%b-%Y'), CAST(ActivityFromDate AS DATE));
-    DECLARE dTo DATE DEFAULT COALESCE(STR_TO_DATE(LEFT(ActivityToDate, 11), '%d-%b-%Y'), CAST(ActivityToDate AS DATE));
+    DECLARE dFrom DATE DEFAULT COALESCE(STR_TO_DATE(NULLIF(LEFT(ActivityFromDate, 11), ''), '%d-%b-%Y'),
+        CAST(NULLIF(ActivityFromDate, '') AS DATE));
+    DECLARE dTo DATE DEFAULT COALESCE(STR_TO_DATE(NULLIF(LEFT(ActivityToDate, 11), ''), '%d-%b-%Y'),
+        CAST(NULLIF(ActivityToDate, '') AS DATE));
     SELECT l.nActivityNo, l.iUserId, u.vUserName, u.vFirstName, u.vLastName, l.nStudyNo, l.cStatusIndi,
         l.vAuditRemark, l.ExistUser, l.dModifyOn
     FROM UserActivityLog l LEFT JOIN USERMST u ON u.iUserId = l.iUserId
