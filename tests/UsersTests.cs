@@ -29,6 +29,9 @@ namespace Backend.Tests
 
             users.InsertUserMasterData(new PmsUserMaster { iUserId = id, DATAOPMODE = "3" });
             Assert.DoesNotContain(lcn.UserListData(), u => u.vUserName == login);
+            DataTable history = new PmsGeneralRepository().GetAuditTrail_UserMaster(new AuditTrailDTO { vTableName = "USERMSTAudit", vAuditFieldName = "iUserId", vAuditFieldValue = id });
+            Assert.Equal(new[] { "1", "2", "3" }, Db.Column(history, "DataopMode"));
+            Assert.Equal(new[] { "", "Ann", "Ann" }, Db.Column(history, "vFirstName"));
         }
 
         [Fact]

@@ -158,8 +158,19 @@ BEGIN
     SELECT ROW_COUNT() AS Column1;
 END //
 
+DELIMITER ;
+
 -- 4. User master: DataopMode 1 inserts, 2 updates the row iUserId (a blank password keeps the
--- stored one), 3 marks it 'D'; returns the saved row.
+-- stored one), 3 marks it 'D'; each save appends the row as it then stands, without the password,
+-- to USERMSTAudit (read by PmsGeneralRepository.GetAuditTrail_UserMaster); returns the saved row.
+CREATE TABLE USERMSTAudit (nAuditNo INT AUTO_INCREMENT PRIMARY KEY, iUserId INT, iUserGroupCode INT, nScopeNo INT,
+    vUserNameMst VARCHAR(200), vFirstName VARCHAR(200), vLastName VARCHAR(200), vUserName VARCHAR(200),
+    vUserTypeCode VARCHAR(200), vDeptCode VARCHAR(200), vLocationCode VARCHAR(200), vEmailId VARCHAR(200),
+    vPhoneNo VARCHAR(200), vExtNo VARCHAR(200), vRemark VARCHAR(200), iModifyBy INT, dModifyOn DATETIME,
+    dFromDate DATETIME, dToDate DATETIME, IsActive VARCHAR(200), isMFA VARCHAR(200), isMFAEmail VARCHAR(200),
+    isMFASms VARCHAR(200), cStatusIndi VARCHAR(200), DataopMode VARCHAR(10));
+
+DELIMITER //
 CREATE OR REPLACE PROCEDURE Insert_UserMst(IN iUserId VARCHAR(50), IN iUserGroupCode VARCHAR(50),
     IN nScopeNo VARCHAR(50), IN vUserNameMst VARCHAR(200), IN vFirstName VARCHAR(200), IN vLastName VARCHAR(200),
     IN vUserName VARCHAR(200), IN vLoginPass VARCHAR(200), IN vUserTypeCode VARCHAR(200), IN vDeptCode VARCHAR(200),
@@ -191,6 +202,13 @@ BEGIN
         UPDATE USERMST u SET u.cStatusIndi = 'D', u.vRemark = vRemark, u.iModifyBy = iModifyBy, u.dModifyOn = dModifyOn
         WHERE u.iUserId = nId;
     END IF;
+    INSERT INTO USERMSTAudit (iUserId, iUserGroupCode, nScopeNo, vUserNameMst, vFirstName, vLastName, vUserName,
+        vUserTypeCode, vDeptCode, vLocationCode, vEmailId, vPhoneNo, vExtNo, vRemark, iModifyBy, dModifyOn,
+        dFromDate, dToDate, IsActive, isMFA, isMFAEmail, isMFASms, cStatusIndi, DataopMode)
+    SELECT u.iUserId, u.iUserGroupCode, u.nScopeNo, u.vUserNameMst, u.vFirstName, u.vLastName, u.vUserName,
+        u.vUserTypeCode, u.vDeptCode, u.vLocationCode, u.vEmailId, u.vPhoneNo, u.vExtNo, u.vRemark, u.iModifyBy,
+        u.dModifyOn, u.dFromDate, u.dToDate, u.IsActive, u.isMFA, u.isMFAEmail, u.isMFASms, u.cStatusIndi, DataopMode
+    FROM USERMST u WHERE u.iUserId = nId;
     SELECT v.* FROM View_UserMST v WHERE v.iUserId = nId;
 END //
 
