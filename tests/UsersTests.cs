@@ -103,7 +103,7 @@ namespace Backend.Tests
             PmsGeneralReportRepository report = new PmsGeneralReportRepository();
             Assert.Equal(2, report.GetUserNameProfileWise(new GeneralEmailDTO { vUserTypeCode = type }).Rows.Count);
 
-            DataRow saved = report.InsertEmailSetup(new EmailSetupDTO { vWorkSpaceId = ws, vOperation = "Receipt", vUserTypeCode = type, iUserId = a + "," + b, iModifyBy = a, cStatusIndi = "N", DATAOPMODE = "1" }).Rows[0];
+            DataRow saved = report.InsertEmailSetup(new EmailSetupDTO { vWorkSpaceId = ws, vOperation = "Receipt", vUserTypeCode = type, iUserId = a + "," + b, iModifyBy = a, DATAOPMODE = "1" }).Rows[0]; // no status: stored as 'N'
             Assert.Equal("", saved["vUserRole"]);
             Assert.Equal(saved["SetupId"], report.GetEmailSetup(new EmailSetupDTO { vWorkSpaceId = ws }).Rows[0]["SetupId"]);
             DataTable mails = new PmsGeneralRepository().GetEmailForTransaction(ws, "Receipt");

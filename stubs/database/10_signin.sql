@@ -378,7 +378,8 @@ CREATE TABLE EmailSetup (SetupId INT AUTO_INCREMENT PRIMARY KEY, vWorkSpaceId VA
     dModifyOn DATETIME, cStatusIndi VARCHAR(10));
 
 DELIMITER //
--- DataopMode 1 inserts, 2 updates the setup SetupId, 3 marks it 'D'; returns the saved row.
+-- DataopMode 1 inserts, 2 updates the setup SetupId (a blank status is stored as 'N'), 3 marks it
+-- 'D'; returns the saved row.
 CREATE OR REPLACE PROCEDURE Insert_EmailSetup(IN vWorkSpaceId VARCHAR(50), IN vOperation VARCHAR(200),
     IN vUserTypeCode VARCHAR(200), IN iUserId VARCHAR(2000), IN vRemark VARCHAR(200), IN iModifyBy VARCHAR(50),
     IN dModifyOn DATETIME, IN cStatusIndi VARCHAR(10), IN SetupId VARCHAR(50), IN vUserRole VARCHAR(200),
@@ -388,12 +389,13 @@ BEGIN
     IF DataopMode = '1' THEN
         INSERT INTO EmailSetup (vWorkSpaceId, vOperation, vUserTypeCode, iUserId, vUserRole, vRemark, iModifyBy,
             dModifyOn, cStatusIndi)
-        VALUES (vWorkSpaceId, vOperation, vUserTypeCode, iUserId, vUserRole, vRemark, iModifyBy, dModifyOn, cStatusIndi);
+        VALUES (vWorkSpaceId, vOperation, vUserTypeCode, iUserId, vUserRole, vRemark, iModifyBy, dModifyOn,
+            IFNULL(NULLIF(TRIM(cStatusIndi), ''), 'N'));
         SET nId = LAST_INSERT_ID();
     ELSEIF DataopMode = '2' THEN
         UPDATE EmailSetup e SET e.vWorkSpaceId = vWorkSpaceId, e.vOperation = vOperation, e.vUserTypeCode = vUserTypeCode,
             e.iUserId = iUserId, e.vUserRole = vUserRole, e.vRemark = vRemark, e.iModifyBy = iModifyBy,
-            e.dModifyOn = dModifyOn, e.cStatusIndi = cStatusIndi
+            e.dModifyOn = dModifyOn, e.cStatusIndi = IFNULL(NULLIF(TRIM(cStatusIndi), ''), 'N')
         WHERE e.SetupId = nId;
     ELSEIF DataopMode = '3' THEN
         UPDATE EmailSetup e SET e.cStatusIndi = 'D', e.vRemark = vRemark, e.iModifyBy = iModifyBy, e.dModifyOn = dModifyOn
