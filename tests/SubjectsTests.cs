@@ -128,6 +128,13 @@ namespace Backend.Tests
             Assert.Equal(new[] { "1", "3" }, Db.Column(fetch.Proc_AuditTrailOfSubject(audit), "DataopMode"));
             audit.DATAMODE = "3";
             Assert.Equal(new[] { requestNo }, Db.Column(fetch.Proc_AuditTrailOfSubject(audit), "nRequestNo"));
+
+            // Visits 1 and 2 open, Visit 1 cancelled: the next one follows Visit 2.
+            visit.cIsAllowNextVisit = "Y";
+            fetch.Proc_GetNextVisitName(visit);
+            fetch.Proc_GetNextVisitName(visit);
+            fetch.Proc_CancelPatientVisit(cancel);
+            Assert.Equal("Visit 3", fetch.Proc_GetNextVisitName(visit).Rows[0]["vVisit"]);
         }
 
         [Fact]

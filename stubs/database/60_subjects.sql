@@ -260,14 +260,14 @@ BEGIN
     SELECT h.* FROM SubjectMstHistory h WHERE h.vSubjectID = vSubjectID ORDER BY h.nHistoryNo;
 END //
 
--- The visit an enrolled subject comes to next: 'Visit n', n being one more than the subject's
--- visits not cancelled. With cIsAllowNextVisit 'Y' the subject is moved on to it: the visit is
+-- The visit an enrolled subject comes to next: 'Visit n', n being one more than the number of
+-- the subject's highest visit not cancelled. With cIsAllowNextVisit 'Y' the subject is moved on to it: the visit is
 -- stored under the given randomization code. No row for a subject not enrolled.
 CREATE OR REPLACE PROCEDURE Proc_GetNextVisitName(IN vWorkSpaceId VARCHAR(50), IN vSubjectID VARCHAR(200),
     IN vRandomizationcode VARCHAR(200), IN cIsAllowNextVisit VARCHAR(10))
 BEGIN
     DECLARE n INT;
-    SELECT COUNT(*) + 1 INTO n FROM SubjectVisitDtl v
+    SELECT IFNULL(MAX(v.iVisitNo), 0) + 1 INTO n FROM SubjectVisitDtl v
     WHERE v.vWorkSpaceId = vWorkSpaceId AND v.vSubjectID = vSubjectID AND v.cStatusIndi <> 'C';
     IF cIsAllowNextVisit = 'Y' THEN
         INSERT INTO SubjectVisitDtl (vWorkSpaceId, vSubjectID, vRandomizationNo, iVisitNo, vVisit, cStatusIndi, dModifyOn)
