@@ -49,11 +49,10 @@ namespace Backend.Tests
             Assert.Equal(("42", "Paracetamol", "5-3-2024", "16-4-2024"), (byId.ProjectNo, byId.PrdctName, byId.IECApprovalDate, byId.TlDate));
 
             PmsStudyProductDTO edit = Product(ws, "1", "Paracetamol 500");
-            edit.ProductNo = id;
-            edit.Remark = "renamed";
+            (edit.ProductNo, edit.Remark, edit.IECApprovalDate, edit.TlDate) = (id, "renamed", byId.IECApprovalDate, byId.TlDate);
             Assert.Equal("Study Product updated Successfully.", repo.PostEditStudyProduct(edit));
             byId = repo.GetStudyProductById(int.Parse(id)).Single();
-            Assert.Equal(("Paracetamol 500", "renamed", "E"), (byId.PrdctName, byId.Remark, byId.StatusIndi));
+            Assert.Equal(("Paracetamol 500", "renamed", "E", "5-3-2024", "16-4-2024"), (byId.PrdctName, byId.Remark, byId.StatusIndi, byId.IECApprovalDate, byId.TlDate));
 
             var audit = repo.GetStudyProductAuditTrail(int.Parse(id));
             Assert.Equal(new[] { "Paracetamol", "Paracetamol 500" }, audit.Select(a => a.PrdctName));

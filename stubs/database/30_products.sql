@@ -14,8 +14,8 @@ ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductMinTemp VARCHAR(200
 ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductMaxTemp VARCHAR(200);
 ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductMinHumidity VARCHAR(200);
 ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vProductMaxHumidity VARCHAR(200);
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS dIECApprovalDate VARCHAR(50);
-ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS dTlDate VARCHAR(50);
+ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS dIECApprovalDate DATETIME;
+ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS dTlDate DATETIME;
 ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS iRetentionPeriod INT;
 ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vSubmission VARCHAR(200);
 ALTER TABLE StudyProductMst ADD COLUMN IF NOT EXISTS vClientCode VARCHAR(200);
@@ -79,7 +79,7 @@ CREATE TABLE StudyProductMstAudit (nAuditNo INT AUTO_INCREMENT PRIMARY KEY, nPro
     vProductForm VARCHAR(200), vProductBrandName VARCHAR(200), vProductKitId VARCHAR(200),
     vActiveIngredient VARCHAR(200), vProductStrength VARCHAR(200), vProductMinTemp VARCHAR(200),
     vProductMaxTemp VARCHAR(200), vProductMinHumidity VARCHAR(200), vProductMaxHumidity VARCHAR(200),
-    dIECApprovalDate VARCHAR(50), dTlDate VARCHAR(50), iRetentionPeriod INT, vSubmission VARCHAR(200),
+    dIECApprovalDate DATETIME, dTlDate DATETIME, iRetentionPeriod INT, vSubmission VARCHAR(200),
     vClientCode VARCHAR(200), vStorageCondition VARCHAR(200), vRemark VARCHAR(200), iModifyBy INT,
     dModifyOn DATETIME, cStatusIndi VARCHAR(10), DataopMode VARCHAR(10));
 CREATE TABLE StudyProductBatchMstAudit (nAuditNo INT AUTO_INCREMENT PRIMARY KEY, nStudyProductBatchNo INT,
@@ -99,8 +99,10 @@ CREATE TABLE FormulationMst (nFormulationNo INT AUTO_INCREMENT PRIMARY KEY, vFor
     vRemark VARCHAR(200), cStatusIndi VARCHAR(10));
 
 -- 1. Study products. DataopMode 1 inserts (the procedure picks the key), 2 updates the row
--- nProductNo; a blank status is stored as 'N' on insert and 'E' on edit. Each write appends the
--- row to StudyProductMstAudit. Returns the product's number.
+-- nProductNo; a blank status is stored as 'N' on insert and 'E' on edit. The IEC approval and TL
+-- dates are stored as dates: d-M-yyyy text read day first (as SQL Server under a day-month date
+-- format), ISO text as it is, a blank one as NULL. Each write appends the row to
+-- StudyProductMstAudit. Returns the product's number.
 DELIMITER //
 CREATE OR REPLACE PROCEDURE Insert_StudyProductMst(IN nProductNo VARCHAR(50), IN vWorkSpaceId VARCHAR(50),
     IN cProductKitIndication VARCHAR(200), IN nProductTypeID VARCHAR(50), IN vProductName VARCHAR(200),
@@ -112,6 +114,9 @@ CREATE OR REPLACE PROCEDURE Insert_StudyProductMst(IN nProductNo VARCHAR(50), IN
     IN iModifyBy VARCHAR(50), IN dModifyOn VARCHAR(50), IN cStatusIndi VARCHAR(10), IN DataopMode VARCHAR(10))
 BEGIN
     DECLARE nId INT DEFAULT nProductNo;
+    DECLARE dIEC DATETIME DEFAULT COALESCE(STR_TO_DATE(dIECApprovalDate, '%d-%m-%Y'),
+        CAST(NULLIF(dIECApprovalDate, '') AS DATETIME));
+    DECLARE dTl DATETIME DEFAULT COALESCE(STR_TO_DATE(dTlDate, '%d-%m-%Y'), CAST(NULLIF(dTlDate, '') AS DATETIME));
     IF DataopMode = '1' THEN
         INSERT INTO StudyProductMst (vWorkSpaceId, cProductKitIndication, nProductTypeID, vProductName,
             vProductForm, vProductBrandName, vProductKitId, vActiveIngredient, vProductStrength, vProductMinTemp,
@@ -119,7 +124,7 @@ BEGIN
             vClientCode, vStorageCondition, vRemark, iModifyBy, dModifyOn, cStatusIndi)
         VALUES (vWorkSpaceId, cProductKitIndication, nProductTypeID, vProductName, vProductForm,
             vProductBrandName, vProductKitId, vActiveIngredient, vProductStrength, vProductMinTemp, vProductMaxTemp,
-            vProductMinHumidity, vProductMaxHumidity, dIECApprovalDate, dTlDate, vSubmission, vClientCode,
+            vProductMinHumidity, vProductMaxHumidity, dIEC, dTl, vSubmission, vClientCode,
             vStorageCondition, vRemark, iModifyBy, NOW(), IFNULL(NULLIF(TRIM(cStatusIndi), ''), 'N'));
         SET nId = LAST_INSERT_ID();
     ELSEIF DataopMode = '2' THEN
@@ -129,7 +134,7 @@ BEGIN
             p.vActiveIngredient = vActiveIngredient, p.vProductStrength = vProductStrength,
             p.vProductMinTemp = vProductMinTemp, p.vProductMaxTemp = vProductMaxTemp,
             p.vProductMinHumidity = vProductMinHumidity, p.vProductMaxHumidity = vProductMaxHumidity,
-            p.dIECApprovalDate = dIECApprovalDate, p.dTlDate = dTlDate, p.vSubmission = vSubmission,
+            p.dIECApprovalDate = dIEC, p.dTlDate = dTl, p.vSubmission = vSubmission,
             p.vClientCode = vClientCode, p.vStorageCondition = vStorageCondition, p.vRemark = vRemark,
             p.iModifyBy = iModifyBy, p.dModifyOn = NOW(), p.cStatusIndi = IFNULL(NULLIF(TRIM(cStatusIndi), ''), 'E')
         WHERE p.nProductNo = nId;
