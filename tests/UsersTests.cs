@@ -29,6 +29,9 @@ namespace Backend.Tests
 
             users.InsertUserMasterData(new PmsUserMaster { iUserId = id, DATAOPMODE = "3" });
             Assert.DoesNotContain(lcn.UserListData(), u => u.vUserName == login);
+            DataTable history = new PmsGeneralRepository().GetAuditTrail_UserMaster(new AuditTrailDTO { vTableName = "USERMSTAudit", vAuditFieldName = "iUserId", vAuditFieldValue = id });
+            Assert.Equal(new[] { "1", "2", "3" }, Db.Column(history, "DataopMode"));
+            Assert.Equal(new[] { "", "Ann", "Ann" }, Db.Column(history, "vFirstName"));
         }
 
         [Fact]
@@ -55,6 +58,7 @@ namespace Backend.Tests
                 dFromDate = today.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture), dToDate = today.ToString("yyyy-MM-dd") });
             Assert.Equal("opened", rows.Rows[0]["vAuditRemark"]);
             Assert.Null(report.Get_UserActivity(new PmsGetUserActivity { iUserId = id, dToDate = today.AddDays(-1).ToString("yyyy-MM-dd") }));
+            Assert.Single(report.Get_UserActivity(new PmsGetUserActivity { iUserId = id, dToDate = "" }).Rows); // a blank date sets no limit
         }
 
         [Fact]
@@ -75,16 +79,16 @@ namespace Backend.Tests
         [Fact]
         public void Scopes_GiveTheUsersProjects()
         {
-            string ws = Db.NewId("WS-"), project = Db.NewId("PRJ-");
-            Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo) VALUES ('" + ws + "', '" + project + "')");
+            string ws = Db.NewId("WS-"), project = Db.NewId("PRJ-"), site = Db.NewId("WS-");
+            Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, vProjectNo, ParentWorkspaceId) VALUES ('" + ws + "', '" + project + "', NULL), ('" + site + "', '" + project + "-01', '" + ws + "')");
             PmsScopeMaterRepository scopes = new PmsScopeMaterRepository();
-            string scopeNo = scopes.Insert_UpdateScopeMaster(new PmsScopeMasterDTO { vScopeValues = ws, vScopeValuesText = project, DATAOPMODE = "1" });
+            string scopeNo = scopes.Insert_UpdateScopeMaster(new PmsScopeMasterDTO { vScopeValues = ws + "," + site, vScopeValuesText = project, DATAOPMODE = "1" });
             Assert.Equal("1", scopes.GetScopeWiseProject().Rows.Cast<DataRow>().Single(r => r["nScopeNo"].ToString() == scopeNo)["vScopeName"]);
 
             string user = new PmsUserMasterRepository().InsertUserMasterData(new PmsUserMaster { vLoginName = Db.NewId("s-"), nScopeNo = scopeNo, DATAOPMODE = "1" }).Rows[0]["iUserId"].ToString();
             PmsGeneralRepository general = new PmsGeneralRepository();
-            Assert.Equal(ws, general.GetScopeWiseProject(user, project.Substring(4)).Rows[0]["vWorkSpaceId"]);
-            Assert.Equal(ws, general.GetScopeWiseProjectForStudy(user, "").Rows[0]["vWorkSpaceId"]);
+            Assert.Equal(new[] { ws, site }, Db.Column(general.GetScopeWiseProject(user, project.Substring(4)), "vWorkSpaceId"));
+            Assert.Equal(new[] { ws }, Db.Column(general.GetScopeWiseProjectForStudy(user, ""), "vWorkSpaceId")); // studies only
             Assert.Empty(general.GetScopeWiseProject(user, "other").Rows);
 
             scopes.UpdateScopeWiseProject(new PmsScopeMasterDTO { nScopeNo = scopeNo, DATAOPMODE = "3" });
@@ -99,7 +103,7 @@ namespace Backend.Tests
             PmsGeneralReportRepository report = new PmsGeneralReportRepository();
             Assert.Equal(2, report.GetUserNameProfileWise(new GeneralEmailDTO { vUserTypeCode = type }).Rows.Count);
 
-            DataRow saved = report.InsertEmailSetup(new EmailSetupDTO { vWorkSpaceId = ws, vOperation = "Receipt", vUserTypeCode = type, iUserId = a + "," + b, iModifyBy = a, cStatusIndi = "N", DATAOPMODE = "1" }).Rows[0];
+            DataRow saved = report.InsertEmailSetup(new EmailSetupDTO { vWorkSpaceId = ws, vOperation = "Receipt", vUserTypeCode = type, iUserId = a + "," + b, iModifyBy = a, DATAOPMODE = "1" }).Rows[0]; // no status: stored as 'N'
             Assert.Equal("", saved["vUserRole"]);
             Assert.Equal(saved["SetupId"], report.GetEmailSetup(new EmailSetupDTO { vWorkSpaceId = ws }).Rows[0]["SetupId"]);
             DataTable mails = new PmsGeneralRepository().GetEmailForTransaction(ws, "Receipt");

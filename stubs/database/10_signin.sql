@@ -158,8 +158,19 @@ BEGIN
     SELECT ROW_COUNT() AS Column1;
 END //
 
+DELIMITER ;
+
 -- 4. User master: DataopMode 1 inserts, 2 updates the row iUserId (a blank password keeps the
--- stored one), 3 marks it 'D'; returns the saved row.
+-- stored one), 3 marks it 'D'; each save appends the row as it then stands, without the password,
+-- to USERMSTAudit (read by PmsGeneralRepository.GetAuditTrail_UserMaster); returns the saved row.
+CREATE TABLE USERMSTAudit (nAuditNo INT AUTO_INCREMENT PRIMARY KEY, iUserId INT, iUserGroupCode INT, nScopeNo INT,
+    vUserNameMst VARCHAR(200), vFirstName VARCHAR(200), vLastName VARCHAR(200), vUserName VARCHAR(200),
+    vUserTypeCode VARCHAR(200), vDeptCode VARCHAR(200), vLocationCode VARCHAR(200), vEmailId VARCHAR(200),
+    vPhoneNo VARCHAR(200), vExtNo VARCHAR(200), vRemark VARCHAR(200), iModifyBy INT, dModifyOn DATETIME,
+    dFromDate DATETIME, dToDate DATETIME, IsActive VARCHAR(200), isMFA VARCHAR(200), isMFAEmail VARCHAR(200),
+    isMFASms VARCHAR(200), cStatusIndi VARCHAR(200), DataopMode VARCHAR(10));
+
+DELIMITER //
 CREATE OR REPLACE PROCEDURE Insert_UserMst(IN iUserId VARCHAR(50), IN iUserGroupCode VARCHAR(50),
     IN nScopeNo VARCHAR(50), IN vUserNameMst VARCHAR(200), IN vFirstName VARCHAR(200), IN vLastName VARCHAR(200),
     IN vUserName VARCHAR(200), IN vLoginPass VARCHAR(200), IN vUserTypeCode VARCHAR(200), IN vDeptCode VARCHAR(200),
@@ -191,6 +202,13 @@ BEGIN
         UPDATE USERMST u SET u.cStatusIndi = 'D', u.vRemark = vRemark, u.iModifyBy = iModifyBy, u.dModifyOn = dModifyOn
         WHERE u.iUserId = nId;
     END IF;
+    INSERT INTO USERMSTAudit (iUserId, iUserGroupCode, nScopeNo, vUserNameMst, vFirstName, vLastName, vUserName,
+        vUserTypeCode, vDeptCode, vLocationCode, vEmailId, vPhoneNo, vExtNo, vRemark, iModifyBy, dModifyOn,
+        dFromDate, dToDate, IsActive, isMFA, isMFAEmail, isMFASms, cStatusIndi, DataopMode)
+    SELECT u.iUserId, u.iUserGroupCode, u.nScopeNo, u.vUserNameMst, u.vFirstName, u.vLastName, u.vUserName,
+        u.vUserTypeCode, u.vDeptCode, u.vLocationCode, u.vEmailId, u.vPhoneNo, u.vExtNo, u.vRemark, u.iModifyBy,
+        u.dModifyOn, u.dFromDate, u.dToDate, u.IsActive, u.isMFA, u.isMFAEmail, u.isMFASms, u.cStatusIndi, DataopMode
+    FROM USERMST u WHERE u.iUserId = nId;
     SELECT v.* FROM View_UserMST v WHERE v.iUserId = nId;
 END //
 
@@ -224,12 +242,15 @@ BEGIN
 END //
 
 -- The report: activities filtered by each of user, study and date range that is given
--- (dates as '2026-12-14' or '14-Dec-2026', both bounds taken as whole days); Mode as above.
+-- (dates as '2026-12-14' or '14-Dec-2026', both bounds taken as whole days, a blank one setting
+-- no limit); Mode as above.
 CREATE OR REPLACE PROCEDURE Proc_Get_UserActivityLogReport(IN ActivityMode VARCHAR(50), IN UserId VARCHAR(50),
     IN UserStudyNo VARCHAR(200), IN ActivityFromDate VARCHAR(50), IN ActivityToDate VARCHAR(50))
 BEGIN
-    DECLARE dFrom DATE DEFAULT COALESCE(STR_TO_DATE(LEFT(ActivityFromDate, 11), '%d-%b-%Y'), CAST(ActivityFromDate AS DATE));
-    DECLARE dTo DATE DEFAULT COALESCE(STR_TO_DATE(LEFT(ActivityToDate, 11), '%d-%b-%Y'), CAST(ActivityToDate AS DATE));
+    DECLARE dFrom DATE DEFAULT COALESCE(STR_TO_DATE(NULLIF(LEFT(ActivityFromDate, 11), ''), '%d-%b-%Y'),
+        CAST(NULLIF(ActivityFromDate, '') AS DATE));
+    DECLARE dTo DATE DEFAULT COALESCE(STR_TO_DATE(NULLIF(LEFT(ActivityToDate, 11), ''), '%d-%b-%Y'),
+        CAST(NULLIF(ActivityToDate, '') AS DATE));
     SELECT l.nActivityNo, l.iUserId, u.vUserName, u.vFirstName, u.vLastName, l.nStudyNo, l.cStatusIndi,
         l.vAuditRemark, l.ExistUser, l.dModifyOn
     FROM UserActivityLog l LEFT JOIN USERMST u ON u.iUserId = l.iUserId
@@ -328,8 +349,7 @@ BEGIN
 END //
 
 -- The projects (workspaces) listed in the user's scope (vScopeValues, workspace ids split by
--- commas) whose project number holds vStudyCode. Nothing in the C# tells the ForStudy variant
--- apart, so it gives the same rows.
+-- commas) whose project number holds vStudyCode.
 CREATE OR REPLACE PROCEDURE Proc_ScopeWiseProject(IN vStudyCode VARCHAR(200), IN iUserId VARCHAR(50))
 BEGIN
     SELECT w.vWorkSpaceId, w.vProjectNo, s.nScopeNo, s.vScopeName
@@ -339,9 +359,15 @@ BEGIN
     ORDER BY w.vProjectNo;
 END //
 
+-- The same, studies only (no parent workspace), as View_GetProjectNumber_ForStudy gives them.
 CREATE OR REPLACE PROCEDURE Proc_ScopeWiseProject_ForStudy(IN vStudyCode VARCHAR(200), IN iUserId VARCHAR(50))
 BEGIN
-    CALL Proc_ScopeWiseProject(vStudyCode, iUserId);
+    SELECT w.vWorkSpaceId, w.vProjectNo, s.nScopeNo, s.vScopeName
+    FROM USERMST u JOIN ScopeMst s ON s.nScopeNo = u.nScopeNo AND s.cStatusIndi <> 'D'
+        JOIN WorkSpaceMst w ON FIND_IN_SET(w.vWorkSpaceId, REPLACE(s.vScopeValues, ' ', '')) > 0
+    WHERE u.iUserId = iUserId AND w.vProjectNo LIKE CONCAT('%', IFNULL(vStudyCode, ''), '%')
+        AND IFNULL(w.ParentWorkspaceId, '') = ''
+    ORDER BY w.vProjectNo;
 END //
 DELIMITER ;
 
@@ -352,7 +378,8 @@ CREATE TABLE EmailSetup (SetupId INT AUTO_INCREMENT PRIMARY KEY, vWorkSpaceId VA
     dModifyOn DATETIME, cStatusIndi VARCHAR(10));
 
 DELIMITER //
--- DataopMode 1 inserts, 2 updates the setup SetupId, 3 marks it 'D'; returns the saved row.
+-- DataopMode 1 inserts, 2 updates the setup SetupId (a blank status is stored as 'N'), 3 marks it
+-- 'D'; returns the saved row.
 CREATE OR REPLACE PROCEDURE Insert_EmailSetup(IN vWorkSpaceId VARCHAR(50), IN vOperation VARCHAR(200),
     IN vUserTypeCode VARCHAR(200), IN iUserId VARCHAR(2000), IN vRemark VARCHAR(200), IN iModifyBy VARCHAR(50),
     IN dModifyOn DATETIME, IN cStatusIndi VARCHAR(10), IN SetupId VARCHAR(50), IN vUserRole VARCHAR(200),
@@ -362,12 +389,13 @@ BEGIN
     IF DataopMode = '1' THEN
         INSERT INTO EmailSetup (vWorkSpaceId, vOperation, vUserTypeCode, iUserId, vUserRole, vRemark, iModifyBy,
             dModifyOn, cStatusIndi)
-        VALUES (vWorkSpaceId, vOperation, vUserTypeCode, iUserId, vUserRole, vRemark, iModifyBy, dModifyOn, cStatusIndi);
+        VALUES (vWorkSpaceId, vOperation, vUserTypeCode, iUserId, vUserRole, vRemark, iModifyBy, dModifyOn,
+            IFNULL(NULLIF(TRIM(cStatusIndi), ''), 'N'));
         SET nId = LAST_INSERT_ID();
     ELSEIF DataopMode = '2' THEN
         UPDATE EmailSetup e SET e.vWorkSpaceId = vWorkSpaceId, e.vOperation = vOperation, e.vUserTypeCode = vUserTypeCode,
             e.iUserId = iUserId, e.vUserRole = vUserRole, e.vRemark = vRemark, e.iModifyBy = iModifyBy,
-            e.dModifyOn = dModifyOn, e.cStatusIndi = cStatusIndi
+            e.dModifyOn = dModifyOn, e.cStatusIndi = IFNULL(NULLIF(TRIM(cStatusIndi), ''), 'N')
         WHERE e.SetupId = nId;
     ELSEIF DataopMode = '3' THEN
         UPDATE EmailSetup e SET e.cStatusIndi = 'D', e.vRemark = vRemark, e.iModifyBy = iModifyBy, e.dModifyOn = dModifyOn
