@@ -264,8 +264,8 @@ BEGIN
 END //
 
 -- The visit an enrolled subject comes to next: 'Visit n', n being one more than the number of
--- the subject's highest visit not cancelled. With cIsAllowNextVisit 'Y' the subject is moved on to it: the visit is
--- stored under the given randomization code. No row for a subject not enrolled.
+-- the subject's highest visit not cancelled. With cIsAllowNextVisit 'Y' the subject is moved on
+-- to it: the visit is stored under the given randomization code. No row for a subject not enrolled.
 CREATE OR REPLACE PROCEDURE Proc_GetNextVisitName(IN vWorkSpaceId VARCHAR(50), IN vSubjectID VARCHAR(200),
     IN vRandomizationcode VARCHAR(200), IN cIsAllowNextVisit VARCHAR(10))
 BEGIN
