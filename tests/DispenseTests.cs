@@ -71,8 +71,15 @@ namespace Backend.Tests
             string parent = Db.NewId("PW-"), site = Db.NewId("SW-");
             Db.Query("INSERT INTO WorkSpaceMst (vWorkSpaceId, ParentWorkspaceId) VALUES ('" + parent + "', ''), ('" + site + "', '" + parent + "')");
             var (product, batches) = AddProduct(parent, "LOT1", "LOT2");
-            Db.Query("INSERT INTO StudyProductBatchStockMst (nStudyProductBatchNo, vWorkSpaceId, cLocationIndicator, iSalableClStockQty) VALUES "
-                + "(" + batches[0] + ", '" + parent + "', 'P', 10), (" + batches[1] + ", '" + parent + "', 'P', 5), (" + batches[1] + ", '" + parent + "', 'S', 3)");
+            // Received as the receipt job saves lines: LOT2 on two lines at P, and a cancelled one.
+            var receipts = new PmsProductReceiptRepository();
+            string txn = Receipt.Header(parent, "ZRCP");
+            var lines = new[] { (batches[0], "10", "P"), (batches[1], "2", "P"), (batches[1], "3", "P"), (batches[1], "3", "S"), (batches[1], "50", "P") }
+                .Select(l => { var dto = Receipt.Line(parent, txn, product, l.Item1, "ZRCP", l.Item2, "5"); dto.cLocationIndicator = l.Item3; return dto; }).ToArray();
+            string cancelled = lines.Select(receipts.InsertDataPmsStudyProductDetails).ToArray()[4];
+            lines[4].DataOPMode = "3";
+            lines[4].nTransactionDtlNo = cancelled;
+            receipts.InsertDataPmsStudyProductDetails(lines[4]);
 
             // Batch "0" means any batch; only stock at location P counts; the DTO moves to the parent.
             var query = new PmsProductDispenseDTO { vWorkSpaceId = site, nProductTypeID = "1", nProductNo = product, nBatchNo = "0" };
@@ -81,7 +88,8 @@ namespace Backend.Tests
             query.vWorkSpaceId = site;
             query.nBatchNo = batches[1];
             DataTable one = repo.GetProductDetailByProject(query);
-            Assert.Equal(new object[] { "LOT2", 5 }, new[] { one.Rows[0]["vBatchLotNo"], one.Rows[0]["iSalableClStockQty"] });
+            DataRow lot2 = Assert.Single(one.AsEnumerable());
+            Assert.Equal(new object[] { "LOT2", 5 }, new[] { lot2["vBatchLotNo"], Convert.ToInt32(lot2["iSalableClStockQty"]) });
             Assert.Equal("LOT2", repo.GetInfoFromOuterBarcode(query).Rows[0]["vBatchLotNo"]);
 
             string barcode = Db.NewId("BC-");

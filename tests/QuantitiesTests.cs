@@ -51,6 +51,13 @@ namespace Backend.Tests
             Assert.Equal("2", general.ArchiveQuantityRepository(Ask(ws, product, batch, "", "ZARC")));
             DataRow row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZSTN")).AsEnumerable());
             Assert.Equal(10, System.Convert.ToInt32(row["iSalableClStockQty"]));
+
+            // Archiving 2 (a stock-out) counts 2 more archived, not 2 fewer.
+            PmsStudyProductReceiptDTO archive = Receipt.Line(ws, Receipt.Header(ws, "ZARC"), product, batch, "ZARC", "2", "5");
+            archive.cAddSub = "S";
+            archive.iArchiveQty = "2";
+            receipts.InsertDataPmsStudyProductDetails(archive);
+            Assert.Equal("4", general.ArchiveQuantityRepository(Ask(ws, product, batch, "", "ZARC")));
         }
 
         [Fact]

@@ -7,12 +7,12 @@
 --                               sends (quantities as given, never signed), its QA and review marks.
 --   StudyProductBatchStockMst   the stock ledger: one row a movement of one line at one storage
 --                               location (nStorageLocationNo, a storage type number), quantities
---                               signed: + into the location, - out of it. A line with
---                               nToStorageLocationNo moves its quantity out of nStorageLocationNo
---                               and into nToStorageLocationNo (two rows); any other line adds its
---                               quantity at nStorageLocationNo, or takes it away when cAddSub = 'S'.
---                               The stock of a batch at a location is the SUM of its rows whose
---                               cStatusIndi is not 'D'.
+--                               signed: + into the location, - out of it (the archived quantity,
+--                               a count, unsigned). A line with nToStorageLocationNo moves its
+--                               quantity out of nStorageLocationNo and into nToStorageLocationNo
+--                               (two rows); any other line adds its quantity at nStorageLocationNo,
+--                               or takes it away when cAddSub = 'S'. The stock of a batch at a
+--                               location is the SUM of its rows whose cStatusIndi is not 'D'.
 
 -- Shared tables (00_shared.sql): the columns these jobs write and read.
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS vDocTypeCode VARCHAR(200);
@@ -109,6 +109,7 @@ ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vDocTypeCode VARC
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cAddSub VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStorageLocationNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vStorageArea VARCHAR(200);
+ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cLocationIndicator VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iStockQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iNonSalableClStockQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iRetentionQty INT;
@@ -192,18 +193,22 @@ BEGIN
     ORDER BY a.nAuditNo;
 END //
 
--- One stock ledger row of a line: its quantities at a storage location, signed (+1 in, -1 out).
+-- One stock ledger row of a line: its quantities at a storage location, signed (+1 in, -1 out),
+-- with the line's location indicator. The archived quantity is a count of what the line archives,
+-- not stock that moves: it goes unsigned, on one row of the line (the out row of a move).
 CREATE OR REPLACE PROCEDURE Add_StockRow(IN nDtl INT, IN nLocation INT, IN nSign INT)
 BEGIN
     INSERT INTO StudyProductBatchStockMst (nTransactionNo, nTransactionDtlNo, vWorkSpaceId, vDocTypeCode,
-        cTransferIndi, cAddSub, nProductNo, nStudyProductBatchNo, nStorageLocationNo, vStorageArea, iStockQty,
-        iSalableClStockQty, iNonSalableClStockQty, iRetentionQty, iVerificationQty, iArchiveQty, dExpiryDate,
-        cBatchHold, vKitNo, vStudyProductLabelNo, vUnit, iModifyBy, dModifyOn, cStatusIndi)
+        cTransferIndi, cAddSub, nProductNo, nStudyProductBatchNo, nStorageLocationNo, vStorageArea,
+        cLocationIndicator, iStockQty, iSalableClStockQty, iNonSalableClStockQty, iRetentionQty,
+        iVerificationQty, iArchiveQty, dExpiryDate, cBatchHold, vKitNo, vStudyProductLabelNo, vUnit, iModifyBy,
+        dModifyOn, cStatusIndi)
     SELECT d.nTransactionNo, d.nTransactionDtlNo, d.vWorkSpaceId, d.vDocTypeCode, d.cTransferIndi,
         IF(nSign > 0, 'A', 'S'), d.nProductNo, d.nStudyProductBatchNo, nLocation, d.vStorageArea,
-        nSign * IFNULL(d.iStockQty, 0), nSign * IFNULL(d.iSalableClStockQty, 0),
+        d.cLocationIndicator, nSign * IFNULL(d.iStockQty, 0), nSign * IFNULL(d.iSalableClStockQty, 0),
         nSign * IFNULL(d.iNonSalableClStockQty, 0), nSign * IFNULL(d.iRetentionQty, 0),
-        nSign * IFNULL(d.iVerificationQty, 0), nSign * IFNULL(d.iArchiveQty, 0), d.dExpiryDate,
+        nSign * IFNULL(d.iVerificationQty, 0),
+        IF(nSign < 0 OR IFNULL(d.nToStorageLocationNo, 0) = 0, IFNULL(d.iArchiveQty, 0), 0), d.dExpiryDate,
         d.cBatchHold, d.vKitNo, d.vStudyProductLabelNo, d.vUnit, d.iModifyBy, d.dModifyOn, d.cStatusIndi
     FROM StudyProductTransactionDtl d WHERE d.nTransactionDtlNo = nDtl;
 END //

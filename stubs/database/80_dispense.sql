@@ -4,7 +4,6 @@
 
 -- Shared tables: the columns that these jobs read.
 ALTER TABLE WorkSpaceMst ADD COLUMN IF NOT EXISTS iNoOfPeriods INT;
-ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cLocationIndicator VARCHAR(200);
 
 -- The activities (nodes) of a study's periods, with the day and dose they dose on.
 CREATE TABLE WorkSpaceNodeDetail (
@@ -116,14 +115,18 @@ CREATE OR REPLACE VIEW View_Myprojects AS
 SELECT w.vWorkSpaceId, w.ParentWorkspaceId
 FROM WorkSpaceMst w;
 
--- Read by GetProductDetailByProject: the stock of each product batch, by workspace and location.
+-- Read by GetProductDetailByProject: the stock of each product batch, a row per workspace, batch
+-- and location indicator (the stock ledger's rows summed, those of cancelled lines, 'D', left out).
 CREATE OR REPLACE VIEW View_GetProductDetailForDispense AS
-SELECT s.nBatchStockNo, s.vWorkSpaceId, p.nProductTypeID, b.nProductNo, p.vProductName,
+SELECT s.vWorkSpaceId, p.nProductTypeID, b.nProductNo, p.vProductName,
        b.nStudyProductBatchNo AS nBatchNo, b.vBatchLotNo, b.dExpDate,
-       s.cLocationIndicator, s.iSalableClStockQty
+       s.cLocationIndicator, SUM(s.iSalableClStockQty) AS iSalableClStockQty
 FROM StudyProductBatchStockMst s
 JOIN StudyProductBatchMst b ON b.nStudyProductBatchNo = s.nStudyProductBatchNo
-JOIN StudyProductMst p ON p.nProductNo = b.nProductNo;
+JOIN StudyProductMst p ON p.nProductNo = b.nProductNo
+WHERE IFNULL(s.cStatusIndi, '') <> 'D'
+GROUP BY s.vWorkSpaceId, p.nProductTypeID, b.nProductNo, p.vProductName, b.nStudyProductBatchNo,
+         b.vBatchLotNo, b.dExpDate, s.cLocationIndicator;
 
 DELIMITER //
 
