@@ -57,7 +57,8 @@ namespace Backend.Tests
             batches.InsertDataPmsProductBatch(ProductsTests.Batch(ws, a, "LA"));
             batches.InsertDataPmsProductBatch(ProductsTests.Batch(ws, b, "LB"));
             string batchA = batches.GetProductBatchRepo(ws).Rows[0]["nStudyProductBatchNo"].ToString();
-            Db.Query("INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, nProductNo, nStudyProductBatchNo, cTransferIndi, iSalableClStockQty) VALUES ('" + ws + "', " + a + ", " + batchA + ", 'K', 10)");
+            Db.Query("INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, nProductNo, nStudyProductBatchNo, cTransferIndi, iSalableClStockQty, cStatusIndi) VALUES ('"
+                + ws + "', " + a + ", " + batchA + ", 'K', 10, 'N'), ('" + ws + "', " + a + ", " + batchA + ", 'K', 50, 'D')"); // 'D': a cancelled line's row
             Db.Query("INSERT INTO StudyProductTransactionHdr (vWorkSpaceId, cTransferIndi) VALUES ('" + ws + "', 'P'), ('" + ws + "', 'K')");
             PmsGeneralRepository repo = new PmsGeneralRepository();
 

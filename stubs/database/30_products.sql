@@ -414,8 +414,8 @@ BEGIN
     ORDER BY p.nProductTypeID;
 END //
 
--- Whether the batch's salable stock in the workspace covers the retention and verification
--- quantities: one row, cQtyAvailable 'Y' or 'N'.
+-- Whether the batch's salable stock in the workspace (its stock rows of cancelled lines, 'D',
+-- left out) covers the retention and verification quantities: one row, cQtyAvailable 'Y' or 'N'.
 CREATE OR REPLACE PROCEDURE Proc_GetQuantityCheckForRetentionVerification(IN nProductNo VARCHAR(50),
     IN nStudyProductBatchNo VARCHAR(50), IN iRetentionQty INT, IN iVerificationQty INT, IN vWorkSpaceId VARCHAR(50))
 BEGIN
@@ -423,7 +423,7 @@ BEGIN
         CASE WHEN iRetentionQty + iVerificationQty <= q.iStockQty THEN 'Y' ELSE 'N' END AS cQtyAvailable
     FROM (SELECT IFNULL(SUM(s.iSalableClStockQty), 0) AS iStockQty FROM StudyProductBatchStockMst s
         WHERE s.vWorkSpaceId = vWorkSpaceId AND s.nProductNo = nProductNo
-            AND s.nStudyProductBatchNo = nStudyProductBatchNo) q;
+            AND s.nStudyProductBatchNo = nStudyProductBatchNo AND IFNULL(s.cStatusIndi, '') <> 'D') q;
 END //
 
 -- Whether the user who acts is the one who made the transaction: cSameUser 'Y' or 'N'.
