@@ -103,6 +103,8 @@ namespace Backend.Tests
             DataRow listed = qc.GetQualityMovementDataRepository(new ProjectDetailDTO { vWorkSpaceId = ws, vDocTypeCode = "ZQM" }).Rows.Cast<DataRow>().Single();
             Assert.Equal(moved, listed["nTransactionDtlNo"].ToString());
             Assert.Equal("6", Available(ws, product, batch, prime));
+            // The movement, not a receipt, leaves the QA-approved batch approved.
+            Assert.Equal("success", qc.CheckIsQAReviewDone(ask));
         }
 
         [Fact]

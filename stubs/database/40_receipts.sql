@@ -545,15 +545,18 @@ BEGIN
     ORDER BY l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
--- CheckIsQAReviewDone (quality check and transfer): 1 when a product batch has stored lines in the
--- workspace and QA has decided on each of them, else 0 (the document type is the asking screen's).
+-- CheckIsQAReviewDone (quality check and transfer): 1 when a product batch has stored incoming
+-- lines in the workspace (no destination, cAddSub not 'S': the receipts, not its later transfers,
+-- movements, dispatches or stock-outs) and QA has decided on each of them, else 0 (the document
+-- type is the asking screen's).
 CREATE OR REPLACE PROCEDURE Insert_CheckIsQAReviewCompleteForQM(
     IN vWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200), IN nProductNo INT, IN nStudyProductBatchNo INT)
 BEGIN
     SELECT IF(COUNT(*) > 0 AND SUM(IFNULL(d.cIsQAReview, '') = '') = 0, 1, 0)
     FROM StudyProductTransactionDtl d
     WHERE d.vWorkSpaceId = vWorkSpaceId AND d.nProductNo = nProductNo
-        AND d.nStudyProductBatchNo = nStudyProductBatchNo AND IFNULL(d.cStatusIndi, '') <> 'D';
+        AND d.nStudyProductBatchNo = nStudyProductBatchNo AND IFNULL(d.cStatusIndi, '') <> 'D'
+        AND IFNULL(d.cAddSub, '') <> 'S' AND IFNULL(d.nToStorageLocationNo, 0) = 0;
 END //
 
 -- GetUnitDetailRepository (quality check and transfer): the unit a product batch was received in.
