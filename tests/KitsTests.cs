@@ -121,8 +121,16 @@ namespace Backend.Tests
                 + ws + "', 'P', " + p1 + ", " + b1 + ", 11)");
             DataRow forKits = fetch.Proc_GetSiteWiseQtyForKit(new StudyProductKitCreationDTO {
                 vWorkSpaceID = ws, iDoseQty = "2", nKitTypeNo = kitType, cTransferIndi = "P" }).Tables["StockAtSite"].Rows[0];
-            Assert.Equal(11, Convert.ToInt32(forKits["iQty"]));
-            Assert.Equal(5, Convert.ToInt32(forKits["iNoOfKit"]));
+            // Kit K1 took its dose of 2 out of the 11 tablets; the kit count is not tablets.
+            Assert.Equal(9, Convert.ToInt32(forKits["iQty"]));
+            Assert.Equal(4, Convert.ToInt32(forKits["iNoOfKit"]));
+            var batchStock = new PmsStudyProductReceiptDTO { vWorkSpaceId = ws, nProductNo = p1, nStudyProductBatchNo = b1 };
+            Assert.Equal("9", fetch.CheckAvailableStock(batchStock));
+            StudyProductKitCreationDTO cancel = KitsSetup.Kit(ws, kitType, "K1", p1, b1);
+            cancel.nKitCreationNo = available.Rows[0]["nKitCreationNo"].ToString();
+            cancel.DATAOPMODE = "3";
+            KitsSetup.CreateKits(cancel);
+            Assert.Equal("11", fetch.CheckAvailableStock(batchStock));
         }
 
         [Fact]
@@ -164,6 +172,10 @@ namespace Backend.Tests
             Assert.Equal("K", row["cDispenseType"]);
             Assert.Equal("N", row["cUnblind"]);
             Assert.Single(fetch.GetKitDispensingDtlVisitWise(ws).Rows);
+
+            dispensed.DATAOPMODE = "3";
+            save.Save_StudyProductKitDispensingDtl(new List<StudyProductKitCreationDTO> { dispensed });
+            Assert.Equal(new[] { "K2" }, Db.Column(fetch.Proc_GetAvailableKitNo(new AvailableKitDTO { vWorkSpaceID = ws }), "vKitNo"));
         }
 
         [Fact]

@@ -572,8 +572,9 @@ BEGIN
     LIMIT 1;
 END //
 
--- CheckAvailableStock (transfer, and PmsRecordFetchRepository): a product batch's stock at a
--- storage location (at all, when none is given); its callers read the eighth column.
+-- CheckAvailableStock (transfer, and PmsRecordFetchRepository): a product batch's product stock
+-- (transfer indicator 'P': not the kit and label rows, which count kits and labels) at a storage
+-- location (at all, when none is given); its callers read the eighth column.
 CREATE OR REPLACE PROCEDURE Proc_CheckAvailableStock(
     IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50), IN nStudyProductBatchNo VARCHAR(50),
     IN nStorageLocationNo VARCHAR(50))
@@ -587,7 +588,7 @@ BEGIN
     LEFT JOIN StudyProductBatchMst b ON b.nStudyProductBatchNo = s.nStudyProductBatchNo
     WHERE s.vWorkSpaceId = vWorkSpaceId AND s.nProductNo = nProductNo AND s.nStudyProductBatchNo = nStudyProductBatchNo
         AND (IFNULL(CAST(nStorageLocationNo AS INT), 0) = 0 OR s.nStorageLocationNo = nStorageLocationNo)
-        AND IFNULL(s.cStatusIndi, '') <> 'D'
+        AND IFNULL(s.cStatusIndi, '') <> 'D' AND s.cTransferIndi = 'P'
     GROUP BY s.vWorkSpaceId, s.nProductNo, s.nStudyProductBatchNo;
 END //
 

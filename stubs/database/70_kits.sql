@@ -163,9 +163,11 @@ END //
 
 -- ---- Kit creation, stock, allocation and dispensing ----
 
--- The kit lines come as JSON text (the table-valued parameter): mode 1 stores each line and its
--- kit stock row (cTransferIndi and vDocTypeCode of its transaction header, the kit count as
--- salable stock), 2 updates a line and its stock row, 3 cancels a line and empties its stock.
+-- The kit lines come as JSON text (the table-valued parameter): mode 1 stores each line, 2 updates
+-- a line, 3 cancels it (marked 'D'). A stored line has two stock ledger rows, written anew on
+-- each change and none once cancelled, with vDocTypeCode of its transaction header: its kits
+-- ('K', the kit count as salable stock) and the product they take out of the batch's product
+-- stock ('P', iDoseQty x iNoOfKit, negative).
 CREATE OR REPLACE PROCEDURE Insert_StudyProductKitCreationDtl(IN TTStudyProductKitCreationDtl LONGTEXT)
 BEGIN
     DROP TEMPORARY TABLE IF EXISTS KitLines;
@@ -189,36 +191,36 @@ BEGIN
         l.cExtraKit, l.iKitNo, l.nProductTypeID
     FROM KitLines l WHERE l.DataopMode = 1;
 
-    INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, nTransactionNo, vDocTypeCode, cTransferIndi,
-        nProductNo, nStudyProductBatchNo, vKitNo, nKitTypeNo, nKitCreationNo, iStockQty,
-        iSalableClStockQty, vStorageArea, iModifyBy, dModifyOn, cStatusIndi)
-    SELECT k.vWorkSpaceId, k.nTransactionNo, h.vDocTypeCode, h.cTransferIndi, k.nProductNo,
-        k.nStudyProductBatchNo, k.vKitNo, k.nKitTypeNo, k.nKitCreationNo, k.iNoOfKit, k.iNoOfKit,
-        k.vStorageArea, k.iModifyBy, NOW(), k.cStatusIndi
-    FROM StudyProductKitCreationDtl k
-    LEFT JOIN StudyProductTransactionHdr h ON h.nTransactionNo = k.nTransactionNo
-    WHERE EXISTS (SELECT 1 FROM KitLines l WHERE l.DataopMode = 1 AND l.vWorkSpaceId = k.vWorkSpaceId
-                  AND l.vKitNo = k.vKitNo AND l.nProductNo = k.nProductNo
-                  AND l.nTransactionNo = k.nTransactionNo)
-      AND NOT EXISTS (SELECT 1 FROM StudyProductBatchStockMst s WHERE s.nKitCreationNo = k.nKitCreationNo);
-
     UPDATE StudyProductKitCreationDtl k
     JOIN KitLines l ON l.nKitCreationNo = k.nKitCreationNo AND l.DataopMode = 2
-    LEFT JOIN StudyProductBatchStockMst s ON s.nKitCreationNo = k.nKitCreationNo
     SET k.vKitNo = l.vKitNo, k.nKitTypeNo = l.nKitTypeNo, k.iDoseQty = l.iDoseQty,
         k.nProductNo = l.nProductNo, k.nStudyProductBatchNo = l.nStudyProductBatchNo,
         k.iNoOfKit = l.iNoOfKit, k.vStorageArea = l.vStorageArea, k.vRemark = l.vRemark,
         k.iModifyBy = l.iModifyBy, k.dModifyOn = NOW(), k.cStatusIndi = l.cStatusIndi,
-        k.cExtraKit = l.cExtraKit, k.iKitNo = l.iKitNo, k.nProductTypeID = l.nProductTypeID,
-        s.vKitNo = l.vKitNo, s.nKitTypeNo = l.nKitTypeNo, s.nProductNo = l.nProductNo,
-        s.nStudyProductBatchNo = l.nStudyProductBatchNo, s.iStockQty = l.iNoOfKit,
-        s.iSalableClStockQty = l.iNoOfKit, s.vStorageArea = l.vStorageArea, s.dModifyOn = NOW();
+        k.cExtraKit = l.cExtraKit, k.iKitNo = l.iKitNo, k.nProductTypeID = l.nProductTypeID;
 
     UPDATE StudyProductKitCreationDtl k
     JOIN KitLines l ON l.nKitCreationNo = k.nKitCreationNo AND l.DataopMode >= 3
-    LEFT JOIN StudyProductBatchStockMst s ON s.nKitCreationNo = k.nKitCreationNo
-    SET k.cStatusIndi = 'D', k.iModifyBy = l.iModifyBy, k.dModifyOn = NOW(),
-        s.iSalableClStockQty = 0, s.dModifyOn = NOW();
+    SET k.cStatusIndi = 'D', k.iModifyBy = l.iModifyBy, k.dModifyOn = NOW();
+
+    DELETE s FROM StudyProductBatchStockMst s
+    JOIN KitLines l ON l.nKitCreationNo = s.nKitCreationNo AND l.DataopMode >= 2;
+
+    INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, nTransactionNo, vDocTypeCode, cTransferIndi,
+        nProductNo, nStudyProductBatchNo, vKitNo, nKitTypeNo, nKitCreationNo, iStockQty,
+        iSalableClStockQty, vStorageArea, iModifyBy, dModifyOn, cStatusIndi)
+    SELECT k.vWorkSpaceId, k.nTransactionNo, h.vDocTypeCode, r.cIndi, k.nProductNo,
+        k.nStudyProductBatchNo, k.vKitNo, k.nKitTypeNo, k.nKitCreationNo,
+        IF(r.cIndi = 'K', k.iNoOfKit, -k.iDoseQty * k.iNoOfKit),
+        IF(r.cIndi = 'K', k.iNoOfKit, -k.iDoseQty * k.iNoOfKit), k.vStorageArea, k.iModifyBy, NOW(), k.cStatusIndi
+    FROM StudyProductKitCreationDtl k
+    JOIN (SELECT 'K' AS cIndi UNION ALL SELECT 'P') r
+    LEFT JOIN StudyProductTransactionHdr h ON h.nTransactionNo = k.nTransactionNo
+    WHERE IFNULL(k.cStatusIndi, '') <> 'D'
+      AND EXISTS (SELECT 1 FROM KitLines l WHERE (l.DataopMode = 2 AND l.nKitCreationNo = k.nKitCreationNo)
+                  OR (l.DataopMode = 1 AND l.vWorkSpaceId = k.vWorkSpaceId AND l.vKitNo = k.vKitNo
+                      AND l.nProductNo = k.nProductNo AND l.nTransactionNo = k.nTransactionNo))
+      AND NOT EXISTS (SELECT 1 FROM StudyProductBatchStockMst s WHERE s.nKitCreationNo = k.nKitCreationNo);
 
     DROP TEMPORARY TABLE KitLines;
     SELECT 1;
@@ -238,7 +240,8 @@ BEGIN
 END //
 
 -- Product stock of the workspace (by transfer indicator, product type and, when given, the kit
--- type's product type) a row per product batch, with the number of kits of iDoseQty it makes.
+-- type's product type) a row per product batch that has some, with the number of kits of iDoseQty
+-- it makes.
 CREATE OR REPLACE PROCEDURE Proc_GetSiteWiseQtyForKit(
     IN vWorkSpaceId VARCHAR(50), IN iDoseQty VARCHAR(50), IN nKitTypeNo VARCHAR(50),
     IN cTransferIndi VARCHAR(200), IN nProductTypeID INT)
@@ -247,11 +250,12 @@ BEGIN
         SUM(s.iSalableClStockQty) DIV NULLIF(CAST(iDoseQty AS SIGNED), 0) AS iNoOfKit
     FROM StudyProductBatchStockMst s
     JOIN StudyProductMst p ON p.nProductNo = s.nProductNo
-    WHERE s.vWorkSpaceId = vWorkSpaceId AND s.cTransferIndi = cTransferIndi AND s.iSalableClStockQty > 0
+    WHERE s.vWorkSpaceId = vWorkSpaceId AND s.cTransferIndi = cTransferIndi AND IFNULL(s.cStatusIndi, '') <> 'D'
       AND (nProductTypeID = 0 OR p.nProductTypeID = nProductTypeID)
       AND (IFNULL(nKitTypeNo, '') IN ('', '0') OR p.nProductTypeID =
            (SELECT kt.nProductTypeID FROM StudyProductKitTypeMst kt WHERE kt.nKitTypeNo = CAST(nKitTypeNo AS SIGNED)))
     GROUP BY s.nProductNo, p.vProductName, s.nStudyProductBatchNo
+    HAVING SUM(s.iSalableClStockQty) > 0
     ORDER BY s.nProductNo, s.nStudyProductBatchNo;
 END //
 
@@ -263,7 +267,7 @@ BEGIN
     SELECT k.nKitCreationNo, k.vKitNo, k.iKitNo, k.nKitTypeNo, k.nProductTypeID, k.nProductNo,
         k.nStudyProductBatchNo, s.iSalableClStockQty
     FROM StudyProductKitCreationDtl k
-    JOIN StudyProductBatchStockMst s ON s.nKitCreationNo = k.nKitCreationNo
+    JOIN StudyProductBatchStockMst s ON s.nKitCreationNo = k.nKitCreationNo AND s.cTransferIndi = 'K'
     WHERE k.vWorkSpaceId = vWorkSpaceId AND s.iSalableClStockQty > 0
       AND (IFNULL(nProductTypeID, '') IN ('', '0') OR k.nProductTypeID = CAST(nProductTypeID AS SIGNED))
       AND (IFNULL(vDocTypeCode, '') = '' OR s.vDocTypeCode = vDocTypeCode)
@@ -286,7 +290,7 @@ BEGIN
 END //
 
 -- Mode 1 stores the dispensing of a kit and takes the kit out of stock; 2 updates the kit's
--- dispensing row (unblinding, remark); 3 cancels it.
+-- dispensing row (unblinding, remark); 3 cancels it and puts the kit back in stock.
 CREATE OR REPLACE PROCEDURE Insert_StudyProductKitDispensingDtl(
     IN vWorkSpaceId VARCHAR(50), IN vKitNo VARCHAR(200), IN iPeriod INT, IN vSubjectID VARCHAR(200),
     IN vRandomizationNo VARCHAR(200), IN vRemark VARCHAR(200), IN iModifyBy VARCHAR(50),
@@ -307,7 +311,14 @@ BEGIN
     ELSE
         UPDATE StudyProductKitDispensingDtl d SET d.cStatusIndi = 'D', d.iModifyBy = CAST(iModifyBy AS SIGNED),
             d.dModifyOn = NOW()
-        WHERE d.vWorkSpaceId = vWorkSpaceId AND d.vKitNo = vKitNo AND d.vSubjectID = vSubjectID;
+        WHERE d.vWorkSpaceId = vWorkSpaceId AND d.vKitNo = vKitNo AND d.vSubjectID = vSubjectID
+          AND IFNULL(d.cStatusIndi, '') <> 'D';
+        IF ROW_COUNT() > 0 THEN
+            UPDATE StudyProductBatchStockMst s
+            JOIN StudyProductKitCreationDtl k ON k.nKitCreationNo = s.nKitCreationNo
+            SET s.iSalableClStockQty = k.iNoOfKit, s.dModifyOn = NOW()
+            WHERE s.vWorkSpaceId = vWorkSpaceId AND s.vKitNo = vKitNo AND s.cTransferIndi = 'K';
+        END IF;
     END IF;
     SELECT 1;
 END //
