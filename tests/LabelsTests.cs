@@ -16,7 +16,7 @@ namespace Backend.Tests
         {
             return new DTOStudyProductLabel {
                 vWorkSpaceID = ws, nProductTypeID = "7", nProductNo = productNo, nStudyProductBatchNo = batchNo,
-                vStudyProductLabelNo = labelNo, iNoofLabel = labels, iNoofTablet = "3", iModifyBy = "1" };
+                vStudyProductLabelNo = labelNo, iNoofLabel = labels, iNoofTablet = "3", iTotalQty = (3 * int.Parse(labels)).ToString(), iModifyBy = "1" };
         }
 
         private static string SaveLabels(params DTOStudyProductLabel[] labels)
@@ -50,9 +50,10 @@ namespace Backend.Tests
             Assert.Equal(new[] { "N", "N" }, Db.Column(stored, "cStatusIndi"));
 
             Db.Query("INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, cTransferIndi, nProductNo, nStudyProductBatchNo, iSalableClStockQty) VALUES ('"
-                + ws + "', 'P', " + p1 + ", " + b1 + ", 40)");
-            DataRow toLabel = fetch.Proc_GetQuantityForGenerateIPLabel(new IMPDispensePlanDTO { vWorkSpaceID = ws, nProductTypeID = "7", cTransferIndi = "P" }).Tables[0].Rows[0];
-            Assert.Equal(40, Convert.ToInt32(toLabel["iQty"]));
+                + ws + "', 'P', " + p1 + ", " + b1 + ", 100)");
+            // The 15 labels took the 45 tablets they label out of the product stock.
+            Func<string, int> stock = indi => Convert.ToInt32(fetch.Proc_GetQuantityForGenerateIPLabel(new IMPDispensePlanDTO { vWorkSpaceID = ws, nProductTypeID = "7", cTransferIndi = indi }).Tables[0].Rows[0]["iQty"]);
+            Assert.Equal(new[] { 55, 15 }, new[] { stock("P"), stock("L") });
         }
 
         [Fact]

@@ -13,6 +13,9 @@
 --                               (two rows); any other line adds its quantity at nStorageLocationNo,
 --                               or takes it away when cAddSub = 'S'. The stock of a batch at a
 --                               location is the SUM of its rows whose cStatusIndi is not 'D'.
+--                               Kit creation and labels (70_kits.sql) add rows of their own:
+--                               kits ('K') and labels ('L') counted, and the product they take
+--                               out of the batch's product stock ('P').
 
 -- Shared tables (00_shared.sql): the columns these jobs write and read.
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS vDocTypeCode VARCHAR(200);

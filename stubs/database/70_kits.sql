@@ -5,6 +5,7 @@
 -- Shared tables: the columns these jobs read and write.
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nKitTypeNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nKitCreationNo INT;
+ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStudyProductLabelCreationDtl INT;
 
 -- This group's tables.
 CREATE TABLE StudyProductKitTypeMst (
@@ -332,6 +333,29 @@ END //
 
 -- ---- Labels ----
 
+-- The two stock ledger rows of a label line, written anew (none once it is cancelled), with
+-- vDocTypeCode of its transaction header: its labels into the label stock ('L', iNoofLabel) and
+-- the quantity they label (iTotalQty) out of the batch's product stock ('P'); cAddSub 'S' (labels
+-- taken off) the other way round.
+CREATE OR REPLACE PROCEDURE Save_LabelStock(IN nLabel INT)
+BEGIN
+    DELETE FROM StudyProductBatchStockMst WHERE nStudyProductLabelCreationDtl = nLabel;
+    INSERT INTO StudyProductBatchStockMst (vWorkSpaceId, nTransactionNo, vDocTypeCode, cTransferIndi,
+        nProductNo, nStudyProductBatchNo, vStudyProductLabelNo, nStudyProductLabelCreationDtl, iStockQty,
+        iSalableClStockQty, vStorageArea, iModifyBy, dModifyOn, cStatusIndi)
+    SELECT l.vWorkSpaceId, l.nTransactionNo, h.vDocTypeCode, r.cIndi, l.nProductNo, l.nStudyProductBatchNo,
+        l.vStudyProductLabelNo, l.nStudyProductLabelCreationDtl,
+        IF(l.cAddSub = 'S', -1, 1) * IF(r.cIndi = 'L', IFNULL(l.iNoofLabel, 0), -IFNULL(l.iTotalQty, 0)),
+        IF(l.cAddSub = 'S', -1, 1) * IF(r.cIndi = 'L', IFNULL(l.iNoofLabel, 0), -IFNULL(l.iTotalQty, 0)),
+        l.vStorageArea, l.iModifyBy, NOW(), l.cStatusIndi
+    FROM StudyProductLabelCreationDtl l
+    JOIN (SELECT 'L' AS cIndi UNION ALL SELECT 'P') r
+    LEFT JOIN StudyProductTransactionHdr h ON h.nTransactionNo = l.nTransactionNo
+    WHERE l.nStudyProductLabelCreationDtl = nLabel AND IFNULL(l.cStatusIndi, '') <> 'D';
+END //
+
+-- Mode 1 stores a label line, 2 updates it, 3 cancels it (marked 'D'); each writes the line's
+-- stock rows anew (Save_LabelStock). Returns the line's number.
 CREATE OR REPLACE PROCEDURE Insert_StudyProductLabelCreationDtl(
     IN nStudyProductLabelCreationDtl INT, IN vWorkSpaceId VARCHAR(50), IN vProjectNo VARCHAR(200),
     IN iNoofTablet VARCHAR(50), IN iNoofLabel VARCHAR(50), IN nProductTypeID VARCHAR(50),
@@ -340,6 +364,7 @@ CREATE OR REPLACE PROCEDURE Insert_StudyProductLabelCreationDtl(
     IN iModifyBy VARCHAR(50), IN DataopMode INT, IN nTransactionNo INT, IN cAddSub VARCHAR(200),
     IN iTotalQty INT)
 BEGIN
+    DECLARE nNew INT;
     IF DataopMode = 1 THEN
         INSERT INTO StudyProductLabelCreationDtl (vWorkSpaceId, vProjectNo, iNoofTablet, iNoofLabel,
             nProductTypeID, nProductNo, nStudyProductBatchNo, vStorageArea, vStudyProductLabelNo, vRemark,
@@ -348,7 +373,9 @@ BEGIN
             CAST(nProductTypeID AS SIGNED), CAST(nProductNo AS SIGNED), CAST(nStudyProductBatchNo AS SIGNED),
             vStorageArea, vStudyProductLabelNo, vRemark, cStatusIndi, CAST(iModifyBy AS SIGNED), NOW(),
             nTransactionNo, cAddSub, iTotalQty);
-        SELECT LAST_INSERT_ID() AS nStudyProductLabelCreationDtl;
+        SET nNew = LAST_INSERT_ID();
+        CALL Save_LabelStock(nNew);
+        SELECT nNew AS nStudyProductLabelCreationDtl;
     ELSEIF DataopMode = 2 THEN
         UPDATE StudyProductLabelCreationDtl l SET l.vProjectNo = vProjectNo,
             l.iNoofTablet = CAST(iNoofTablet AS SIGNED), l.iNoofLabel = CAST(iNoofLabel AS SIGNED),
@@ -358,11 +385,13 @@ BEGIN
             l.iModifyBy = CAST(iModifyBy AS SIGNED), l.dModifyOn = NOW(), l.cAddSub = cAddSub,
             l.iTotalQty = iTotalQty
         WHERE l.nStudyProductLabelCreationDtl = nStudyProductLabelCreationDtl;
+        CALL Save_LabelStock(nStudyProductLabelCreationDtl);
         SELECT nStudyProductLabelCreationDtl AS nStudyProductLabelCreationDtl;
     ELSE
         UPDATE StudyProductLabelCreationDtl l SET l.cStatusIndi = 'D', l.iModifyBy = CAST(iModifyBy AS SIGNED),
             l.dModifyOn = NOW()
         WHERE l.nStudyProductLabelCreationDtl = nStudyProductLabelCreationDtl;
+        CALL Save_LabelStock(nStudyProductLabelCreationDtl);
         SELECT nStudyProductLabelCreationDtl AS nStudyProductLabelCreationDtl;
     END IF;
 END //
@@ -412,17 +441,18 @@ BEGIN
     ORDER BY l.nProductNo, l.nStudyProductBatchNo;
 END //
 
--- Product stock of the workspace to label, by product type (when given) and transfer indicator,
--- a row per product batch.
+-- Stock of the workspace to label, by product type (when given) and transfer indicator (product
+-- 'P', labels 'L'), a row per product batch that has some.
 CREATE OR REPLACE PROCEDURE Proc_GetQuantityForGenerateIPLabel(
     IN vWorkSpaceId VARCHAR(50), IN nProductTypeID VARCHAR(50), IN cTransferIndi VARCHAR(200))
 BEGIN
     SELECT s.nProductNo, p.vProductName, s.nStudyProductBatchNo, SUM(s.iSalableClStockQty) AS iQty
     FROM StudyProductBatchStockMst s
     JOIN StudyProductMst p ON p.nProductNo = s.nProductNo
-    WHERE s.vWorkSpaceId = vWorkSpaceId AND s.cTransferIndi = cTransferIndi AND s.iSalableClStockQty > 0
+    WHERE s.vWorkSpaceId = vWorkSpaceId AND s.cTransferIndi = cTransferIndi AND IFNULL(s.cStatusIndi, '') <> 'D'
       AND (IFNULL(nProductTypeID, '') IN ('', '0') OR p.nProductTypeID = CAST(nProductTypeID AS SIGNED))
     GROUP BY s.nProductNo, p.vProductName, s.nStudyProductBatchNo
+    HAVING SUM(s.iSalableClStockQty) > 0
     ORDER BY s.nProductNo, s.nStudyProductBatchNo;
 END //
 
