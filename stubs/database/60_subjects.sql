@@ -118,18 +118,32 @@ BEGIN
     ORDER BY d.vRandomizationcode, d.iDoseNo, d.nProductTypeID;
 END //
 
--- Unblinds a dispensed unit: the dosing rows whose bar code is the given kit number, with the
--- treatment (formulation type) that their product type carries. The stand-in keeps no kits of
--- its own, so cDispenseType is taken and not used.
+-- Unblinds a dispensed unit, with the treatment (formulation type) that its product type carries.
+-- A kit dispensed to a subject (cDispenseType 'K'): the kit's dispensing row, not cancelled, with
+-- the subject and the randomization number it was dispensed under, and the product type of the
+-- kit's lines (the kits group's StudyProductKitDispensingDtl and StudyProductKitCreationDtl),
+-- whose randomization row gives the treatment. Any other type: the dosing rows whose bar code is
+-- the given kit number.
 CREATE OR REPLACE PROCEDURE Proc_GetCodeUnblindData(IN vWorkSpaceId VARCHAR(50), IN vKitNo VARCHAR(200),
     IN cDispenseType VARCHAR(10))
 BEGIN
-    SELECT d.vDosingBarCode AS vKitNo, d.vRandomizationcode, d.iMySubjectNo, d.iPeriod, d.iDoseNo,
-        d.nProductTypeID,
-        (SELECT MAX(r.vFormulationType) FROM RandomizationDetail r
-         WHERE r.vWorkSpaceId = d.vWorkSpaceId AND r.nProductTypeID = d.nProductTypeID) AS vFormulationType
-    FROM DosingDetail d
-    WHERE d.vWorkSpaceId = vWorkSpaceId AND d.vDosingBarCode = vKitNo;
+    IF cDispenseType = 'K' THEN
+        SELECT DISTINCT d.vKitNo, d.vRandomizationNo AS vRandomizationcode, d.vSubjectID, d.iPeriod, d.vVisit,
+            k.nProductTypeID,
+            (SELECT MAX(r.vFormulationType) FROM RandomizationDetail r
+             WHERE r.vWorkSpaceId = d.vWorkSpaceId AND r.nProductTypeID = k.nProductTypeID) AS vFormulationType
+        FROM StudyProductKitDispensingDtl d
+        JOIN StudyProductKitCreationDtl k ON k.vWorkSpaceId = d.vWorkSpaceId AND k.vKitNo = d.vKitNo
+            AND IFNULL(k.cStatusIndi, '') <> 'D'
+        WHERE d.vWorkSpaceId = vWorkSpaceId AND d.vKitNo = vKitNo AND IFNULL(d.cStatusIndi, '') <> 'D';
+    ELSE
+        SELECT d.vDosingBarCode AS vKitNo, d.vRandomizationcode, d.iMySubjectNo, d.iPeriod, d.iDoseNo,
+            d.nProductTypeID,
+            (SELECT MAX(r.vFormulationType) FROM RandomizationDetail r
+             WHERE r.vWorkSpaceId = d.vWorkSpaceId AND r.nProductTypeID = d.nProductTypeID) AS vFormulationType
+        FROM DosingDetail d
+        WHERE d.vWorkSpaceId = vWorkSpaceId AND d.vDosingBarCode = vKitNo;
+    END IF;
 END //
 DELIMITER ;
 
