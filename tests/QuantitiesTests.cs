@@ -54,6 +54,13 @@ namespace Backend.Tests
             // Only the stock of the document type asked for: none was dispatched.
             row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZSTN")).AsEnumerable());
             Assert.Equal(0, System.Convert.ToInt32(row["iSalableClStockQty"]));
+
+            // Archiving 2 (a stock-out) counts 2 more archived, not 2 fewer.
+            PmsStudyProductReceiptDTO archive = Receipt.Line(ws, Receipt.Header(ws, "ZARC"), product, batch, "ZARC", "2", "5");
+            archive.cAddSub = "S";
+            archive.iArchiveQty = "2";
+            receipts.InsertDataPmsStudyProductDetails(archive);
+            Assert.Equal("4", general.ArchiveQuantityRepository(Ask(ws, product, batch, "", "ZARC")));
         }
 
         [Fact]

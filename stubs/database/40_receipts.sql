@@ -7,12 +7,15 @@
 --                               sends (quantities as given, never signed), its QA and review marks.
 --   StudyProductBatchStockMst   the stock ledger: one row a movement of one line at one storage
 --                               location (nStorageLocationNo, a storage type number), quantities
---                               signed: + into the location, - out of it. A line with
---                               nToStorageLocationNo moves its quantity out of nStorageLocationNo
---                               and into nToStorageLocationNo (two rows); any other line adds its
---                               quantity at nStorageLocationNo, or takes it away when cAddSub = 'S'.
---                               The stock of a batch at a location is the SUM of its rows whose
---                               cStatusIndi is not 'D'.
+--                               signed: + into the location, - out of it (the archived quantity,
+--                               a count, unsigned). A line with nToStorageLocationNo moves its
+--                               quantity out of nStorageLocationNo and into nToStorageLocationNo
+--                               (two rows); any other line adds its quantity at nStorageLocationNo,
+--                               or takes it away when cAddSub = 'S'. The stock of a batch at a
+--                               location is the SUM of its rows whose cStatusIndi is not 'D'.
+--                               Kit creation and labels (70_kits.sql) add rows of their own:
+--                               kits ('K') and labels ('L') counted, and the product they take
+--                               out of the batch's product stock ('P').
 
 -- Shared tables (00_shared.sql): the columns these jobs write and read.
 ALTER TABLE StudyProductTransactionHdr ADD COLUMN IF NOT EXISTS vDocTypeCode VARCHAR(200);
@@ -134,6 +137,7 @@ ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vDocTypeCode VARC
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cAddSub VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS nStorageLocationNo INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS vStorageArea VARCHAR(200);
+ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS cLocationIndicator VARCHAR(200);
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iStockQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iNonSalableClStockQty INT;
 ALTER TABLE StudyProductBatchStockMst ADD COLUMN IF NOT EXISTS iRetentionQty INT;
@@ -192,8 +196,9 @@ DELIMITER //
 
 -- Called by PmsProductReceiptRepository.InsertDataPmsStudyProductHeader and by
 -- PmsRecordSaveRepository.Save_StudyProductKitCreationDtl and Save_StudyProductLabelCreationDtl
--- (which send only some of these): mode 1 stores a new header, mode 2 writes header nTransactionNo
--- anew, mode 3 marks it 'D'; each save is kept in the audit. Returns the header's nTransactionNo.
+-- (which send only some of these): mode 1, or any mode without a header number (the kit and label
+-- saves), stores a new header, mode 2 writes header nTransactionNo anew, mode 3 marks it 'D'; each
+-- save is kept in the audit. Returns the header's nTransactionNo.
 CREATE OR REPLACE PROCEDURE Insert_StudyProductTransactionHdr(
     IN vWorkSpaceId VARCHAR(50), IN nStorageLocationNo INT, IN vReceivedFrom VARCHAR(200),
     IN vShipmentNo VARCHAR(200), IN nRefDocNo INT, IN cTransactionType VARCHAR(200),
@@ -214,7 +219,7 @@ CREATE OR REPLACE PROCEDURE Insert_StudyProductTransactionHdr(
     IN vSpecificinstruction VARCHAR(500), IN vStoredtemperature VARCHAR(200))
 BEGIN
     DECLARE nNo INT DEFAULT IF(DataopMode = 1, NULL, NULLIF(nTransactionNo, 0));
-    IF DataopMode >= 3 THEN
+    IF DataopMode >= 3 AND nNo IS NOT NULL THEN
         UPDATE StudyProductTransactionHdr h SET h.cStatusIndi = 'D', h.iModifyBy = CAST(iModifyBy AS INT),
             h.dModifyOn = NOW()
         WHERE h.nTransactionNo = nNo;
@@ -255,18 +260,22 @@ BEGIN
     ORDER BY a.nAuditNo;
 END //
 
--- One stock ledger row of a line: its quantities at a storage location, signed (+1 in, -1 out).
+-- One stock ledger row of a line: its quantities at a storage location, signed (+1 in, -1 out),
+-- with the line's location indicator. The archived quantity is a count of what the line archives,
+-- not stock that moves: it goes unsigned, on one row of the line (the out row of a move).
 CREATE OR REPLACE PROCEDURE Add_StockRow(IN nDtl INT, IN nLocation INT, IN nSign INT)
 BEGIN
     INSERT INTO StudyProductBatchStockMst (nTransactionNo, nTransactionDtlNo, vWorkSpaceId, vDocTypeCode,
-        cTransferIndi, cAddSub, nProductNo, nStudyProductBatchNo, nStorageLocationNo, vStorageArea, iStockQty,
-        iSalableClStockQty, iNonSalableClStockQty, iRetentionQty, iVerificationQty, iArchiveQty, dExpiryDate,
-        cBatchHold, vKitNo, vStudyProductLabelNo, vUnit, iModifyBy, dModifyOn, cStatusIndi)
+        cTransferIndi, cAddSub, nProductNo, nStudyProductBatchNo, nStorageLocationNo, vStorageArea,
+        cLocationIndicator, iStockQty, iSalableClStockQty, iNonSalableClStockQty, iRetentionQty,
+        iVerificationQty, iArchiveQty, dExpiryDate, cBatchHold, vKitNo, vStudyProductLabelNo, vUnit, iModifyBy,
+        dModifyOn, cStatusIndi)
     SELECT d.nTransactionNo, d.nTransactionDtlNo, d.vWorkSpaceId, d.vDocTypeCode, d.cTransferIndi,
         IF(nSign > 0, 'A', 'S'), d.nProductNo, d.nStudyProductBatchNo, nLocation, d.vStorageArea,
-        nSign * IFNULL(d.iStockQty, 0), nSign * IFNULL(d.iSalableClStockQty, 0),
+        d.cLocationIndicator, nSign * IFNULL(d.iStockQty, 0), nSign * IFNULL(d.iSalableClStockQty, 0),
         nSign * IFNULL(d.iNonSalableClStockQty, 0), nSign * IFNULL(d.iRetentionQty, 0),
-        nSign * IFNULL(d.iVerificationQty, 0), nSign * IFNULL(d.iArchiveQty, 0), d.dExpiryDate,
+        nSign * IFNULL(d.iVerificationQty, 0),
+        IF(nSign < 0 OR IFNULL(d.nToStorageLocationNo, 0) = 0, IFNULL(d.iArchiveQty, 0), 0), d.dExpiryDate,
         d.cBatchHold, d.vKitNo, d.vStudyProductLabelNo, d.vUnit, d.iModifyBy, d.dModifyOn, d.cStatusIndi
     FROM StudyProductTransactionDtl d WHERE d.nTransactionDtlNo = nDtl;
 END //
@@ -609,15 +618,18 @@ BEGIN
     ORDER BY l.nTransactionNo, l.nTransactionDtlNo;
 END //
 
--- CheckIsQAReviewDone (quality check and transfer): 1 when a product batch has stored lines in the
--- workspace and QA has decided on each of them, else 0 (the document type is the asking screen's).
+-- CheckIsQAReviewDone (quality check and transfer): 1 when a product batch has stored incoming
+-- lines in the workspace (no destination, cAddSub not 'S': the receipts, not its later transfers,
+-- movements, dispatches or stock-outs) and QA has decided on each of them, else 0 (the document
+-- type is the asking screen's).
 CREATE OR REPLACE PROCEDURE Insert_CheckIsQAReviewCompleteForQM(
     IN vWorkSpaceId VARCHAR(50), IN vDocTypeCode VARCHAR(200), IN nProductNo INT, IN nStudyProductBatchNo INT)
 BEGIN
     SELECT IF(COUNT(*) > 0 AND SUM(IFNULL(d.cIsQAReview, '') = '') = 0, 1, 0)
     FROM StudyProductTransactionDtl d
     WHERE d.vWorkSpaceId = vWorkSpaceId AND d.nProductNo = nProductNo
-        AND d.nStudyProductBatchNo = nStudyProductBatchNo AND IFNULL(d.cStatusIndi, '') <> 'D';
+        AND d.nStudyProductBatchNo = nStudyProductBatchNo AND IFNULL(d.cStatusIndi, '') <> 'D'
+        AND IFNULL(d.cAddSub, '') <> 'S' AND IFNULL(d.nToStorageLocationNo, 0) = 0;
 END //
 
 -- GetUnitDetailRepository (quality check and transfer): the unit a product batch was received in.
@@ -633,8 +645,9 @@ BEGIN
     LIMIT 1;
 END //
 
--- CheckAvailableStock (transfer, and PmsRecordFetchRepository): a product batch's stock at a
--- storage location (at all, when none is given); its callers read the eighth column.
+-- CheckAvailableStock (transfer, and PmsRecordFetchRepository): a product batch's product stock
+-- (transfer indicator 'P': not the kit and label rows, which count kits and labels) at a storage
+-- location (at all, when none is given); its callers read the eighth column.
 CREATE OR REPLACE PROCEDURE Proc_CheckAvailableStock(
     IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50), IN nStudyProductBatchNo VARCHAR(50),
     IN nStorageLocationNo VARCHAR(50))
@@ -648,7 +661,7 @@ BEGIN
     LEFT JOIN StudyProductBatchMst b ON b.nStudyProductBatchNo = s.nStudyProductBatchNo
     WHERE s.vWorkSpaceId = vWorkSpaceId AND s.nProductNo = nProductNo AND s.nStudyProductBatchNo = nStudyProductBatchNo
         AND (IFNULL(CAST(nStorageLocationNo AS INT), 0) = 0 OR s.nStorageLocationNo = nStorageLocationNo)
-        AND IFNULL(s.cStatusIndi, '') <> 'D'
+        AND IFNULL(s.cStatusIndi, '') <> 'D' AND s.cTransferIndi = 'P'
     GROUP BY s.vWorkSpaceId, s.nProductNo, s.nStudyProductBatchNo;
 END //
 
