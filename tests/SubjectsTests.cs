@@ -97,12 +97,12 @@ namespace Backend.Tests
             Assert.Equal("R02", unblind.Rows[0]["vRandomizationcode"]);
             Assert.Equal("R", unblind.Rows[0]["vFormulationType"]);
 
-            // A kit (product type 7) dispensed to a subject: type K.
+            // A kit (product type 7) dispensed to the subject of randomization number R-R: type K.
             string product = KitsSetup.NewProduct(ws, "Tab T");
             KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "KT1", product, KitsSetup.NewBatch(ws, product, "LOT-T")));
-            save.Save_StudyProductKitDispensingDtl(new List<StudyProductKitCreationDTO> { new StudyProductKitCreationDTO { vWorkSpaceID = ws, vKitNo = "KT1", vSubjectID = "S9", vRandomizationNo = "R09", iModifyBy = "1" } });
+            save.Save_StudyProductKitDispensingDtl(new List<StudyProductKitCreationDTO> { new StudyProductKitCreationDTO { vWorkSpaceID = ws, vKitNo = "KT1", vSubjectID = "S-R", vRandomizationNo = "R-R", iModifyBy = "1" } });
             DataRow kit = fetch.Proc_GetCodeUnblindData(new StudyProductKitCreationDTO { vWorkSpaceID = ws, vKitNo = "KT1", cDispenseType = "K" }).Rows.Cast<DataRow>().Single();
-            Assert.Equal(new object[] { "R09", "S9", "T" }, new[] { kit["vRandomizationcode"], kit["vSubjectID"], kit["vFormulationType"] });
+            Assert.Equal(new object[] { "R-R", "S-R", "R" }, new[] { kit["vRandomizationcode"], kit["vSubjectID"], kit["vFormulationType"] });
         }
 
         [Fact]

@@ -123,10 +123,10 @@ END //
 
 -- Unblinds a dispensed unit, with the treatment (formulation type) that its product type carries.
 -- A kit dispensed to a subject (cDispenseType 'K'): the kit's dispensing row, not cancelled, with
--- the subject and the randomization number it was dispensed under, and the product type of the
+-- the subject and the randomization number it was dispensed under, the product type of the
 -- kit's lines (the kits group's StudyProductKitDispensingDtl and StudyProductKitCreationDtl),
--- whose randomization row gives the treatment. Any other type: the dosing rows whose bar code is
--- the given kit number.
+-- and the treatment of that randomization number's row. Any other type: the dosing rows whose bar
+-- code is the given kit number.
 CREATE OR REPLACE PROCEDURE Proc_GetCodeUnblindData(IN vWorkSpaceId VARCHAR(50), IN vKitNo VARCHAR(200),
     IN cDispenseType VARCHAR(10))
 BEGIN
@@ -134,7 +134,7 @@ BEGIN
         SELECT DISTINCT d.vKitNo, d.vRandomizationNo AS vRandomizationcode, d.vSubjectID, d.iPeriod, d.vVisit,
             k.nProductTypeID,
             (SELECT MAX(r.vFormulationType) FROM RandomizationDetail r
-             WHERE r.vWorkSpaceId = d.vWorkSpaceId AND r.nProductTypeID = k.nProductTypeID) AS vFormulationType
+             WHERE r.vWorkSpaceId = d.vWorkSpaceId AND r.vRandomizationNo = d.vRandomizationNo) AS vFormulationType
         FROM StudyProductKitDispensingDtl d
         JOIN StudyProductKitCreationDtl k ON k.vWorkSpaceId = d.vWorkSpaceId AND k.vKitNo = d.vKitNo
             AND IFNULL(k.cStatusIndi, '') <> 'D'
