@@ -100,20 +100,25 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void TransactionLineStoresTheHoldFlagAsGiven()
+        public void TransactionLineStoresTheHoldFlagAsGivenAndTakesItsSampleOutOfProductStock()
         {
             string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
+            repo.InsertDataPmsStudyProductDetails(Receipt.Line(ws, Receipt.Header(ws, "ZRCP"), product, batch, "ZRCP", "10", "5"));
             string txn = Receipt.Header(ws, "ZQM");
             PmsStudyProductReceiptDTO dto = Receipt.Line(ws, txn, product, batch, "ZQM", "3", "5");
             dto.cBatchLotType = "B";
             dto.cBatchHold = "H";
+            dto.cAddSub = "S";
+            dto.cLocationIndicator = "D";
 
             repo.InsertDataProductTransactionDtl(dto);
 
             DataRow line = repo.StudyProductSelectionDataRepository(new ProductReceiptSelectioNData { nTransactionNo = txn }).Rows[0];
             Assert.Equal("H", line["cBatchHold"]);
             Assert.Equal("B", line["cBatchLotType"]);
+            var stock = new PmsStudyProductReceiptDTO { vWorkSpaceId = ws, nProductNo = product, nStudyProductBatchNo = batch, nStorageLocationNo = "5" };
+            Assert.Equal("7", new PmsRecordFetchRepository().CheckAvailableStock(stock));
         }
 
         [Fact]

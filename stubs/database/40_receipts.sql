@@ -300,7 +300,7 @@ BEGIN
 END //
 
 -- PmsProductReceiptRepository.InsertDataProductTransactionDtl (always mode 1): stores one line of a
--- transaction and its stock movement.
+-- transaction and its stock movement, in the product stock (transfer indicator 'P').
 CREATE OR REPLACE PROCEDURE Insert_StudyProductTransactionDtl(
     IN nTransactionNo INT, IN nSrNo INT, IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(50),
     IN nStudyProductBatchNo VARCHAR(50), IN iReceivedQty INT, IN cBatchLotType VARCHAR(200), IN iNoOfBoxes INT,
@@ -318,13 +318,13 @@ BEGIN
         iNoOfQtyBox, nReasonNo, vRemark, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode,
         cProductFlag, vPathName, vRefModule, dDispenseDate, vDocTypeCode, dGRNDate, vGRNNO, cBatchHold,
         cLocationIndicator, nStorageLocationNo, nToStorageLocationNo, nLocationNo, cAddSub, iModifyBy,
-        dModifyOn, cStatusIndi)
+        dModifyOn, cStatusIndi, cTransferIndi)
     VALUES (nTransactionNo, nSrNo, vWorkSpaceId, CAST(nProductNo AS INT), CAST(nStudyProductBatchNo AS INT),
         iReceivedQty, iReceivedQty, iReceivedQty, iNonSalableClStockQty, cBatchLotType, iNoOfBoxes,
         iNoOfQtyBox, nReasonNo, vRemark1, vStorageArea, iSubjectNo, iDayNo, iDoseNo, iPeriodNo, vBarcode,
         cProductFlag, vPathName, vRefModule, STR_TO_DATE(dDispenseDate, '%d-%b-%Y %H:%i'), vDocTypeCode,
         STR_TO_DATE(dGRNDate, '%d-%b-%Y %H:%i'), vGRNNO, cBatchHold, cLocationIndicator, nStorageLocationNo, 0,
-        nLocationNo, cAddSub, iModifyBy, NOW(), cStatusIndi);
+        nLocationNo, cAddSub, iModifyBy, NOW(), cStatusIndi, 'P');
     SET nNew = LAST_INSERT_ID();
     CALL Save_LineStock(nNew);
     SELECT nNew AS nTransactionDtlNo;
