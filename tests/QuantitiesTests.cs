@@ -51,9 +51,9 @@ namespace Backend.Tests
             Assert.Equal("2", general.ArchiveQuantityRepository(Ask(ws, product, batch, "", "ZARC")));
             DataRow row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZRCP")).AsEnumerable());
             Assert.Equal(10, System.Convert.ToInt32(row["iSalableClStockQty"]));
-            // Only the stock of the document type asked for: none was dispatched.
+            // The document type names the asking screen: a dispatch is allocated the batch's stock.
             row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZSTN")).AsEnumerable());
-            Assert.Equal(0, System.Convert.ToInt32(row["iSalableClStockQty"]));
+            Assert.Equal(10, System.Convert.ToInt32(row["iSalableClStockQty"]));
 
             // Archiving 2 (a stock-out) counts 2 more archived, not 2 fewer.
             PmsStudyProductReceiptDTO archive = Receipt.Line(ws, Receipt.Header(ws, "ZARC"), product, batch, "ZARC", "2", "5");

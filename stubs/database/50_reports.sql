@@ -18,8 +18,8 @@ DELIMITER //
 -- ---- Stock quantities (PmsGeneralRepository) ----
 
 -- One row a product batch of the workspace that is in both comma lists (',1,2,'): its stock
--- summed over the ledger rows of transfer indicator cIndi and of document type vDocType (of any,
--- when blank) and its unused IMP entries (of status cUnUsedStatus, when given).
+-- summed over the ledger rows of transfer indicator cIndi (of any, when blank) and its unused
+-- IMP entries (of status cUnUsedStatus, when given).
 --   iSalableClStockQty        salable stock
 --   ActualStockQty            stock (iStockQty)
 --   ActualStockReturnArchive  what can be returned, archived or destroyed: salable and
@@ -28,7 +28,7 @@ DELIMITER //
 --   ArchiveQty                archived quantity
 CREATE OR REPLACE PROCEDURE Report_BatchQuantities(
     IN vWorkSpaceId VARCHAR(50), IN vProducts VARCHAR(4000), IN vBatches VARCHAR(4000),
-    IN cUnUsedStatus VARCHAR(200), IN cIndi VARCHAR(200), IN vDocType VARCHAR(200))
+    IN cUnUsedStatus VARCHAR(200), IN cIndi VARCHAR(200))
 BEGIN
     SELECT k.nProductNo, p.vProductName, k.nStudyProductBatchNo, b.vBatchLotNo, b.dExpDate,
         IFNULL(s.iSalableClStockQty, 0) AS iSalableClStockQty, IFNULL(s.iStockQty, 0) AS ActualStockQty,
@@ -36,7 +36,7 @@ BEGIN
         IFNULL(u.iUnUsedQty, 0) AS UnUsedQty, IFNULL(s.iArchiveQty, 0) AS ArchiveQty
     FROM (SELECT x.nProductNo, x.nStudyProductBatchNo FROM StudyProductBatchStockMst x
           WHERE x.vWorkSpaceId = vWorkSpaceId AND IFNULL(x.cStatusIndi, '') <> 'D'
-            AND (cIndi = '' OR x.cTransferIndi = cIndi) AND (IFNULL(vDocType, '') = '' OR x.vDocTypeCode = vDocType)
+            AND (cIndi = '' OR x.cTransferIndi = cIndi)
           UNION
           SELECT y.nProductNo, y.nStudyProductBatchNo FROM UnusedIMPDtl y
           WHERE y.vWorkSpaceId = vWorkSpaceId AND IFNULL(y.cStatusIndi, '') <> 'D'
@@ -46,7 +46,7 @@ BEGIN
             SUM(x.iArchiveQty) AS iArchiveQty
           FROM StudyProductBatchStockMst x
           WHERE x.vWorkSpaceId = vWorkSpaceId AND IFNULL(x.cStatusIndi, '') <> 'D'
-            AND (cIndi = '' OR x.cTransferIndi = cIndi) AND (IFNULL(vDocType, '') = '' OR x.vDocTypeCode = vDocType)
+            AND (cIndi = '' OR x.cTransferIndi = cIndi)
           GROUP BY x.nProductNo, x.nStudyProductBatchNo) s
         ON s.nProductNo = k.nProductNo AND s.nStudyProductBatchNo = k.nStudyProductBatchNo
     LEFT JOIN (SELECT y.nProductNo, y.nStudyProductBatchNo, SUM(y.iUnUsedQty) AS iUnUsedQty
@@ -63,13 +63,13 @@ BEGIN
 END //
 
 -- GetQtyDetailRepocitory, QuantityAllocationRepository, ArchiveQuantityRepository: the
--- quantities above over all the stock, of the document type that QuantityAllocationRepository
--- alone sends (vRefModule names the asking screen).
+-- quantities above over all the stock (vRefModule, and vDocTypeCode that
+-- QuantityAllocationRepository alone sends, name the asking screen: they filter nothing).
 CREATE OR REPLACE PROCEDURE Proc_GetDispenceDtl(
     IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(4000), IN nStudyProductBatchNo VARCHAR(4000),
     IN vRefModule VARCHAR(200), IN cUnUsedStatus VARCHAR(200), IN vDocTypeCode VARCHAR(200))
 BEGIN
-    CALL Report_BatchQuantities(vWorkSpaceId, nProductNo, nStudyProductBatchNo, cUnUsedStatus, '', vDocTypeCode);
+    CALL Report_BatchQuantities(vWorkSpaceId, nProductNo, nStudyProductBatchNo, cUnUsedStatus, '');
 END //
 
 -- GetQtyDetailRepocitoryForProductTransfer: the same over the product stock only (transfer
@@ -78,7 +78,7 @@ CREATE OR REPLACE PROCEDURE Proc_GetDispenceDtlForProductTransfer(
     IN vWorkSpaceId VARCHAR(50), IN nProductNo VARCHAR(4000), IN nStudyProductBatchNo VARCHAR(4000),
     IN vRefModule VARCHAR(200), IN cUnUsedStatus VARCHAR(200))
 BEGIN
-    CALL Report_BatchQuantities(vWorkSpaceId, nProductNo, nStudyProductBatchNo, cUnUsedStatus, 'P', '');
+    CALL Report_BatchQuantities(vWorkSpaceId, nProductNo, nStudyProductBatchNo, cUnUsedStatus, 'P');
 END //
 
 -- Proc_GetTransferQtyForReceipt: the lines that other workspaces sent to this one, of products
