@@ -104,7 +104,6 @@ namespace Backend.Tests
         {
             string ws = Db.NewId("WS-");
             var (product, batch) = Receipt.ProductAndBatch(ws);
-            repo.InsertDataPmsStudyProductDetails(Receipt.Line(ws, Receipt.Header(ws, "ZRCP"), product, batch, "ZRCP", "10", "5"));
             string txn = Receipt.Header(ws, "ZQM");
             PmsStudyProductReceiptDTO dto = Receipt.Line(ws, txn, product, batch, "ZQM", "3", "5");
             dto.cBatchLotType = "B";
@@ -113,11 +112,13 @@ namespace Backend.Tests
             dto.cLocationIndicator = "D";
 
             repo.InsertDataProductTransactionDtl(dto);
+            // The line is taken out of the first Prime store, when there is one; receive into it.
+            repo.InsertDataPmsStudyProductDetails(Receipt.Line(ws, Receipt.Header(ws, "ZRCP"), product, batch, "ZRCP", "10", dto.nStorageLocationNo));
 
             DataRow line = repo.StudyProductSelectionDataRepository(new ProductReceiptSelectioNData { nTransactionNo = txn }).Rows[0];
             Assert.Equal("H", line["cBatchHold"]);
             Assert.Equal("B", line["cBatchLotType"]);
-            var stock = new PmsStudyProductReceiptDTO { vWorkSpaceId = ws, nProductNo = product, nStudyProductBatchNo = batch, nStorageLocationNo = "5" };
+            var stock = new PmsStudyProductReceiptDTO { vWorkSpaceId = ws, nProductNo = product, nStudyProductBatchNo = batch, nStorageLocationNo = dto.nStorageLocationNo };
             Assert.Equal("7", new PmsRecordFetchRepository().CheckAvailableStock(stock));
         }
 
