@@ -131,8 +131,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 // The view and procedure names carry a database prefix, so this reads from the
                 // other database.
                 dt = objSqlHelper.GetDataTable(clsvariables.OtherDatabaseName+clsViewName.View_UserMST, "vUserName='" + EscapeSqlValue(username) + "'", Utilities.DataRetrievalModeEnum.Live);
-                // With no matching user, objds stays empty and Tables[0] below throws an
-                // IndexOutOfRangeException.
+                // With no matching user, objds stays empty and an empty table is returned.
                 if (dt.Rows.Count > 0)
                 {
                     objHT.Add(clsParameters.iUserId, dt.Rows[0]["iUserid"].ToString());
@@ -143,7 +142,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 throw e;
             }
-            return objds.Tables[0];
+            return objds.Tables.Count > 0 ? objds.Tables[0] : new DataTable();
         }
 
         public DataTable GetUserLocation(string username)
@@ -274,7 +273,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         }
         /// <summary>
         /// Looks up the user's location code, then the SMS settings for that location; with no user
-        /// found, Tables[0] throws.
+        /// found, it returns an empty table.
         /// </summary>
         public DataTable GetSmsDetails(string UserName, string usertypecode)
         {
@@ -295,7 +294,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 throw e;
             }
-            return objds.Tables[0];
+            return objds.Tables.Count > 0 ? objds.Tables[0] : new DataTable();
         }
         /// <summary>
         /// Stores a one-time code valid for ten minutes from now, using the server's local clock.

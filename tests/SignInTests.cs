@@ -96,7 +96,8 @@ namespace Backend.Tests
             DataRow otp = repo.GetUserOTPInfo(login).Rows[0];
             Assert.Equal("123456", otp["OTP"]);
             Assert.Equal(10, Math.Round(((DateTime)otp["dEndTime"] - (DateTime)otp["dStartTime"]).TotalMinutes));
-            Assert.Throws<IndexOutOfRangeException>(() => repo.GetUserOTPInfo(Db.NewId("none-")));
+            Assert.Empty(repo.GetUserOTPInfo(Db.NewId("none-")).Rows);
+            Assert.Empty(repo.GetSmsDetails(Db.NewId("none-"), "0001").Rows);
 
             Db.Query("INSERT INTO SmsInfoMst (vSMSLocationCode, vSMSApiUrl, cStatusIndi) VALUES ('" + location + "', 'sms/" + location + "', 'N')");
             Assert.Equal("sms/" + location, repo.GetSmsDetails(login, "0001").Rows[0]["vSMSApiUrl"]);
