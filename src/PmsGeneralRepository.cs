@@ -557,7 +557,10 @@ namespace DatabaseOperation_ELROLIA.Contract
                 ht.Add(clsParameters.cUnUsedStatus, string.IsNullOrEmpty(ObjStudyProduct.cUnUsedStatus) ? "" : ObjStudyProduct.cUnUsedStatus);
                 Sql_DsTbl = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_GetDispenceDtl, ht);
 
-                iIssuedQty = Convert.ToInt64(Sql_DsTbl.Tables[0].Rows[0]["ArchiveQty"]);
+                if (Sql_DsTbl.Tables[0].Rows.Count > 0)
+                {
+                    iIssuedQty = Convert.ToInt64(Sql_DsTbl.Tables[0].Rows[0]["ArchiveQty"]);
+                }
 
             }
             catch (Exception ex)

@@ -49,6 +49,7 @@ namespace Backend.Tests
             returned.cUnUsedStatus = "R";
             Assert.Equal("2", general.GetQtyDetailRepocitory(returned));
             Assert.Equal("2", general.ArchiveQuantityRepository(Ask(ws, product, batch, "", "ZARC")));
+            Assert.Equal("0", general.ArchiveQuantityRepository(Ask(ws, product, "0", "", "ZARC")));
             DataRow row = Assert.Single(general.QuantityAllocationRepository(Ask(ws, product, batch, "", "ZRCP")).AsEnumerable());
             Assert.Equal(10, System.Convert.ToInt32(row["iSalableClStockQty"]));
             // The document type names the asking screen: a dispatch is allocated the batch's stock.
