@@ -196,18 +196,17 @@ namespace DatabaseOperation_ELROLIA.Contract
                     ObjPmsProductBatch.ExpiryDate = "1900-01-01 00:00:00.000";
                 }
                 // For month-only expiry dates, the day is set to the last day of that month. The
-                // month is read from the date as entered, then the day count is prefixed. For
-                // example, a February 2024 entry yields 29, so the stored text becomes "29-"
-                // followed by the original entry. That new text must still parse in the second
-                // conversion below.
-                if (ObjPmsProductBatch.cIsExpDate == "M")
+                // month is read from the date as entered, then the day count is prefixed to its
+                // month and year. For example, a February 2024 entry yields 29, so the stored text
+                // becomes "29-Feb-2024". An empty expiry keeps the default date above.
+                else if (ObjPmsProductBatch.cIsExpDate == "M")
                 {
-                    // ExpiryDate is parsed twice here and once more at the dExpDate step, so a
-                    // value that does not parse throws before any parameter reaches the database.
+                    // ExpiryDate is parsed here and once more at the dExpDate step, so a value
+                    // that does not parse throws before any parameter reaches the database.
                     var days = DateTime.DaysInMonth(Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).Year, Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).Month);
                     // The change is written back to the caller's DTO, so the caller sees the
                     // altered expiry text after this method returns.
-                    ObjPmsProductBatch.ExpiryDate = (days).ToString() + "-" + (ObjPmsProductBatch.ExpiryDate).ToString();
+                    ObjPmsProductBatch.ExpiryDate = (days).ToString() + "-" + Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).ToString("MMM-yyyy");
                 }
                 HT.Add(clsParameters.dExpDate, Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate));
 

@@ -89,6 +89,14 @@ namespace Backend.Tests
 
             DataTable audit = repo.GetAuditTrailRepo(batchNo);
             Assert.Equal(new[] { "LOT-1", "LOT-1A" }, audit.AsEnumerable().Select(r => r["vBatchLotNo"].ToString()));
+
+            // A month-only expiry entered as a full date, or left empty (the default date).
+            foreach (var (entered, stored) in new[] { ("2028-04-10", new DateTime(2028, 4, 30)), ("", new DateTime(1900, 1, 1)) })
+            {
+                edit.ExpiryDate = entered;
+                repo.InsertDataPmsProductBatch(edit);
+                Assert.Equal(stored, repo.GetProductBatchIDRepo(batchNo).Rows[0]["dExpDate"]);
+            }
         }
     }
 }
