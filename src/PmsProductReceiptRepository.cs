@@ -427,7 +427,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 }
                 hshInput.Add(clsParameters.cKitReceivedStatus, (string.IsNullOrEmpty(ObjStudyProduct.cKitReceivedStatus) ? "" : ObjStudyProduct.cKitReceivedStatus));
                 // Status 'D' goes to the kit stock procedure. Status 'M' or null goes to the batch
-                // stock procedure. For any other status, no procedure runs.
+                // stock procedure. For any other status, no procedure runs and "" is returned.
                 if (ObjStudyProduct.cKitReceivedStatus == "D")
                 {
 
@@ -438,7 +438,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 {
                     ds = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StockDataDetailsbatchStock, hshInput);
                 }
-                if (ds.Tables[0].Rows.Count == 0) return "";
+                if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return "";
                 ObjUpload.nTransactionDtlNo = Convert.ToInt32(ds.Tables[0].Rows[0]["nTransactionDtlNo"]);
                 return Convert.ToString(ds.Tables[0].Rows[0]["nTransactionDtlNo"]);
             }

@@ -139,6 +139,8 @@ namespace Backend.Tests
             Assert.Equal("D", line["cKitReceivedStatus"]);
             Assert.Equal("Y", line["cDamageKit"]);
             Assert.Equal("KIT-1", line["vKitNo"]);
+            dto.cKitReceivedStatus = "X";
+            Assert.Equal("", repo.InsertDataPmsStudyProductDetails(dto));
         }
 
         [Fact]
