@@ -219,9 +219,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 HT.Add(clsParameters.vDescriptionOnPack, ObjPmsProductBatch.PackDesc);
                 HT.Add(clsParameters.vAdditionalRemark, ObjPmsProductBatch.AdditionalRemarks);
                 HT.Add(clsParameters.iModifyBy, ObjPmsProductBatch.ModifyBy);
-                // Only the time of day is sent as the modify value, as text in h:mm:ss tt format,
-                // with no date part.
-                HT.Add(clsParameters.dModifyOn, (System.DateTime.Now).ToString("h:mm:ss tt"));
+                HT.Add(clsParameters.dModifyOn, (System.DateTime.Now).ToString("dd-MMM-yyyy HH:mm"));
                 HT.Add(clsParameters.cStatusIndi, " ");
                 if (ObjPmsProductBatch.Remarks == null)
                 {

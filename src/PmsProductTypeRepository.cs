@@ -30,9 +30,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htblParameters.Add(clsParameters.vProductType, string.IsNullOrEmpty(_ProductTypeDTO.vProductType) ? "" : _ProductTypeDTO.vProductType);
                 htblParameters.Add(clsParameters.vRemark, string.IsNullOrEmpty(_ProductTypeDTO.vRemark) ? "" : _ProductTypeDTO.vRemark);
                 htblParameters.Add(clsParameters.iModifyBy, _ProductTypeDTO.iModifyBy);
-                // Only the time of day is sent, so the modified-on value carries no date of its
-                // own.
-                htblParameters.Add(clsParameters.dModifyOn, DateTime.Now.ToString("h:mm:ss tt"));
+                htblParameters.Add(clsParameters.dModifyOn, DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 htblParameters.Add(clsParameters.cStatusIndi, string.IsNullOrEmpty(_ProductTypeDTO.cStatusIndi) ? "" : _ProductTypeDTO.cStatusIndi);
                 htblParameters.Add(clsParameters.DataopMode, string.IsNullOrEmpty(_ProductTypeDTO.DATAOPMODE) ? "" : _ProductTypeDTO.DATAOPMODE);
                 htblParameters.Add(clsParameters.vLocationCode, string.IsNullOrEmpty(_ProductTypeDTO.vLocationCode) ? "" : _ProductTypeDTO.vLocationCode);

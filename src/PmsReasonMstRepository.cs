@@ -25,7 +25,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 Hashtable htblParameters = new Hashtable();
                 htblParameters.Add(clsParameters.vReasonDesc, ObjPmsReason.vReasonDesc);
                 htblParameters.Add(clsParameters.iModifyBy, ObjPmsReason.iModifyBy);
-                htblParameters.Add(clsParameters.dModifyOn, DateTime.Now.ToString("h:mm:ss tt"));
+                htblParameters.Add(clsParameters.dModifyOn, DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 htblParameters.Add(clsParameters.vOperationCode, ObjPmsReason.vOperationCode);
                 htblParameters.Add(clsParameters.vLocationCode, string.IsNullOrEmpty(ObjPmsReason.vLocationCode) ? "" : ObjPmsReason.vLocationCode);
 

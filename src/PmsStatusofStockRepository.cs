@@ -23,9 +23,7 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsStatusofStockRepo
                 htIn.Add(clsParameters.vRemark, string.IsNullOrEmpty(_StatusOfStockDTO.vRemark) ? "" : _StatusOfStockDTO.vRemark);
                 // Passed as given, with no blank default like the other fields.
                 htIn.Add(clsParameters.iModifyBy, _StatusOfStockDTO.iModifyBy);
-                // Only the time of day goes to the procedure, e.g. "3:07:45 PM", with no date and
-                // in the server's local time.
-                htIn.Add(clsParameters.dModifyOn, DateTime.Now.ToString("h:mm:ss tt"));
+                htIn.Add(clsParameters.dModifyOn, DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 htIn.Add(clsParameters.cStatusIndi, string.IsNullOrEmpty(_StatusOfStockDTO.cStatusIndi) ? "" : _StatusOfStockDTO.cStatusIndi);
                 htIn.Add(clsParameters.DataopMode, string.IsNullOrEmpty(_StatusOfStockDTO.DATAOPMODE) ? "" : _StatusOfStockDTO.DATAOPMODE);
                 htIn.Add(clsParameters.vLocationCode, string.IsNullOrEmpty(_StatusOfStockDTO.vLocationCode) ? "" : _StatusOfStockDTO.vLocationCode);

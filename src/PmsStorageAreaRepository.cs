@@ -62,8 +62,7 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsStorageAreaReposi
                 htIn.Add(clsParameters.vRackName, string.IsNullOrEmpty(ObjPmsStorageArea.vRackName) ? "" : ObjPmsStorageArea.vRackName);
                 htIn.Add(clsParameters.vRemark, string.IsNullOrEmpty(ObjPmsStorageArea.vRemark) ? "" : ObjPmsStorageArea.vRemark);
                 htIn.Add(clsParameters.iModifyBy, string.IsNullOrEmpty(ObjPmsStorageArea.iModifyBy) ? "" : ObjPmsStorageArea.iModifyBy);
-                // Sends only the local time of day, e.g. "9:05:12 AM", with no date.
-                htIn.Add(clsParameters.dModifyOn, DateTime.Now.ToString("h:mm:ss tt"));
+                htIn.Add(clsParameters.dModifyOn, DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 htIn.Add(clsParameters.cStatusIndi, string.IsNullOrEmpty(ObjPmsStorageArea.cStatusIndi) ? "" : ObjPmsStorageArea.cStatusIndi);
                 htIn.Add(clsParameters.DataopMode, string.IsNullOrEmpty(ObjPmsStorageArea.DATAOPMODE) ? "" : ObjPmsStorageArea.DATAOPMODE);
                 htIn.Add(clsParameters.vLocationCode, string.IsNullOrEmpty(ObjPmsStorageArea.vLocationCode) ? "" : ObjPmsStorageArea.vLocationCode);

@@ -29,8 +29,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 ht.Add(clsParameters.vStorageType, (string.IsNullOrEmpty(ObjPmsStorageType.vStorageType) ? "" : ObjPmsStorageType.vStorageType));
                 ht.Add(clsParameters.vRemark, (string.IsNullOrEmpty(ObjPmsStorageType.vRemark) ? "" : ObjPmsStorageType.vRemark));
                 ht.Add(clsParameters.iModifyBy, ObjPmsStorageType.iModifyBy);
-                // The modify value is only a time of day, such as "2:05:09 PM", with no date part.
-                ht.Add(clsParameters.dModifyOn, System.DateTime.Now.ToString("h:mm:ss tt"));
+                ht.Add(clsParameters.dModifyOn, System.DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 ht.Add(clsParameters.cStatusIndi, (string.IsNullOrEmpty(ObjPmsStorageType.cStatusIndi) ? "" : ObjPmsStorageType.cStatusIndi));
                 // The data mode is whatever the caller put in the DTO; null or empty is sent as an
                 // empty string.

@@ -35,9 +35,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htcommon.Add(clsParameters.vUnitofStock, string.IsNullOrEmpty(_UnitofStockDTO.vUnitofStock) ? "" : _UnitofStockDTO.vUnitofStock);
                 htcommon.Add(clsParameters.vRemark, string.IsNullOrEmpty(_UnitofStockDTO.vRemark) ? "" : _UnitofStockDTO.vRemark);
                 htcommon.Add(clsParameters.iModifyBy, _UnitofStockDTO.iModifyBy);
-                // dModifyOn is sent as a time of day only, such as "2:05:09 PM", with no date
-                // part.
-                htcommon.Add(clsParameters.dModifyOn, DateTime.Now.ToString("h:mm:ss tt"));
+                htcommon.Add(clsParameters.dModifyOn, DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 htcommon.Add(clsParameters.cStatusIndi, string.IsNullOrEmpty(_UnitofStockDTO.cStatusIndi) ? "" : _UnitofStockDTO.cStatusIndi);
                 htcommon.Add(clsParameters.DataopMode, string.IsNullOrEmpty(_UnitofStockDTO.DATAOPMODE) ? "" : _UnitofStockDTO.DATAOPMODE);
                 htcommon.Add(clsParameters.vLocationCode, string.IsNullOrEmpty(_UnitofStockDTO.vLocationCode) ? "" : _UnitofStockDTO.vLocationCode);
