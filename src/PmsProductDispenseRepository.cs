@@ -391,9 +391,8 @@ namespace DatabaseOperation_ELROLIA.Contract
         #endregion
         #region "==== Insert Combination Info ===="
         /// <summary>
-        /// Saves each kit row with its own procedure call, and the result is overwritten on every
-        /// pass. Only the last row's outcome is returned, so an earlier failure is hidden. An empty
-        /// list returns an empty string.
+        /// Saves each kit row with its own procedure call. It returns "error" when any row fails,
+        /// else "success"; an empty list returns an empty string.
         /// </summary>
         public string InsertCombinationalInfo(List<combinational> objpms)
         {
@@ -414,8 +413,8 @@ namespace DatabaseOperation_ELROLIA.Contract
                     htIn.Add(clsParameters.vWorkSpaceId, string.IsNullOrEmpty(objpms[i].vWorkSpaceId) ? "0" : objpms[i].vWorkSpaceId);
                     htIn.Add(clsParameters.iUserId, objpms[i].iUserId);
                     htIn.Add(clsParameters.iCombinationalQty, objpms[i].iCombinationalQty);
-                    result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_CombinationalMst, htIn);
-                    if (result == "1")
+                    string saved = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_CombinationalMst, htIn);
+                    if (saved == "1" && result != "error")
                     {
                         result = "success";
                     }
