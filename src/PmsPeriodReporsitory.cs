@@ -34,8 +34,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         }
 
         /// <summary>
-        /// Inserts a period in data mode 1; any exception is caught and ignored, so the caller gets
-        /// no sign of failure.
+        /// Inserts a period in data mode 1; an exception is rethrown to the caller.
         /// </summary>
         public void InsertDataPmsPeriod(PmsPeriodDTO ObjPmsPeriod)
         {
@@ -58,9 +57,9 @@ namespace DatabaseOperation_ELROLIA.Contract
                 objht.Add(Utility_ELROLIA.clsParameters.DataopMode, 1);
                 objds = objSqlHelper.ExecuteProcudereWithParams(Utility_ELROLIA.clsprocedurename.InsertUpdatePmsPeriodProc, objht);
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return;
+                throw e;
             }
         }      
     }

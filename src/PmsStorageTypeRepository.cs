@@ -14,8 +14,7 @@ namespace DatabaseOperation_ELROLIA.Contract
     {
         private SqlHelper objSqlHelper = new SqlHelper();
         /// <summary>
-        /// Every exception is swallowed, so this always returns the success text even when the
-        /// procedure fails.
+        /// Returns the success text once the procedure has run; an exception is rethrown.
         /// </summary>
         public string InsertStorageTypeRepo(PmsStorageTypeDTO ObjPmsStorageType)
         {
@@ -36,8 +35,9 @@ namespace DatabaseOperation_ELROLIA.Contract
                 ht.Add(clsParameters.DataopMode, (string.IsNullOrEmpty(ObjPmsStorageType.DATAOPMODE) ? "" : ObjPmsStorageType.DATAOPMODE));
                 dsPmsStorageType = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StorageTypeMst, ht);
             }
-            catch
+            catch (Exception ex)
             {
+                throw ex;
             }
             return "Data Addedd Successfully !!";
         }
