@@ -148,9 +148,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        // Convert.ToInt32 on iRetentionPeriod throws a FormatException when the
-                        // column is DBNull, because DBNull's string form is empty. That exception
-                        // is rethrown, so one bad row fails the whole list.
+                        // An iRetentionPeriod that is DBNull (empty string form) is read as 0.
                         objConsumableStore.Add(new PmsStudyProductDTO
                         {
 
@@ -169,7 +167,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                             PrdctMinHumidity = dt.Rows[i]["vProductMinHumidity"].ToString(),
                             PrdctMaxHumidity = dt.Rows[i]["vProductMaxHumidity"].ToString(),
                             IECApprovalDate = dt.Rows[i]["dIECApprovalDate"].ToString(),
-                            RetentionPeriod = Convert.ToInt32(dt.Rows[i]["iRetentionPeriod"].ToString()),
+                            RetentionPeriod = Convert.ToInt32(string.IsNullOrEmpty(dt.Rows[i]["iRetentionPeriod"].ToString()) ? "0" : dt.Rows[i]["iRetentionPeriod"].ToString()),
                             TlDate = dt.Rows[i]["dTlDate"].ToString(),
                             Submission = dt.Rows[i]["vSubmission"].ToString(),
                             Remark = dt.Rows[i]["vRemark"].ToString(),
@@ -209,9 +207,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        // Convert.ToDateTime parses the cell's string form using the current
-                        // culture, and throws on an empty cell. Both dates must therefore be
-                        // present for every row.
+                        // The date cells are formatted as they are; an empty one gives "".
                         objConsumableStore.Add(new PmsStudyProductDTO
                         {
 
@@ -229,8 +225,8 @@ namespace DatabaseOperation_ELROLIA.Contract
                             PrdctMaxTemp = dt.Rows[i]["vProductMaxTemp"].ToString(),
                             PrdctMinHumidity = dt.Rows[i]["vProductMinHumidity"].ToString(),
                             PrdctMaxHumidity = dt.Rows[i]["vProductMaxHumidity"].ToString(),
-                            IECApprovalDate = string.Format("{0:d-M-yyyy}", Convert.ToDateTime(dt.Rows[i]["dIECApprovalDate"].ToString())),
-                            TlDate =string.Format("{0:d-M-yyyy}", Convert.ToDateTime(dt.Rows[i]["dTlDate"].ToString())),
+                            IECApprovalDate = string.Format("{0:d-M-yyyy}", dt.Rows[i]["dIECApprovalDate"]),
+                            TlDate =string.Format("{0:d-M-yyyy}", dt.Rows[i]["dTlDate"]),
                             Submission = dt.Rows[i]["vSubmission"].ToString(),
                             Remark = dt.Rows[i]["vRemark"].ToString(),
                             ModifyBy = dt.Rows[i]["iModifyBy"].ToString(),

@@ -59,6 +59,13 @@ namespace Backend.Tests
             Assert.Equal("42", audit[0].ProjectNo);
             Assert.Equal(2, repo.GetStudyProductAuditTrailColor(new PmsStudyProductDTO { ProductNo = id, vPageName = "StudyProduct" }).Rows.Count);
             Assert.Single(repo.GetApprovalDateRepository(new PmsStudyProductDTO { WorkspaceId = ws }).Rows);
+
+            PmsStudyProductDTO undated = Product(ws, "1", "Placebo");
+            (undated.IECApprovalDate, undated.TlDate) = ("", "");
+            repo.InsertStudyProductData(undated);
+            string undatedNo = repo.GetStudyProduct(ws).AsEnumerable().Single(r => r["vProductName"].ToString() == "Placebo")["nProductNo"].ToString();
+            byId = repo.GetStudyProductById(int.Parse(undatedNo)).Single();
+            Assert.Equal(("Placebo", "", ""), (byId.PrdctName, byId.IECApprovalDate, byId.TlDate));
         }
 
         [Fact]

@@ -114,9 +114,10 @@ CREATE OR REPLACE PROCEDURE Insert_StudyProductMst(IN nProductNo VARCHAR(50), IN
     IN iModifyBy VARCHAR(50), IN dModifyOn VARCHAR(50), IN cStatusIndi VARCHAR(10), IN DataopMode VARCHAR(10))
 BEGIN
     DECLARE nId INT DEFAULT nProductNo;
-    DECLARE dIEC DATETIME DEFAULT COALESCE(STR_TO_DATE(dIECApprovalDate, '%d-%m-%Y'),
+    DECLARE dIEC DATETIME DEFAULT COALESCE(STR_TO_DATE(NULLIF(dIECApprovalDate, ''), '%d-%m-%Y'),
         CAST(NULLIF(dIECApprovalDate, '') AS DATETIME));
-    DECLARE dTl DATETIME DEFAULT COALESCE(STR_TO_DATE(dTlDate, '%d-%m-%Y'), CAST(NULLIF(dTlDate, '') AS DATETIME));
+    DECLARE dTl DATETIME DEFAULT COALESCE(STR_TO_DATE(NULLIF(dTlDate, ''), '%d-%m-%Y'),
+        CAST(NULLIF(dTlDate, '') AS DATETIME));
     IF DataopMode = '1' THEN
         INSERT INTO StudyProductMst (vWorkSpaceId, cProductKitIndication, nProductTypeID, vProductName,
             vProductForm, vProductBrandName, vProductKitId, vActiveIngredient, vProductStrength, vProductMinTemp,
@@ -170,7 +171,7 @@ BEGIN
     SELECT a.nProductNo, w.nStudyNo AS nProjectNo, a.cProductKitIndication, t.vProductType, a.vProductName,
         a.vProductForm, a.vProductBrandName, a.vProductKitId, a.vActiveIngredient, a.vProductStrength,
         a.vProductMinTemp, a.vProductMaxTemp, a.vProductMinHumidity, a.vProductMaxHumidity, a.dIECApprovalDate,
-        IFNULL(a.iRetentionPeriod, 0) AS iRetentionPeriod, a.dTlDate, a.vSubmission, a.vRemark,
+        a.iRetentionPeriod, a.dTlDate, a.vSubmission, a.vRemark,
         TRIM(CONCAT(IFNULL(u.vFirstName, ''), ' ', IFNULL(u.vLastName, ''))) AS vModifyBy, a.dModifyOn,
         a.cStatusIndi
     FROM StudyProductMstAudit a
