@@ -211,7 +211,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                         dr["DataopMode"] = Convert.ToInt32(string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].DATAOPMODE) ? "1" : objStudyProductKitCreationDTO[i].DATAOPMODE);
                         dr["cExtraKit"] = (string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].cExtraKit) ? "" : objStudyProductKitCreationDTO[i].cExtraKit);
                         dr["iKitNo"] = objStudyProductKitCreationDTO[i].iKitNo;                        
-                        dr["nProductTypeID"] = objStudyProductKitCreationDTO[i].nProductTypeID;
+                        dr["nProductTypeID"] = Convert.ToInt32(string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].nProductTypeID) ? "0" : objStudyProductKitCreationDTO[i].nProductTypeID);
 
                         if (non_conv == "Y")
                         {

@@ -151,6 +151,11 @@ namespace Backend.Tests
             Assert.ThrowsAny<Exception>(() => KitsSetup.CreateKits(KitsSetup.Kit(ws, "1", "K3", p1, b1), bad));
             Assert.Equal(1, Db.Query("SELECT * FROM StudyProductTransactionHdr WHERE vWorkSpaceId = '" + ws + "'").Rows.Count);
             Assert.Equal(2, Db.Query("SELECT * FROM StudyProductKitCreationDtl WHERE vWorkSpaceId = '" + ws + "'").Rows.Count);
+
+            StudyProductKitCreationDTO untyped = KitsSetup.Kit(ws, "1", "K5", p1, b1);
+            untyped.nProductTypeID = "";
+            KitsSetup.CreateKits(untyped);
+            Assert.Equal(3, Db.Query("SELECT * FROM StudyProductKitCreationDtl WHERE vWorkSpaceId = '" + ws + "'").Rows.Count);
         }
 
         [Fact]
