@@ -16,7 +16,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet Sql_DsTbl = new DataSet();
-                ArrayList lstParam = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable ht = new Hashtable();
                 DataTable dtDuplicateChk = new DataTable();

@@ -87,7 +87,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetAccountabilityReportRepository(GeneralReportDTO objpms)
         {
-            DataTable objDataTable = null;
             try
             {
 
@@ -108,7 +107,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable ProductReceiptReportRepository(GeneralReportDTO ObjGeneralReportDTO)
         {
-            DataTable objdatatable = null;
             try
             {
 
@@ -132,7 +130,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable RetentionReportRepository(GeneralReportDTO ObjGeneralReportDTO)
         {
-            DataTable objdatatable = new DataTable();
             try
             {
                 Hashtable ht = new Hashtable();

@@ -91,12 +91,8 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             try
             {
-                DataSet dataSet;
-                ArrayList objList;
                 Hashtable objht;
                 string result = "";
-                dataSet = new DataSet();
-                objList = new ArrayList();
                 DataTable dt = new DataTable();
                 // The checklist rows go to the procedure as a single table-valued parameter built
                 // from the DTO's table.
@@ -142,12 +138,8 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             try
             {
-                DataSet dataSet;
-                ArrayList objList;
                 Hashtable objht;
                 string result = "";
-                dataSet = new DataSet();
-                objList = new ArrayList();
                 DataTable dt = new DataTable();
                 dt = Utility_ELROLIA.Utilities.ToDataTable(objpms.Table);
                 objht = new Hashtable();

@@ -28,13 +28,10 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetProfile(string username)
         {
-            List<ProfileDTO> objList;
             DataTable dt = new DataTable();
 
             try
             {
-                objList = new List<ProfileDTO>();
-                ArrayList objarray = new ArrayList();
                 // Rows with status 'C' are left out here, whereas GetUser and GetSmsDetails leave
                 // out 'D' instead.
                 dt = objSqlHelper.GetDataTable(clsViewName.View_UserMST, "vUserName='" + EscapeSqlValue(username) + "' AND cStatusIndi <> 'C' order by vUserTypeName", Utilities.DataRetrievalModeEnum.Live);
@@ -120,14 +117,11 @@ namespace DatabaseOperation_ELROLIA.Contract
         public DataTable GetUserOTPInfo(string username)
         {
             Hashtable objHT = new Hashtable();
-            List<ProfileDTO> objList;
             DataSet objds = new DataSet();
             DataTable dt = new DataTable();
 
             try
             {
-                objList = new List<ProfileDTO>();
-                ArrayList objarray = new ArrayList();
                 // The view and procedure names carry a database prefix, so this reads from the
                 // other database.
                 dt = objSqlHelper.GetDataTable(clsvariables.OtherDatabaseName+clsViewName.View_UserMST, "vUserName='" + EscapeSqlValue(username) + "'", Utilities.DataRetrievalModeEnum.Live);
@@ -147,13 +141,10 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetUserLocation(string username)
         {
-            List<ProfileDTO> objList;
             DataTable dt = new DataTable();
 
             try
             {
-                objList = new List<ProfileDTO>();
-                ArrayList objarray = new ArrayList();
                 dt = objSqlHelper.GetDataTable(clsViewName.View_LocationMst, " 1=1 order by vLocationName", Utilities.DataRetrievalModeEnum.Live);
             }
             catch (Exception e)
@@ -171,7 +162,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             DataSet objds = new DataSet();
             Hashtable objHT;
-            string result = string.Empty;
             try
             {
                 objHT = new Hashtable();
@@ -193,7 +183,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             DataSet objds = new DataSet();
             Hashtable objHT;
-            string result = string.Empty;
             try
             {
                 objHT = new Hashtable();
@@ -213,7 +202,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             DataSet objds = new DataSet();
             Hashtable objHT;
-            string result = string.Empty;
             try
             {
                 objHT = new Hashtable();
@@ -242,7 +230,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             try
             {
-                object objUser = new object();
                 ValuesController authentication = new ValuesController();
                 string ADStatus = authentication.IsAdAuth(username, password);
                 return ADStatus;
@@ -255,14 +242,11 @@ namespace DatabaseOperation_ELROLIA.Contract
         }
         public DataTable GetUser(string UserName, string usertypecode)
         {
-            List<ProfileDTO> objList;
             DataTable dt = new DataTable();
 
             try
             {
 
-                objList = new List<ProfileDTO>();
-                ArrayList objarray = new ArrayList();
                 dt = objSqlHelper.GetDataTable(clsvariables.OtherDatabaseName+clsViewName.View_UserMST, "vUserName='" + EscapeSqlValue(UserName) + "' AND vusertypecode='"+ EscapeSqlValue(usertypecode) + "' AND cStatusIndi <> 'D' order by vUserTypeName", Utilities.DataRetrievalModeEnum.Live);
             }
             catch (Exception e)
@@ -301,9 +285,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataSet Insert_Otp(string Userid, string OTP)
         {
-            DataSet objds = new DataSet();
             Hashtable objHT;
-            string result = string.Empty;
             try
             {
                 objHT = new Hashtable();

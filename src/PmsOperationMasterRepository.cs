@@ -16,16 +16,13 @@ namespace DatabaseOperation_ELROLIA.Contract
         public string save_OperationMaster(PmsOperationMasterDTO ObjPmsOperationMasterDTO)
         {
             DataSet objds;
-            ArrayList objList;
             Hashtable objht;
             string result=string.Empty;
             try
             {
                 objds = new DataSet();
-                objList = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 objht = new Hashtable();
-                DataTable dt = new DataTable();
                 // Empty codes default to "0", which also stands for no parent operation.
                 objht.Add(Utility_ELROLIA.clsParameters.vOperationCode, string.IsNullOrEmpty(ObjPmsOperationMasterDTO.vOperationCode) ? "0" : ObjPmsOperationMasterDTO.vOperationCode);
                 objht.Add(Utility_ELROLIA.clsParameters.vOperationName, string.IsNullOrEmpty(ObjPmsOperationMasterDTO.vOperationName) ? "" : ObjPmsOperationMasterDTO.vOperationName);

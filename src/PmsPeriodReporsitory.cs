@@ -16,12 +16,10 @@ namespace DatabaseOperation_ELROLIA.Contract
         public DataTable GetAllPmsPeriod()
         {
 
-            List<PmsPeriodDTO> objList;
             DataSet objds = new DataSet();
 
             try
             {
-                objList = new List<PmsPeriodDTO>();
                 ArrayList objarray = new ArrayList();
                 objds = objSqlHelper.ExecuteSP_DataSet(Utility_ELROLIA.clsprocedurename.SelectPmsPeriodProc, objarray);
             }
@@ -41,7 +39,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet objds = new DataSet();
-                ArrayList objList = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable objht = new Hashtable();
                 // The period id is always sent as 1.

@@ -32,7 +32,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         public DataTable GetProjectNoRepo(string id, string projectno, string typecode)
         {
 
-            DataSet Sql_DsTbl = new DataSet();
 
             try
             {
@@ -53,7 +52,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         public DataTable GetProjectNoRepo_New(string id, string projectno, string typecode)
         {
 
-            DataSet Sql_DsTbl = new DataSet();
 
             try
             {
@@ -72,7 +70,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetProtocolAndSiteByView(string vStudyCode)
         {
-            DataSet Sql_DsTbl = new DataSet();
 
             try
             {
@@ -94,7 +91,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet productbatch = new DataSet();
             try
             {
-                ArrayList arr = new ArrayList();
                 Hashtable HT = new Hashtable();
                 // The user id is always sent as 1 here, whatever the caller is.
                 HT.Add(clsParameters.iUserId, 1);
@@ -115,7 +111,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet getproductbatchid = new DataSet();
             try
             {
-                ArrayList arr = new ArrayList();
                 Hashtable HT = new Hashtable();
                 HT.Add(clsParameters.iUserId, 1);
                 HT.Add(clsParameters.nStudyProductBatchNo, id);
@@ -131,7 +126,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         public DataTable GetProductNameProductbatchRepo(string id)
         {
 
-            DataSet GetProduct = new DataSet();
 
             try
             {
@@ -153,7 +147,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet GetAdudittrail = new DataSet();
             try
             {
-                ArrayList arr = new ArrayList();
                 Hashtable HT = new Hashtable();
                 HT.Add(clsParameters.nStudyProductBatchNo, id);
                 GetAdudittrail = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_ProductBatchAuditTrial, HT);

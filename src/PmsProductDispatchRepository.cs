@@ -17,13 +17,12 @@ namespace DatabaseOperation_ELROLIA.Contract
     {
         private SqlHelper objSqlHelper = new SqlHelper();
         /// <summary>
-        /// Field used only by GetToProjectNoRepository. The other methods declare a local of the
-        /// same name that hides it.
+        /// Field used only by GetToProjectNoRepository. GetProductDispatchData declares a local of
+        /// the same name that hides it.
         /// </summary>
         private DataSet Sql_DsTbl;
         public DataTable GetDocTypeRepository()
         {
-            DataSet Sql_DsTbl = new DataSet();
             try
             {
                 string tableName = clsTableName.DocTypeMst;
@@ -65,7 +64,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataSet GetToProjectNoRepository(ProjectDispatchDTO objProjectDispatchDTO)
         {
-            DataSet dsToProject = new DataSet();
 
 
             try
@@ -76,8 +74,8 @@ namespace DatabaseOperation_ELROLIA.Contract
 
 
 
-                // Assigns the class field, not the local dsToProject, which stays empty; the
-                // returned set is shared state across calls on this instance.
+                // Assigns the class field, so the returned set is shared state across calls on this
+                // instance.
                 Sql_DsTbl = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_GetToDispatchProjectNo, HT);
                 return Sql_DsTbl;
             }

@@ -37,7 +37,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             try
             {
-                List<vActivity> vActivityId = new List<vActivity>(); ;
                 DataSet ds = new DataSet();
                 DataTable dtPeriod = new DataTable();
                 Hashtable htIn;
@@ -238,7 +237,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 whr = "vWorkspaceId='" + EscapeSqlValue(objpms.vWorkSpaceId) + "' and nProductTypeID ='" + EscapeSqlValue(objpms.nProductTypeID) + "' and nProductNo='" + EscapeSqlValue(objpms.nProductNo) + "' and nBatchNo='" + EscapeSqlValue(objpms.nBatchNo) + "'  and cLocationIndicator='P'";
             }
-            DataSet ds = new DataSet();
             DataTable dtspProductMaster = objSqlHelper.GetDataTable(clsViewName.View_GetProductDetailForDispense, whr, Utilities.DataRetrievalModeEnum.ExecuteReader);
             return dtspProductMaster;
         }

@@ -31,7 +31,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         public DataTable FromStorageLocation()
         {
 
-            DataSet ds = new DataSet();
 
             try
             {

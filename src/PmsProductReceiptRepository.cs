@@ -46,7 +46,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetProjectNoRepo()
         {
-            DataSet ds = new DataSet();
             try
             {
                 // No filter and all fields, so every workspace protocol row is returned, including
@@ -63,7 +62,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         }
         public DataTable GetTransportModeRepo()
         {
-            DataSet ds = new DataSet();
             try
             {
                 string str = clsTableName.Online_TransporterMst;
@@ -131,7 +129,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         }
         public DataTable GetStorageNameRepo()
         {
-            DataSet ds = new DataSet();
             try
             {
                 string str = clsTableName.StorageTypeMst;
@@ -157,7 +154,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet ds = new DataSet();
-                ArrayList arr = new ArrayList();
                 Hashtable hshInput = new Hashtable();
                 hshInput.Add(clsParameters.vWorkSpaceId, (string.IsNullOrEmpty(ObjStudyProduct.vWorkSpaceId) ? "" : ObjStudyProduct.vWorkSpaceId));
                 hshInput.Add(clsParameters.nStorageLocationNo, Convert.ToInt32(string.IsNullOrEmpty(ObjStudyProduct.nStorageLocationNo) ? "0" : ObjStudyProduct.nStorageLocationNo));
@@ -265,7 +261,6 @@ namespace DatabaseOperation_ELROLIA.Contract
                     ObjStudyProduct.nStorageLocationNo = dtable.Rows[0]["nStorageTypeID"].ToString();
                 }
                 DataSet ds = new DataSet();
-                ArrayList arr = new ArrayList();
 
                 // This replaces the class-level helper, so later calls on this repository use the
                 // new instance.
@@ -455,9 +450,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         public string InsertProductReciptDocuments(List<DTOUploadFileData> ObjUploadFileData)
         {
             DataSet ds;
-            DTOUploadFileData ObjUpload = new DTOUploadFileData();
             Hashtable hshInput;
-            string strUploadFileJSON = string.Empty;
             try
             {
                 ds = new DataSet();
@@ -499,9 +492,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         public string DeleteProductReciptDocuments(DTOUploadFileData ObjUploadFileData)
         {
             DataSet ds;
-            DTOUploadFileData ObjUpload = new DTOUploadFileData();
             Hashtable hshInput;
-            string strUploadFileJSON = string.Empty;
             try
             {
                 ds = new DataSet();
@@ -583,7 +574,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetExpiryDateRepository(ProductBatchExpiryDate ProductBatchExpiryDate)
         {
-            DataSet ds = new DataSet();
             try
             {
                 string str = clsTableName.StudyProductBatchMst;

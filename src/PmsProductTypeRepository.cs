@@ -70,7 +70,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet dsTableValue = new DataSet();
             try
             {
-                ArrayList arrParameters = new ArrayList();
                 Hashtable htblParameters = new Hashtable();
                 // The user id is always sent as 1 here rather than the caller's id.
                 htblParameters.Add(clsParameters.iUserId, 1);

@@ -18,7 +18,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable FromStorageLocation()
         {
-            DataSet ds = new DataSet();
             try
             {
                 string TableName = clsTableName.StorageTypeMst;

@@ -70,7 +70,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet dsTableValue = new DataSet();
             try
             {
-                ArrayList arrParameters = new ArrayList();
                 Hashtable htblParameters = new Hashtable();
                 // The id is passed as a string with no conversion to a number.
                 htblParameters.Add(clsParameters.nReasonNo, id);
@@ -117,7 +116,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         }
         public DataTable GetReasonDataRepo(string nReasonNo)
         {
-            DataSet dsTableValue = new DataSet();
             try
             {
 

@@ -424,9 +424,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable Proc_GetProductTypeforKitCreationOther(string vWorkSpaceID)
         {
-            // This local DataSet is never assigned a result. The call below writes to the Sql_Ds
-            // field instead.
-            DataSet Sql_DS=new DataSet();
             try
             {
                 // A separate Hashtable is used here, so the ht field keeps whatever the previous

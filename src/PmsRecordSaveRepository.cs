@@ -437,7 +437,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public string Insert_ProductKitDataAfterGRN(PmsStudyProductReceiptDTO _objPmsStudyProductReceiptDTO)
         {
-            string reset = string.Empty;
             try
             {
                 ht = new Hashtable();

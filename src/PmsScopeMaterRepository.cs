@@ -17,7 +17,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsScopeMaterReposit
             try
             {
                 DataSet dsResult = new DataSet();
-                ArrayList alParameters = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable htIn = new Hashtable();
                 DataTable dtTable = new DataTable();
@@ -49,7 +48,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsScopeMaterReposit
         public DataTable GetScopeWiseProject()
         {          
                 DataSet dsResult = null;
-                Hashtable htIn = new Hashtable();
                 dsResult = objSqlHelper.ExecuteProcudereWithOutParams(clsprocedurename.Proc_GetScopeValues);
                 return dsResult.Tables[0];          
         }

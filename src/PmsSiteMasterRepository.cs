@@ -18,10 +18,8 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsSiteMasterReposit
             try
             {
                 DataSet dsResult = new DataSet();
-                ArrayList alParameters = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable htIn = new Hashtable();
-                DataTable dtTable = new DataTable();
               htIn.Add(clsParameters.nStudyNo, string.IsNullOrEmpty(ObjPmsSiteMasterDTO.nStudyNo) ? "0" : ObjPmsSiteMasterDTO.nStudyNo);
                 htIn.Add(clsParameters.vStudyCode, string.IsNullOrEmpty(ObjPmsSiteMasterDTO.vSiteNumber) ? "" : ObjPmsSiteMasterDTO.vSiteNumber);
                 htIn.Add(clsParameters.vStudyName, string.IsNullOrEmpty(ObjPmsSiteMasterDTO.vSponserName) ? "" : ObjPmsSiteMasterDTO.vSponserName);
@@ -108,10 +106,8 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsSiteMasterReposit
         public string Get_UserActivity(PmsGet_UserActivity ObjPmsGet_UserActivity)
         {
             DataSet dsResult = new DataSet();
-            ArrayList alParameters = new ArrayList();
             objSqlHelper = new SqlHelper();
             Hashtable htIn = new Hashtable();
-            DataTable dtTable = new DataTable();
             string message = "";
             try
             {
@@ -141,10 +137,8 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsSiteMasterReposit
         public string Save_UserActivity(PmsSave_UserActivity ObjPmsSave_UserActivity)
         {
             DataSet dsResult = new DataSet();
-            ArrayList alParameters = new ArrayList();
             objSqlHelper = new SqlHelper();
             Hashtable htIn = new Hashtable();
-            DataTable dtTable = new DataTable();
             string message = "";
             try
             {

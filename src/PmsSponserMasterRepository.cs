@@ -18,7 +18,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsSponserMasterRepo
             try
             {
                 DataSet dsResult = new DataSet();
-                ArrayList alParameters = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable htIn = new Hashtable();
                 DataTable dtTable = new DataTable();

@@ -59,7 +59,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsStatusofStockRepo
             DataSet dsResult = new DataSet();
             try
             {
-                ArrayList alParameters = new ArrayList();
                 Hashtable htIn = new Hashtable();
                 // The user id is always sent as 1, not the caller's id.
                 htIn.Add(clsParameters.iUserId, 1);

@@ -17,7 +17,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsStorageAreaReposi
             DataSet dsResult = new DataSet();
             try
             {
-                ArrayList alParameters = new ArrayList();
                 Hashtable htIn = new Hashtable();
                 htIn.Add(clsParameters.iUserId, 1);
                 dsResult = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_GetStorageLocationData, htIn);
@@ -100,7 +99,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsStorageAreaReposi
             DataSet dsResult = new DataSet();
             try
             {
-                ArrayList alParameters = new ArrayList();
                 Hashtable htIn = new Hashtable();
                 htIn.Add(clsParameters.iUserId, 1);
                 htIn.Add(clsParameters.iStorageAreaNo, iStorageNo);
@@ -130,7 +128,6 @@ namespace DatabaseOperation_ELROLIA.Contract { public class PmsStorageAreaReposi
 
         public DataTable GetStorageDataRepo(string nStorageAreaNo)
         {
-            DataSet dsResult = new DataSet();
             try
             {
                 string tableName = clsTableName.StorageAreaMst;

@@ -26,11 +26,9 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataTable GetAllStorageLocation(PmsStorageLocationDTO ObjPmsStorageLocation)
         {
-            List<PmsStorageLocationDTO> PmsStrgLoctnlist;
             DataSet dsPmsStrgLoctn = new DataSet();
             try
             {
-                PmsStrgLoctnlist = new List<PmsStorageLocationDTO>();
 
                 Hashtable ht = new Hashtable();
                 ht.Add(clsParameters.vLocationCode, (string.IsNullOrEmpty(ObjPmsStorageLocation.vLocationCode) ? "" : ObjPmsStorageLocation.vLocationCode));
@@ -48,12 +46,9 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetSelectStorageLocation(string id)
         {
-            List<PmsStorageLocationDTO> PmsStrgLoctnlist;
             DataSet dsPmsStrgLoctn = new DataSet();
             try
             {
-                PmsStrgLoctnlist = new List<PmsStorageLocationDTO>();
-                ArrayList objArrayList = new ArrayList();
                 Hashtable ht = new Hashtable();
                 // The user id sent is always 1 here, whoever is calling.
                 ht.Add(clsParameters.iUserId, 1);
@@ -73,12 +68,9 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataTable GetSelectAuditDataMaster(string id)
         {
-            List<PmsStorageLocationDTO> PmsStrgLoctnlist;
             DataSet dsPmsStrgLoctn = new DataSet();
             try
             {
-                PmsStrgLoctnlist = new List<PmsStorageLocationDTO>();
-                ArrayList objArrayList = new ArrayList();
                 Hashtable ht = new Hashtable();
                 ht.Add(clsParameters.iUserId, 1);
                 ht.Add(clsParameters.nStorageLocationNo, id);
@@ -101,7 +93,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet dsPmsStorageLctn = new DataSet();
-                ArrayList objArrayList = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable ht = new Hashtable();
                 ht.Add(clsParameters.vStorageLocationName, ObjPmsStorageLocation.LocationName);
@@ -203,7 +194,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet dsPmsStorageLctn = new DataSet();
-                ArrayList objArrayList = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable ht = new Hashtable();
                 // A null withdrawn date becomes a single space here, which does not match the
@@ -250,7 +240,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet dsPmsStorageLctn = new DataSet();
-                ArrayList objArrayList = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable ht = new Hashtable();
                 if (ObjUserRights.dAccessWithdrawnDate == null)
@@ -288,7 +277,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataTable dt;
             try
             {
-                UserRights objPmsStorageLocation = new UserRights();
                 Hashtable ht = new Hashtable();
                 ht.Add(clsParameters.nStorageLocationNo, StorageLctnNo);
                 ht.Add(clsParameters.iUserNo, iUserNo);

@@ -65,7 +65,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet dsPmsStrgType = new DataSet();
             try
             {
-                ArrayList objArrayList = new ArrayList();
                 Hashtable ht = new Hashtable();
                 ht.Add(clsParameters.iUserId, 1);
                 ht.Add(clsParameters.nStorageTypeID, nStorageTypeID);

@@ -20,17 +20,13 @@ namespace DatabaseOperation_ELROLIA.Contract
         public string save_StudyMaster(PmsStudyMasterDTO ObjPmsStudyMasterDTO)
         {
             DataSet objDataSet;
-            ArrayList objArrayList;
             Hashtable ht;
-            DataTable objDataTable;
             string str = string.Empty;
             try
             {
                 objDataSet = new DataSet();
-                objArrayList = new ArrayList();
                 objSqlHelper = new DatabaseOperation.DBContracts.SqlHelper();
                 ht = new Hashtable();
-                objDataTable = new DataTable();
 
                 // Empty numeric keys default to "0", so a missing study, client or parent study
                 // number is sent as 0 rather than empty text.

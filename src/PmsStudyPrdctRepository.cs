@@ -22,11 +22,9 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataTable GetStudyProduct(string vProjectNo)
         {
-            List<PmsStudyProductDTO> objConsumableStore;
             DataSet ds = new DataSet();
             try
             {
-                objConsumableStore = new List<PmsStudyProductDTO>();
                 Hashtable htcommon = new Hashtable();
                 htcommon.Add(clsParameters.vWorkSpaceId, vProjectNo);
                 // The argument is named vProjectNo but is bound to the vWorkSpaceId parameter, so
@@ -54,7 +52,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
             {
                 DataSet dsSchedule = new DataSet();
-                ArrayList alParameters = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable htcommon = new Hashtable();
               
@@ -260,7 +257,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
             {
                 DataSet dsSchedule = new DataSet();
-                ArrayList alParameters = new ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable htcommon = new Hashtable();
                 htcommon.Add(clsParameters.nProductNo, ObjPmsStudyProduct.ProductNo);
@@ -304,7 +300,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataTable GetSponsorNameRepository()
         {
-            DataSet ds = new DataSet();
             try
             {
                 string tableName = clsViewName.View_SponserMst;
@@ -330,8 +325,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 DataSet ds;
                 Hashtable htcommon;
-                // TABLENAME is assigned but not passed to the procedure.
-                string TABLENAME = clsTableName.StudyProductTransactionHdr;
 
                 htcommon = new Hashtable();
                 htcommon.Add(clsParameters.vWorkSpaceId, string.IsNullOrEmpty(ObjProductTransferDetail.vWorkSpaceId) ? "" : ObjProductTransferDetail.vWorkSpaceId);
@@ -401,7 +394,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataTable GetStudyProductAuditTrailColor(PmsStudyProductDTO _StudyProduct)
         {
-            List<PmsStudyProductDTO> objConsumableStore = new List<PmsStudyProductDTO>();
             try
             {
                 Hashtable htcommon = new Hashtable();
@@ -423,7 +415,6 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public string GetStudyProductVerification(int id)
         {
-            List<PmsStudyProductDTO> objConsumableStore = new List<PmsStudyProductDTO>();
             try
             {
                 string TABLENAME = clsTableName.StudyProductBatchMst;

@@ -110,7 +110,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetTransporterRepo(PmsTransporterDTO ObjPmsTransporter)
         {
-            DataSet ds = new DataSet();
             try
 
             {
@@ -132,7 +131,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetTransporterDataRepo(string transportid)
         {
-            DataSet ds = new DataSet();
             try
 
             {
@@ -161,7 +159,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet ds = new DataSet();
             try
             {
-                ArrayList alParameters = new ArrayList();
                 Hashtable htcommon = new Hashtable();
                 htcommon.Add(clsParameters.nTransporterNo, id);
                 ds = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_GETTransportAuditTrail, htcommon);

@@ -79,7 +79,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             DataSet ds = new DataSet();
             try
             {
-                ArrayList alParameters = new ArrayList();
                 Hashtable htcommon = new Hashtable();
                 // iUserId is always sent as 1, whoever the caller is.
                 htcommon.Add(clsParameters.iUserId, 1);

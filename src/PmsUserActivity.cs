@@ -25,10 +25,8 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 DataSet ds = new DataSet();
 
-                System.Collections.ArrayList arrayobj = new System.Collections.ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable objhshtble = new Hashtable();
-                DataTable DT = new DataTable();
 
 
                 objhshtble.Add(clsParameters.ActivityMode, string.IsNullOrEmpty(ObjPmsGetUserActivity.vMode) ? "" : ObjPmsGetUserActivity.vMode);

@@ -17,15 +17,12 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         /// <summary>
         /// An empty workspace id is sent, and the rows from the first result table are returned.
-        /// The list built here is never filled or returned.
         /// </summary>
         public DataTable PmsUserMaster()
         {
-            List<PmsUserMaster> listranspodetails;
             DataSet ds = new DataSet();
             try
             {
-                listranspodetails = new List<BusinessDTO_ELROLIA.PmsUserMaster>();
                 Hashtable objhshtble = new Hashtable();
 
                 objhshtble.Add(clsParameters.vWorkSpaceId, "");
@@ -47,7 +44,6 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
             {
                 DataSet ds = new DataSet();
-                System.Collections.ArrayList arrayobj = new System.Collections.ArrayList();
                 objSqlHelper = new SqlHelper();
                 Hashtable objhshtble = new Hashtable();
                 objhshtble.Add(clsParameters.iUserId, string.IsNullOrEmpty(ObjPmsUserMaster.iUserId) ? "0" : ObjPmsUserMaster.iUserId);
