@@ -21,7 +21,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public DataTable GetStockReceiptReportDetail(GeneralReportDTO objpms)
         {
-            DataTable objDataTable = null;
             try
             {
 
@@ -40,7 +39,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
                 // If the procedure returns no result set, Tables[0] throws; an empty result set
                 // gives an empty table.
-                return objDataTable = objDataset.Tables[0];
+                return objDataset.Tables[0];
 
             }
             catch (Exception error)

@@ -516,7 +516,6 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public System.Data.DataTable QuantityAllocationRepository(PmsStudyProductReceiptDTO ObjStudyProduct)
         {
-            System.Data.DataTable dt = null;
             try
             {
                 string cStringTemp1 = "," + ObjStudyProduct.vProductNo + ",";
@@ -530,7 +529,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 ht.Add(clsParameters.cUnUsedStatus, string.IsNullOrEmpty(ObjStudyProduct.cUnUsedStatus) ? "" : ObjStudyProduct.cUnUsedStatus);
                 ht.Add(clsParameters.vDocTypeCode, string.IsNullOrEmpty(ObjStudyProduct.vDocTypeCode) ? "" : ObjStudyProduct.vDocTypeCode);
                 DataSet Sql_DsTbl1 = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_GetDispenceDtl, ht);
-                return dt = Sql_DsTbl1.Tables[0];
+                return Sql_DsTbl1.Tables[0];
             }
 
 
