@@ -53,9 +53,8 @@ namespace DatabaseOperation_ELROLIA.Contract
 
                 string TableName = clsTableName.ProductTypeMst;
                 string strLocationCode = string.IsNullOrEmpty(_ProductTypeDTO.vLocationCode) ? "" : _ProductTypeDTO.vLocationCode;
-                // Quotes are doubled so the location code stays inside its literal; the
-                // null-coalescing operand is never used because the concatenation is never null.
-                string getCondition = "vLocationCode = '" + EscapeSqlValue(strLocationCode) + "'" ?? "";
+                // Quotes are doubled so the location code stays inside its literal.
+                string getCondition = "vLocationCode = '" + EscapeSqlValue(strLocationCode) + "'";
                 DataTable dtTable = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
 
                 return dtTable;

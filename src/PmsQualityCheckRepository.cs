@@ -23,7 +23,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 string TableName = clsTableName.StorageTypeMst;
                 // Source locations are limited to quarantine storage, and rows marked 'D' are left
                 // out.
-                string getCondition = "vStorageType = 'Quarantine' and cStatusIndi <> 'D'" ?? "";
+                string getCondition = "vStorageType = 'Quarantine' and cStatusIndi <> 'D'";
                 DataTable dtTable = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
                 return dtTable;
             }
@@ -39,7 +39,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 string TableName = clsTableName.StorageTypeMst;
                 // Destination locations are limited to prime storage, again without 'D' rows.
-                string getCondition = "vStorageType = 'Prime' and cStatusIndi <> 'D'" ?? "";
+                string getCondition = "vStorageType = 'Prime' and cStatusIndi <> 'D'";
                 DataTable dt = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
                 return dt;
             }
@@ -55,7 +55,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 string TableName = clsTableName.StudyProductMst;
                 // The id is a workspace id, and the result is that workspace's study products that
                 // are not marked 'D'.
-                string getCondition = "vWorkSpaceID = '" + EscapeSqlValue(id) + "' and cStatusIndi <> 'D'" ?? "";
+                string getCondition = "vWorkSpaceID = '" + EscapeSqlValue(id) + "' and cStatusIndi <> 'D'";
                 DataTable dt = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
                 return dt;
             }
@@ -72,7 +72,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 string TableName = clsTableName.StudyProductBatchMst;
                 // Both values go into quoted literals, so the product number is compared as text
                 // in the condition.
-                string getCondition = "vWorkSpaceID = '" + EscapeSqlValue(projectid) + "' and nProductNo = '" + EscapeSqlValue(productid) + "' and cStatusIndi <> 'D'" ?? "";
+                string getCondition = "vWorkSpaceID = '" + EscapeSqlValue(projectid) + "' and nProductNo = '" + EscapeSqlValue(productid) + "' and cStatusIndi <> 'D'";
                 DataTable dt = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
                 return dt;
             }
@@ -87,7 +87,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             {
                 string TableName = clsTableName.StorageAreaMst;
                 // Freezers are storage areas, read whole except for rows marked 'D'.
-                string getCondition = "cStatusIndi <> 'D'" ?? "";
+                string getCondition = "cStatusIndi <> 'D'";
                 DataTable dt = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
                 return dt;
             }
@@ -104,7 +104,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 string TableName = clsTableName.StudyProductMst;
                 // Same filter as the product name lookup, with the conditions in the other order,
                 // giving the same rows.
-                string getCondition = "cStatusIndi <> 'D' and vWorkSpaceID = '" + EscapeSqlValue(Projectid) + "'" ?? "";
+                string getCondition = "cStatusIndi <> 'D' and vWorkSpaceID = '" + EscapeSqlValue(Projectid) + "'";
                 DataTable dt = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
                 return dt;
             }

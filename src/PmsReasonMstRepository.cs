@@ -123,7 +123,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
                 string TableName = clsTableName.ReasonMst;
                 // The reason number is quoted, so it is matched as text, with quotes doubled.
-                string getCondition = "nReasonNo = '" + EscapeSqlValue(nReasonNo) + "'" ?? "";
+                string getCondition = "nReasonNo = '" + EscapeSqlValue(nReasonNo) + "'";
                 DataTable dtTable = objSqlHelper.GetDataTable(TableName, getCondition, Utilities.DataRetrievalModeEnum.VIEW);
 
                 return dtTable;
