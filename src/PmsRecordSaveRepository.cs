@@ -180,7 +180,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                             {                                
                                 ht = new Hashtable();
                                 ht.Add(clsParameters.vWorkSpaceId, (string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].vWorkSpaceID) ? "" : objStudyProductKitCreationDTO[i].vWorkSpaceID));
-                                ht.Add(clsParameters.vDocTypeCode, (string.IsNullOrEmpty("ZMIA") ? "" : "ZMIA"));                               
+                                ht.Add(clsParameters.vDocTypeCode, "ZMIA");                               
                                 ht.Add(clsParameters.vRemark, (string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].vRemark) ? "" : objStudyProductKitCreationDTO[i].vRemark));
                                 ht.Add(clsParameters.iModifyBy, objStudyProductKitCreationDTO[i].iModifyBy);
                                 ht.Add(clsParameters.cStatusIndi, (string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].cStatusIndi) ? "" : objStudyProductKitCreationDTO[i].cStatusIndi));
@@ -467,7 +467,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 {
                     ht = new Hashtable();
                     ht.Add(clsParameters.vWorkSpaceId, (string.IsNullOrEmpty(_objDTOStudyProductLabel[i].vWorkSpaceID) ? "" : _objDTOStudyProductLabel[i].vWorkSpaceID));
-                    ht.Add(clsParameters.vDocTypeCode, (string.IsNullOrEmpty("ZMIA") ? "" : "ZMIA"));
+                    ht.Add(clsParameters.vDocTypeCode, "ZMIA");
                     ht.Add(clsParameters.vRemark, (string.IsNullOrEmpty(_objDTOStudyProductLabel[i].vRemark) ? "" : _objDTOStudyProductLabel[i].vRemark));
                     ht.Add(clsParameters.iModifyBy, _objDTOStudyProductLabel[i].iModifyBy);
                     ht.Add(clsParameters.cStatusIndi, (string.IsNullOrEmpty(_objDTOStudyProductLabel[i].cStatusIndi) ? "" : _objDTOStudyProductLabel[i].cStatusIndi));
