@@ -414,7 +414,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 string query;
                 query = "select [dbo].[GetLocationWiseDateTime] (" + id + " ,GETDATE()) as [Datetime]";
 
-                Sql_DsTbl = objSqlHelper.ExecuteQuery_DataSet(query.ToString());
+                Sql_DsTbl = objSqlHelper.ExecuteQuery_DataSet(query);
                 return Sql_DsTbl.Tables[0];
             }
             catch (Exception ex)
@@ -430,7 +430,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 string query;
                 query = "SELECT top 1 * from SetProjectMst where cStatusIndi <>'D' AND iUserId =" + id + " Order by dModifyOn DESC";
 
-                Sql_DsTbl = objSqlHelper.ExecuteQuery_DataSet(query.ToString());
+                Sql_DsTbl = objSqlHelper.ExecuteQuery_DataSet(query);
                 return Sql_DsTbl.Tables[0];
             }
             catch (Exception ex)

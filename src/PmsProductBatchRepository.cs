@@ -199,7 +199,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                     var days = DateTime.DaysInMonth(Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).Year, Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).Month);
                     // The change is written back to the caller's DTO, so the caller sees the
                     // altered expiry text after this method returns.
-                    ObjPmsProductBatch.ExpiryDate = (days).ToString() + "-" + Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).ToString("MMM-yyyy");
+                    ObjPmsProductBatch.ExpiryDate = days.ToString() + "-" + Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate).ToString("MMM-yyyy");
                 }
                 HT.Add(clsParameters.dExpDate, Convert.ToDateTime(ObjPmsProductBatch.ExpiryDate));
 
@@ -212,7 +212,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 HT.Add(clsParameters.vDescriptionOnPack, ObjPmsProductBatch.PackDesc);
                 HT.Add(clsParameters.vAdditionalRemark, ObjPmsProductBatch.AdditionalRemarks);
                 HT.Add(clsParameters.iModifyBy, ObjPmsProductBatch.ModifyBy);
-                HT.Add(clsParameters.dModifyOn, (System.DateTime.Now).ToString("dd-MMM-yyyy HH:mm"));
+                HT.Add(clsParameters.dModifyOn, System.DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 HT.Add(clsParameters.cStatusIndi, " ");
                 if (ObjPmsProductBatch.Remarks == null)
                 {

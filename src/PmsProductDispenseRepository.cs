@@ -213,7 +213,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             string uu = "";
             string vviewName = clsViewName.View_Myprojects;
             string whr = "vWorkspaceId='" + EscapeSqlValue(objpms.vWorkSpaceId) + "'";
-            DataTable dtworkspaceid = objSqlHelper.GetDataTable(vviewName, whr, Utilities.DataRetrievalModeEnum.ExecuteReader); ;
+            DataTable dtworkspaceid = objSqlHelper.GetDataTable(vviewName, whr, Utilities.DataRetrievalModeEnum.ExecuteReader);
             if (dtworkspaceid.Rows.Count > 0)
             {
                 // An empty ParentWorkspaceId, or no matching project row, leaves uu empty. The

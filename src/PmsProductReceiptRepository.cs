@@ -460,7 +460,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 {
                     hshInput.Add(clsParameters.vWorkspaceId, Convert.ToString(item.vWorkspaceId));
                     hshInput.Add(clsParameters.vDocType, Convert.ToString(item.vDocType));
-                    hshInput.Add(clsParameters.iModifyBy, Convert.ToInt32(111));
+                    hshInput.Add(clsParameters.iModifyBy, 111);
                     hshInput.Add(clsParameters.vAttachment, Convert.ToString(item.vAttachment));
                     hshInput.Add(clsParameters.vDocName, Convert.ToString(item.vDocName));
                     hshInput.Add(clsParameters.vDocId, Convert.ToString(item.vDocId));
@@ -499,7 +499,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
                 hshInput = new Hashtable();
 
-                hshInput.Add(clsParameters.iModifyBy, Convert.ToInt32(111));
+                hshInput.Add(clsParameters.iModifyBy, 111);
                 hshInput.Add(clsParameters.vDocId, Convert.ToString(ObjUploadFileData.vDocId));
                 hshInput.Add(clsParameters.DATAOPMODE, Convert.ToInt32(ObjUploadFileData.DataOpMode));
                 hshInput.Add(clsParameters.vRemark, Convert.ToString(ObjUploadFileData.vRemark));
