@@ -51,7 +51,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 objht.Add(Utility_ELROLIA.clsParameters.cIsactive, ObjPmsPeriod.cIsactive);
                 objht.Add(Utility_ELROLIA.clsParameters.cReplicaFlag, ObjPmsPeriod.cReplicaFlag);
                 objht.Add(Utility_ELROLIA.clsParameters.nModifyBy, ObjPmsPeriod.nModifyBy);
-                objht.Add(Utility_ELROLIA.clsParameters.DataopMode, 1);
+                objht.Add(Utility_ELROLIA.clsParameters.DataopMode, Utility_ELROLIA.Utilities.DataObjOpenSaveModeEnum.InsertMode);
                 objds = objSqlHelper.ExecuteProcudereWithParams(Utility_ELROLIA.clsprocedurename.InsertUpdatePmsPeriodProc, objht);
             }
             catch (Exception e)

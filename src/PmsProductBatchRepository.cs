@@ -236,12 +236,12 @@ namespace DatabaseOperation_ELROLIA.Contract
                 if (ObjPmsProductBatch.ProductBatchNo == null)
                 {
                     HT.Add(clsParameters.nStudyProductBatchNo, 1);
-                    HT.Add(clsParameters.DataopMode, 1);
+                    HT.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.InsertMode);
                 }
                 else
                 {
                     HT.Add(clsParameters.nStudyProductBatchNo, ObjPmsProductBatch.ProductBatchNo);
-                    HT.Add(clsParameters.DataopMode, 2);
+                    HT.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.EditMode);
                 }
                 HT.Add(clsParameters.cSaveContinueFlag, ObjPmsProductBatch.cSaveContinueFlag);
                 HT.Add(clsParameters.vMenufacturedFor, string.IsNullOrEmpty(ObjPmsProductBatch.vMenufacturedFor) ? "" : ObjPmsProductBatch.vMenufacturedFor);

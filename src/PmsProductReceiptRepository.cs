@@ -305,7 +305,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 hshInput.Add(clsParameters.dModifyOn, (DateTime.Now.ToString("dd-MMM-yyyy HH:mm")));
                 hshInput.Add(clsParameters.cStatusIndi, (string.IsNullOrEmpty(ObjStudyProduct.cStatusIndi) ? "" : ObjStudyProduct.cStatusIndi));
                 // Always sends operation mode 1, ignoring DataOPMode on the DTO.
-                hshInput.Add(clsParameters.DataopMode, 1);
+                hshInput.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.InsertMode);
 
                 ds = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductTransactionDtl, hshInput);
 

@@ -222,7 +222,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 ht.Add(clsParameters.iModifyBy, ObjUserRights.ModifyBy);
                 ht.Add(clsParameters.dModifyOn, System.DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 ht.Add(clsParameters.cStatusIndi, " ");
-                ht.Add(clsParameters.DataopMode, 1);
+                ht.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.InsertMode);
                 dsPmsStorageLctn = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_UserAccessRights, ht);
             }
             catch (Exception ex)
@@ -257,7 +257,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 ht.Add(clsParameters.iModifyBy, ObjUserRights.ModifyBy);
                 ht.Add(clsParameters.dModifyOn, System.DateTime.Now.ToString("dd-MMM-yyyy HH:mm"));
                 ht.Add(clsParameters.cStatusIndi, " ");
-                ht.Add(clsParameters.DataopMode, 2);
+                ht.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.EditMode);
                 dsPmsStorageLctn = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_UserAccessRights, ht);
             }
             catch (Exception ex)

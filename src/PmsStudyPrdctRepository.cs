@@ -82,7 +82,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htcommon.Add(clsParameters.iModifyBy, ObjPmsStudyProduct.ModifyBy);
                 htcommon.Add(clsParameters.dModifyOn, "");
                 htcommon.Add(clsParameters.cStatusIndi, "");
-                htcommon.Add(clsParameters.DataopMode, 1);
+                htcommon.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.InsertMode);
                 // The returned DataSet is not read. Success means only that no exception was
                 // raised.
                 dsSchedule = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductMst, htcommon);
@@ -283,7 +283,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htcommon.Add(clsParameters.iModifyBy, ObjPmsStudyProduct.ModifyBy);
                 htcommon.Add(clsParameters.dModifyOn, "");
                 htcommon.Add(clsParameters.cStatusIndi, "");
-                htcommon.Add(clsParameters.DataopMode, 2);
+                htcommon.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.EditMode);
                 // As with the insert, failure shows up only as the returned message text.
                 dsSchedule = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductMst, htcommon);
 
