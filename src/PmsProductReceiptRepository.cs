@@ -633,7 +633,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public string InsertPmsProductReceiptDtlQA(ProductReceiptSelectioNData ProductReceiptSelectioNData)
         {
-            string strCategory = "";
+            string result = "";
             try
             {
                 Hashtable hshInput;
@@ -647,16 +647,16 @@ namespace DatabaseOperation_ELROLIA.Contract
                 hshInput.Add(clsParameters.iUserId, ProductReceiptSelectioNData.iUserId);
                 hshInput.Add(clsParameters.DataopMode, ProductReceiptSelectioNData.DataopMode);
                 hshInput.Add(clsParameters.iStageCode, ProductReceiptSelectioNData.iStageCode);
-                strCategory = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, hshInput);
-                if (strCategory == "1")
+                result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, hshInput);
+                if (result == "1")
                 {
-                    strCategory = "success";
+                    result = "success";
                 }
                 else
                 {
-                    strCategory = "error";
+                    result = "error";
                 }
-                return strCategory;
+                return result;
             }
             catch (Exception ex)
             {
@@ -669,7 +669,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public string InsertPmsProductReceiptDtlReview(ProductReceiptReviewData ObjProductReceiptReviewData)
         {
-            string strCategory = "";
+            string result = "";
             try
             {
                 Hashtable hshInput;
@@ -682,16 +682,16 @@ namespace DatabaseOperation_ELROLIA.Contract
                 hshInput.Add(clsParameters.cTransferIndi, ObjProductReceiptReviewData.cTransferIndi);
                 hshInput.Add(clsParameters.iUserId, ObjProductReceiptReviewData.iUserId);
                 hshInput.Add(clsParameters.DataopMode, ObjProductReceiptReviewData.DataopMode);
-                strCategory = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, hshInput);
-                if (strCategory == "1")
+                result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, hshInput);
+                if (result == "1")
                 {
-                    strCategory = "success";
+                    result = "success";
                 }
                 else
                 {
-                    strCategory = "error";
+                    result = "error";
                 }
-                return strCategory;
+                return result;
             }
             catch (Exception ex)
             {
@@ -703,7 +703,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public string InsertPmsProductReceiptDtlQARejected(ProductReceiptSelectioNData ProductReceiptSelectioNData)
         {
-            string strCategory = "";
+            string result = "";
             try
             {
                 Hashtable hshInput;
@@ -715,16 +715,16 @@ namespace DatabaseOperation_ELROLIA.Contract
                 hshInput.Add(clsParameters.vDocTypeCode, ProductReceiptSelectioNData.vDocTypeCode);
                 hshInput.Add(clsParameters.cTransferIndi, ProductReceiptSelectioNData.cTransferIndi);
                 hshInput.Add(clsParameters.DataopMode, ProductReceiptSelectioNData.DataopMode);
-                strCategory = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, hshInput);
-                if (strCategory == "1")
+                result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, hshInput);
+                if (result == "1")
                 {
-                    strCategory = "success";
+                    result = "success";
                 }
                 else
                 {
-                    strCategory = "error";
+                    result = "error";
                 }
-                return strCategory;
+                return result;
             }
             catch (Exception ex)
             {
@@ -760,7 +760,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public string InsertReviewerApprovedRejected(ProductReceiptSelectioNData ObjProductReceiptSelectioNData)
         {
-            string strCategory = "";
+            string result = "";
             try
             {
                 Hashtable hshInput;
@@ -772,16 +772,16 @@ namespace DatabaseOperation_ELROLIA.Contract
                 hshInput.Add(clsParameters.DataopMode, ObjProductReceiptSelectioNData.DataopMode);
                 hshInput.Add(clsParameters.iStageCode, ObjProductReceiptSelectioNData.iStageCode);
                 hshInput.Add(clsParameters.iUserId, ObjProductReceiptSelectioNData.iUserId);
-                strCategory = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ReviewerApprovedRejected, hshInput);
-                if (strCategory == "1")
+                result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ReviewerApprovedRejected, hshInput);
+                if (result == "1")
                 {
-                    strCategory = "success";
+                    result = "success";
                 }
                 else
                 {
-                    strCategory = "error";
+                    result = "error";
                 }
-                return strCategory;
+                return result;
             }
             catch (Exception ex)
             {

@@ -16,7 +16,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         private SqlHelper objSqlHelper = new SqlHelper();
         public string InsertPmsProductReturnDtlQA(ProductReceiptSelectioNData ProductReceiptSelectioNData)
         {
-            string JSONRETURN = "";
+            string result = "";
             try
             {
 
@@ -30,18 +30,18 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htParameter.Add(clsParameters.iUserId, ProductReceiptSelectioNData.iUserId);
                 htParameter.Add(clsParameters.DataopMode, ProductReceiptSelectioNData.DataopMode);
                 htParameter.Add(clsParameters.iStageCode, ProductReceiptSelectioNData.iStageCode);
-                JSONRETURN = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, htParameter);
+                result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_ProductReturnStockDataQA, htParameter);
                 // Only an exact "1" from the procedure counts as success; any other value,
                 // including an empty one, becomes "error".
-                if (JSONRETURN == "1")
+                if (result == "1")
                 {
-                    JSONRETURN = "success";
+                    result = "success";
                 }
                 else
                 {
-                    JSONRETURN = "error";
+                    result = "error";
                 }
-                return JSONRETURN;
+                return result;
             }
             catch (Exception ex)
             {

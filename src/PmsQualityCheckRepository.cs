@@ -139,7 +139,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public string CheckIsQAReviewDone(PmsStudyProductReceiptDTO objPmsStudyProductReceipt)
         {
-            string JSONRETURN = "";
+            string result = "";
             try
             {
                 Hashtable htParameter = new Hashtable();
@@ -149,17 +149,17 @@ namespace DatabaseOperation_ELROLIA.Contract
                 // call.
                 htParameter.Add(clsParameters.nProductNo, Convert.ToInt32(string.IsNullOrEmpty(objPmsStudyProductReceipt.nProductNo) ? "0" : objPmsStudyProductReceipt.nProductNo));
                 htParameter.Add(clsParameters.nStudyProductBatchNo, Convert.ToInt32(string.IsNullOrEmpty(objPmsStudyProductReceipt.nStudyProductBatchNo) ? "0" : objPmsStudyProductReceipt.nStudyProductBatchNo));
-                JSONRETURN = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_CheckIsQAReviewCompleteForQM, htParameter);
+                result = objSqlHelper.ExecuteProcedure(clsprocedurename.Insert_CheckIsQAReviewCompleteForQM, htParameter);
                 // Only "1" maps to "success"; everything else becomes "error".
-                if (JSONRETURN == "1")
+                if (result == "1")
                 {
-                    JSONRETURN = "success";
+                    result = "success";
                 }
                 else
                 {
-                    JSONRETURN = "error";
+                    result = "error";
                 }
-                return JSONRETURN;
+                return result;
             }
             catch (Exception ex)
             {
