@@ -100,12 +100,12 @@ namespace DatabaseOperation_ELROLIA.Contract
                 DataSet ds = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Proc_GetActivityList, htIn);
 
                 DataTable dttable = ds.Tables[0];
-                List<vActivity> cust = new List<vActivity>();
+                List<vActivity> activityList = new List<vActivity>();
                 if (dttable.Rows.Count > 0)
                 {
                     for (int Rrows = 0; Rrows < dttable.Rows.Count; Rrows++)
                     {
-                        cust.Add(new vActivity()
+                        activityList.Add(new vActivity()
                         {
                             vActivityId = Convert.ToInt32(dttable.Rows[Rrows]["iNodeId"].ToString()),
                             vActivityName = dttable.Rows[Rrows]["vNodeDisplayName"].ToString()
@@ -113,7 +113,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                            );
                     }
                 }
-                return cust;
+                return activityList;
             }
             catch (Exception ex)
             {
@@ -210,20 +210,20 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public DataTable GetProductDetailByProject(PmsProductDispenseDTO objpms)
         {
-            string uu = "";
+            string parentWorkspaceId = "";
             string vviewName = clsViewName.View_Myprojects;
             string whr = "vWorkspaceId='" + EscapeSqlValue(objpms.vWorkSpaceId) + "'";
             DataTable dtworkspaceid = objSqlHelper.GetDataTable(vviewName, whr, Utilities.DataRetrievalModeEnum.ExecuteReader);
             if (dtworkspaceid.Rows.Count > 0)
             {
-                // An empty ParentWorkspaceId, or no matching project row, leaves uu empty. The
-                // workspace id then becomes empty, and the product query matches on an empty
-                // workspace.
-                uu = dtworkspaceid.Rows[0]["ParentWorkspaceId"].ToString();
+                // An empty ParentWorkspaceId, or no matching project row, leaves parentWorkspaceId
+                // empty. The workspace id then becomes empty, and the product query matches on an
+                // empty workspace.
+                parentWorkspaceId = dtworkspaceid.Rows[0]["ParentWorkspaceId"].ToString();
             }
-            if (uu != objpms.vWorkSpaceId)
+            if (parentWorkspaceId != objpms.vWorkSpaceId)
             {
-                objpms.vWorkSpaceId = uu;
+                objpms.vWorkSpaceId = parentWorkspaceId;
             }
 
             // A batch of "0" or null means any batch, so the nBatchNo filter is left out. An empty

@@ -159,13 +159,13 @@ namespace DatabaseOperation_ELROLIA.Contract
         {
             try
             {
-                String non_conv = null;
-                string transferIndi = "0";
+                String extraKit = null;
+                string transactionNo = "0";
                 if (objStudyProductKitCreationDTO != null)
                 {
 
                    
-                    non_conv=objStudyProductKitCreationDTO[0].cExtraKit;
+                    extraKit=objStudyProductKitCreationDTO[0].cExtraKit;
                                         
                     objSqlHelper.Open_Connection();
                     objSqlHelper.Begin_Transaction();
@@ -176,7 +176,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                     {
                         if (i == 0)
                         {
-                            if (non_conv==null)
+                            if (extraKit==null)
                             {                                
                                 ht = new Hashtable();
                                 ht.Add(clsParameters.vWorkSpaceId, (string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].vWorkSpaceID) ? "" : objStudyProductKitCreationDTO[i].vWorkSpaceID));
@@ -190,7 +190,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                                 ht.Add(clsParameters.nProductTypeID, Convert.ToInt32(string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].nProductTypeID) ? "0" : objStudyProductKitCreationDTO[i].nProductTypeID));
                                 ht.Add(clsParameters.nKitTypeNo, objStudyProductKitCreationDTO[i].nKitTypeNo);
                                 sql_DS = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductTransactionHdr, ht);
-                                transferIndi = sql_DS.Tables[0].Rows[0]["nTransactionNo"].ToString();
+                                transactionNo = sql_DS.Tables[0].Rows[0]["nTransactionNo"].ToString();
                             }
                         }
 
@@ -213,13 +213,13 @@ namespace DatabaseOperation_ELROLIA.Contract
                         dr["iKitNo"] = objStudyProductKitCreationDTO[i].iKitNo;                        
                         dr["nProductTypeID"] = Convert.ToInt32(string.IsNullOrEmpty(objStudyProductKitCreationDTO[i].nProductTypeID) ? "0" : objStudyProductKitCreationDTO[i].nProductTypeID);
 
-                        if (non_conv == "Y")
+                        if (extraKit == "Y")
                         {
                             dr["nTransactionNo"] = Convert.ToInt32(objStudyProductKitCreationDTO[i].nTransactionNo);
                         }
                         else
                         {
-                            dr["nTransactionNo"] = Convert.ToInt32(transferIndi);
+                            dr["nTransactionNo"] = Convert.ToInt32(transactionNo);
                         }
                         dt.Rows.Add(dr);
                     }
@@ -234,7 +234,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 }
 
             
-                return transferIndi;
+                return transactionNo;
             }
             catch (Exception ex)
             {
@@ -457,7 +457,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
         public string Save_StudyProductLabelCreationDtl(List<DTOStudyProductLabel> _objDTOStudyProductLabel)
         {
-            string transferIndi = "0";
+            string transactionNo = "0";
             try
             {
                 objSqlHelper.Open_Connection();
@@ -477,7 +477,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                     ht.Add(clsParameters.nProductTypeID, Convert.ToInt32(string.IsNullOrEmpty(_objDTOStudyProductLabel[i].nProductTypeID) ? "0" : _objDTOStudyProductLabel[i].nProductTypeID));
                     ht.Add(clsParameters.cReceiptType, "D");
                     sql_DS = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductTransactionHdr, ht);
-                    transferIndi = sql_DS.Tables[0].Rows[0]["nTransactionNo"].ToString();
+                    transactionNo = sql_DS.Tables[0].Rows[0]["nTransactionNo"].ToString();
 
                     ht = new Hashtable();
                     ht.Add(clsParameters.nStudyProductLabelCreationDtl, Convert.ToInt32(string.IsNullOrEmpty(_objDTOStudyProductLabel[i].nStudyProductLabelCreationDtl) ? "0" : _objDTOStudyProductLabel[i].nStudyProductLabelCreationDtl));
@@ -494,7 +494,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                     ht.Add(clsParameters.cStatusIndi, (string.IsNullOrEmpty(_objDTOStudyProductLabel[i].cStatusIndi) ? "N" : _objDTOStudyProductLabel[i].cStatusIndi));
                     ht.Add(clsParameters.iModifyBy, _objDTOStudyProductLabel[i].iModifyBy);
                     ht.Add(clsParameters.DataopMode, Convert.ToInt32(string.IsNullOrEmpty(_objDTOStudyProductLabel[i].DATAOPMODE) ? "1" : _objDTOStudyProductLabel[i].DATAOPMODE));
-                    ht.Add(clsParameters.nTransactionNo, Convert.ToInt32(transferIndi));
+                    ht.Add(clsParameters.nTransactionNo, Convert.ToInt32(transactionNo));
                     ht.Add(clsParameters.cAddSub, (string.IsNullOrEmpty(_objDTOStudyProductLabel[i].cAddSub) ? "A" : _objDTOStudyProductLabel[i].cAddSub));
                     ht.Add(clsParameters.iTotalQty, Convert.ToInt32(string.IsNullOrEmpty(_objDTOStudyProductLabel[i].iTotalQty) ? "0" : _objDTOStudyProductLabel[i].iTotalQty));
                     sql_DS = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductLabelCreationDtl, ht);
@@ -508,7 +508,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 throw ex;
             }
 
-            return transferIndi;
+            return transactionNo;
 
         }
 

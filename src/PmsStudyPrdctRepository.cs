@@ -51,7 +51,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
 
             {
-                DataSet dsSchedule = new DataSet();
+                DataSet dsStudyProduct = new DataSet();
                 objSqlHelper = new SqlHelper();
                 Hashtable htcommon = new Hashtable();
               
@@ -85,7 +85,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htcommon.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.InsertMode);
                 // The returned DataSet is not read. Success means only that no exception was
                 // raised.
-                dsSchedule = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductMst, htcommon);
+                dsStudyProduct = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductMst, htcommon);
                 return "Study Product saved Successfully.";
             }
             catch (Exception ex)
@@ -108,13 +108,13 @@ namespace DatabaseOperation_ELROLIA.Contract
             // Uses Count retrieval mode with an empty where clause. The rows are then read for
             // vProjectNo and vWorkSpaceId, so the result set must contain those columns.
             dt = objSqlHelper.GetDataTable(strTableName, strOther, Utilities.DataRetrievalModeEnum.Count);
-            List<CProjectNo> objConsumableStore = new List<CProjectNo>();
+            List<CProjectNo> objProjectNos = new List<CProjectNo>();
 
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    objConsumableStore.Add(new CProjectNo
+                    objProjectNos.Add(new CProjectNo
                     {
 
                         vProjectNo = dt.Rows[i]["vProjectNo"].ToString(),
@@ -124,7 +124,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 }
 
             }
-            return objConsumableStore;
+            return objProjectNos;
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public List<PmsStudyProductDTO> GetStudyProductAuditTrail(int id)
         {
-            List<PmsStudyProductDTO> objConsumableStore = new List<PmsStudyProductDTO>();
+            List<PmsStudyProductDTO> objStudyProducts = new List<PmsStudyProductDTO>();
             try
             {
                 Hashtable htcommon = new Hashtable();
@@ -146,7 +146,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         // An iRetentionPeriod that is DBNull (empty string form) is read as 0.
-                        objConsumableStore.Add(new PmsStudyProductDTO
+                        objStudyProducts.Add(new PmsStudyProductDTO
                         {
 
                             ProductNo = dt.Rows[i]["nProductNo"].ToString(),
@@ -177,7 +177,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
                 }
 
-                return objConsumableStore;
+                return objStudyProducts;
             }
             catch (Exception ex)
             {
@@ -193,7 +193,7 @@ namespace DatabaseOperation_ELROLIA.Contract
         /// </summary>
         public List<PmsStudyProductDTO> GetStudyProductById(int id)
         {
-            List<PmsStudyProductDTO> objConsumableStore = new List<PmsStudyProductDTO>();
+            List<PmsStudyProductDTO> objStudyProducts = new List<PmsStudyProductDTO>();
             try
             {
                 Hashtable htcommon = new Hashtable();
@@ -205,7 +205,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         // The date cells are formatted as they are; an empty one gives "".
-                        objConsumableStore.Add(new PmsStudyProductDTO
+                        objStudyProducts.Add(new PmsStudyProductDTO
                         {
 
                             ProductNo = dt.Rows[i]["nProductNo"].ToString(),
@@ -239,7 +239,7 @@ namespace DatabaseOperation_ELROLIA.Contract
 
                 }
 
-                return objConsumableStore;
+                return objStudyProducts;
             }
             catch (Exception ex)
             {
@@ -256,7 +256,7 @@ namespace DatabaseOperation_ELROLIA.Contract
             try
 
             {
-                DataSet dsSchedule = new DataSet();
+                DataSet dsStudyProduct = new DataSet();
                 objSqlHelper = new SqlHelper();
                 Hashtable htcommon = new Hashtable();
                 htcommon.Add(clsParameters.nProductNo, ObjPmsStudyProduct.ProductNo);
@@ -285,7 +285,7 @@ namespace DatabaseOperation_ELROLIA.Contract
                 htcommon.Add(clsParameters.cStatusIndi, "");
                 htcommon.Add(clsParameters.DataopMode, Utilities.DataObjOpenSaveModeEnum.EditMode);
                 // As with the insert, failure shows up only as the returned message text.
-                dsSchedule = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductMst, htcommon);
+                dsStudyProduct = objSqlHelper.ExecuteProcudereWithParams(clsprocedurename.Insert_StudyProductMst, htcommon);
 
                 return "Study Product updated Successfully.";
             }
